@@ -1,0 +1,9 @@
+namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
+{
+    /// <summary>
+    /// Constant values for persistent store keys.
+    /// </summary>
+    public class PersistentStoreKeyConst
+    {
+    }
+}

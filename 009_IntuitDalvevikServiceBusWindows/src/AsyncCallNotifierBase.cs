@@ -1,0 +1,8 @@
+using Intuit.Dalvevik.ServiceBusInterop;
+
+namespace Intuit.Dalvevik.ServiceBusWindows
+{
+    public abstract class AsyncCallNotifierBase : IAsyncCallNotifierInterop
+    { 
+    }
+}

@@ -1,0 +1,22 @@
+namespace Intuit.Dalvevik.ServiceBusWindows.Exceptions
+{
+    using System;
+
+    /// <summary>
+    /// Provides information when script engine failure occurs
+    /// </summary>
+    public class ScriptEngineFailedEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Gets or sets the script error.
+        /// </summary>
+        /// <value>The script error.</value>
+        public string ScriptError { get; set; }
+
+        /// <summary>
+        /// Gets or sets the error source.
+        /// </summary>
+        /// <value>The error source.</value>
+        public string ErrorSource { get; set; }
+    }
+}

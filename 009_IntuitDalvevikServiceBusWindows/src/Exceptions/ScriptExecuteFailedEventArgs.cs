@@ -1,0 +1,28 @@
+namespace Intuit.Dalvevik.ServiceBusWindows.Exceptions
+{
+    using System;
+
+    /// <summary>
+    /// Provides information when script execution fails.
+    /// </summary>
+    public class ScriptExecuteFailedEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Gets or sets the script error.
+        /// </summary>
+        /// <value>The script error.</value>
+        public string ScriptError { get; set; }
+
+        /// <summary>
+        /// Gets or sets the script method.
+        /// </summary>
+        /// <value>The script method.</value>
+        public string ScriptMethod { get; set; }
+
+        /// <summary>
+        /// Gets or sets the error source.
+        /// </summary>
+        /// <value>The error source.</value>
+        public string ErrorSource { get; set; }
+    }
+}
