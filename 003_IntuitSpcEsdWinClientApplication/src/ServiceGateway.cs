@@ -52,7 +52,7 @@ namespace Intuit.Spc.Esd.WinClient.Application.UpdateService
             {
                 try
                 {
-                    return Assembly.Load(AssemblyName);
+                    return Assembly.Load(assemblyName);
                 }
                 catch (Exception exc)
                 {

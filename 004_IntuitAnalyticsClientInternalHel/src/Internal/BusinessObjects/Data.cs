@@ -1,0 +1,12 @@
+namespace Intuit.Analytics.Client.Internal.BusinessObjects
+{
+    /// <summary>
+    /// The events of one session.
+    /// </summary>
+    internal class Data
+    {
+        public SessionInternal session { get; set; }
+
+        public Event[] events { get; set; }
+    }
+}
