@@ -323,7 +323,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview
    [XmlType(Namespace = "intuit:tax:bookmarks", IncludeInSchema = true)]
    [System.Diagnostics.DebuggerStepThroughAttribute()]
    [DesignerCategory("code")]
-   public class InterviewBookmarkElement
+   public class InterviewBookmarkElement : BookmarkElement
    {
       private string topicIdField;
 

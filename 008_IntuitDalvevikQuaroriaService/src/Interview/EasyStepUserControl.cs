@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Intuit.Dalvevik.Quaroria.Util;
 using Intuit.Dalvevik.Quaroria.Service.Forms;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Interview

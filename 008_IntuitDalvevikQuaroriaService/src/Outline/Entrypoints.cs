@@ -118,7 +118,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Outline
       {
          if (Parameter != null && Parameter.Length > 0)
          {
-            Parameter[0] = OutlineReaderHelper.CleanMapId(Parameter[0]);
+            ParameterList[0] = OutlineReaderHelper.CleanMapId(ParameterList[0]);
          }
       }
    }
@@ -366,7 +366,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.Outline
          get
          {
             return (Persistence == PersistenceType.kEPPS_FileMemory ||
-                    Persistence == PersistenceType.kEPPS_File);
+                    Persistence == PersistenceType.kEPPS_File ||
+                    Persistence == PersistenceType.FileMemory ||
+                    Persistence == PersistenceType.File);
          }
       }
 
@@ -382,7 +384,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.Outline
          get
          {
             return (Persistence == PersistenceType.kEPPS_FileMemory ||
-                    Persistence == PersistenceType.kEPPS_Memory);
+                    Persistence == PersistenceType.kEPPS_Memory ||
+                    Persistence == PersistenceType.FileMemory ||
+                    Persistence == PersistenceType.Memory);
          }
       }
 
@@ -392,7 +396,10 @@ namespace Intuit.Dalvevik.Quaroria.Service.Outline
       public virtual void Clean()
       {
          Persistence = OutlineReaderHelper.Translate(Persistence);
-         ResultMaps.Clean();
+         if (ResultMaps != null)
+         {
+            ResultMaps.Clean();
+         }
       }
    }
 
@@ -717,7 +724,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Outline
       public override void Clean()
       {
          base.Clean();
-         if (InterviewTopicScope == InterviewScope.kEPTS_Always)
+         if (InterviewTopicScope == InterviewScope.kEPTS_Always || InterviewTopicScope == InterviewScope.Always)
          {
             InterviewTopicScope = InterviewScope.Always;
          }

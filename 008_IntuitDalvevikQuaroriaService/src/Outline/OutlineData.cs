@@ -86,12 +86,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.Outline
         public bool WasRunningEasyStep(string formsetId)
         {
             bool wasRunning = true;
-            if (FederalStatus != null)
+            if (FederalStatus != null && FederalStatus.FormsetId.Equals(formsetId))
             {
-                if (FederalStatus.FormsetId.Equals(formsetId))
-                {
-                    wasRunning = FederalStatus.RunningEasyStep;
-                }
+                wasRunning = FederalStatus.RunningEasyStep;
             }
             else
             {
@@ -107,12 +104,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.Outline
 
         public void SetRunningEasyStep(bool running, string formsetId)
         {
-            if (FederalStatus != null)
+            if (FederalStatus != null && FederalStatus.FormsetId.Equals(formsetId))
             {
-                if (FederalStatus.FormsetId.Equals(formsetId))
-                {
-                    FederalStatus.RunningEasyStep = running;
-                }
+                FederalStatus.RunningEasyStep = running;
             }
             else
             {

@@ -15,6 +15,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         ///<summary>
         /// Gets or sets the return list.
         ///</summary>
-        public IList<TaxReturnInfo> ReturnList { get; set; }
+        public IList<ReturnInfo> ReturnList { get; set; }
     }
 }

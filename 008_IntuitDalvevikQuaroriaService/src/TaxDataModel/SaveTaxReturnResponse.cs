@@ -13,6 +13,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         ///<summary>
         /// Gets or sets return file info.
         ///</summary>
-        public TaxReturnInfo ReturnInfo { get; set; }
+        public ReturnInfo ReturnInfo { get; set; }
     }
 }
