@@ -1,4 +1,3 @@
-using Microsoft.ClearScript.Windows;
 using Microsoft.ClearScript;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.FlowController;
 

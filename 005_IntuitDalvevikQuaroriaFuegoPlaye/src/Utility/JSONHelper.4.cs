@@ -3,12 +3,9 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.About;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.Assets;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.Assets.PageObjects;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.Model;
 
 namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Utility
 {

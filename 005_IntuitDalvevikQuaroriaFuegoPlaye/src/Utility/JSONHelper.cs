@@ -5,7 +5,7 @@ using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
 
 namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Utility
 {
-    public class JSONHelper
+    public partial class JSONHelper
     {
         /// <summary>
         /// Returns "" for null or empty input, or when status is not "success" or data is "{}".
@@ -15,7 +15,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Utility
         {
             if (!string.IsNullOrEmpty(dataJson))
             {
-                var serializer = Ioc.Resolve<Fuego.Interfaces.Serializer.IJsonSerializer>();
+                var serializer = Ioc.Resolve<Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Serializer.IJsonSerializer>();
 
                 dynamic p = serializer.DeserializeInto(null, dataJson);
 

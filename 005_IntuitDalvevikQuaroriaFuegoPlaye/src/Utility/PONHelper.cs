@@ -1,20 +1,12 @@
 using System.Windows.Documents;
 using System.Windows;
 using System.Collections.ObjectModel;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model.Deployment;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Driver.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
 using System.Windows.Controls;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model.ViewModels.Distribution;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Utility;
-using IDocument = Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.IDocument;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model.ViewModels.Distribution.Group;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model.ViewModels.Distribution.Asset;
-using Intuit.Dalvevik.Quaroria.Service.Fuego.DocDataService.POCO;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.Capabilities;
 
 

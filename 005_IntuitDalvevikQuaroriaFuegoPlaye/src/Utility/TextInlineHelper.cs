@@ -4,19 +4,13 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Documents;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
-using Intuit.Dalvevik.Quaroria.Service.Fuego.DocDataService.POCO;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model.Deployment;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Operations;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
-using IDocument = Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.IDocument;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.Capabilities;
 
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Utility;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model.ViewModels.Distribution.Group;
 namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Utility
 {
     public static class TextInlineHelper

@@ -407,13 +407,12 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services
             try
             {
                 string serializedData = this.GetSerializedDataModels();
-                // The serialized models are sent as a JSON member named "data", not as a full
-                // object.
-                serializedData = "\"data\":" + serializedData;
 
                 if (!string.IsNullOrEmpty(serializedData))
                 {
-                    request.DataJson = serializedData;
+                    // The serialized models are sent as a JSON member named "data", not as a full
+                    // object.
+                    request.DataJson = "\"data\":" + serializedData;
                     // The flow definition the service returns is loaded back into the engine
                     // through SetData. This brings the engine into line with the server's copy.
                     string flowConfiguration = this.myJobService.GetFlowDefinition(request, request.ScreenID);
@@ -601,12 +600,11 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services
             try
             {
                 string serializedData = this.GetSerializedDataModels();
-                // The same "data" member form is used as in DataSync.
-                serializedData = "\"data\":" + serializedData;
 
                 if (!string.IsNullOrEmpty(serializedData))
                 {
-                    request.DataJson = serializedData;
+                    // The same "data" member form is used as in DataSync.
+                    request.DataJson = "\"data\":" + serializedData;
                     // The service's reply is ignored, so true means only that no exception was
                     // thrown.
                     myJobService.GetFlowDefinition(request, request.ScreenID);

@@ -81,7 +81,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services
             myUXPainter = new Painter(myNavManager, myDataManager);
             
             // visual template selector
-            myGroupTemplateSelector = new VisualTemplateUtility.FuegoPlayerGroupTemplateSelector();
+            myGroupTemplateSelector = new Fuego.Player.Utility.VisualTemplateUtility.FuegoPlayerGroupTemplateSelector();
 
             // install group template selector
             myUXPainter.SetGroupTemplateSelector(myGroupTemplateSelector);

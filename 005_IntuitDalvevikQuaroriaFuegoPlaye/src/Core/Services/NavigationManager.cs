@@ -508,10 +508,13 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services
                             ValidationErrorsArray = activeStateJson["data"]
                         });
 
-                        // navigationActionResult is still null here. NavigateAction checks for
-                        // null before it checks the status, so this invalid-entries case reaches
-                        // the caller as a jump-back, not as a validation stop.
-                        return navigationActionResult;
+                        // Returned as a validation stop, as for the cross-field validation above,
+                        // so NavigateAction keeps the current view.
+                        return new NavigationActionResult
+                        {
+                            Status = (string)activeStateJson["status"],
+                            Message = (string)activeStateJson["message"]
+                        };
                     }
                 }
 
@@ -538,10 +541,10 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services
                     {
                         var dataSyncResult = DataSync(myContextParameters);
                         // The host sync result becomes the next action name, so the flow
-                        // controller is advanced again with the status text (the bool's ToString,
-                        // "True" or "False"). This recursion repeats for as long as the flow keeps
-                        // returning EXTERNAL steps.
-                        navigationActionResult = PerformAction(dataSyncResult.Status.ToString());
+                        // controller is advanced again with the status text as the script names
+                        // it ("true" or "false"). This recursion repeats for as long as the flow
+                        // keeps returning EXTERNAL steps.
+                        navigationActionResult = PerformAction(dataSyncResult.Status.ToString().ToLower());
                     }
                     else
                     {

@@ -1,19 +1,10 @@
-using Intuit.Dalvevik.Quaroria.Fuego.Constants;
-using Intuit.Dalvevik.Quaroria.Fuego.Exceptions;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Constants;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Dynamic;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Messaging;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Serializer;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Utility;
-using Intuit.Dalvevik.Quaroria.Fuego.Utility;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.DynamicDataTypes;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Controls;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Utility.ValidationInterfaces;
 
 namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.DataGridUtilities
 {

@@ -6,7 +6,6 @@ using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;
 using System.Reflection;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Enums;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
 

@@ -1,4 +1,3 @@
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Enums;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;

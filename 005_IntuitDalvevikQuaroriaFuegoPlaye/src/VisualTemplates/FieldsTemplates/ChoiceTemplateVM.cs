@@ -5,8 +5,6 @@ using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Serializer;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.EventArguments;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.ResourceManager;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.ResourceManager.Entity;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.ViewModel;

@@ -43,7 +43,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
             {
                 if (fieldAsset.PrimaryInfo.Asset != null)
                 {
-                    var primaryInfoJson = Ioc.Resolve<Fuego.Interfaces.Serializer.IJsonSerializer>().DeserializeInto(null, fieldAsset.PrimaryInfo.Asset.ToString());
+                    var primaryInfoJson = Ioc.Resolve<Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Serializer.IJsonSerializer>().DeserializeInto(null, fieldAsset.PrimaryInfo.Asset.ToString());
                     if (primaryInfoJson != null && primaryInfoJson["type"] != null)
                     {
                         AssetTemplateTypes type;

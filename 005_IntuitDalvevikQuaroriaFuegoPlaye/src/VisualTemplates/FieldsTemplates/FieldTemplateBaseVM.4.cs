@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.Assets;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.Navigation;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.ViewModel;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Serializer;

@@ -1,22 +1,13 @@
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Core;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.ExperienceAccessors;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.StateManagement;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.Assets;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.Execute;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.ViewModel;
 using System;
 using System.Collections.ObjectModel;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.TemplateSelector;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Serializer;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services.Utility;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model.VisualTemplets;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Log;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.TemplateGroups;
 
 
 namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates

@@ -43,7 +43,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
                     // deserialize the source asset and convert it into instance of RTF asset
                     IJsonSerializer jSerializer = Ioc.Resolve<IJsonSerializer>();
                     var rtFAsset = jSerializer.DeserializeInto(null, this.fieldAsset.Label.Asset.ToString());
-                    AssetTemplateTypes assetType;
+                    AssetTemplateTypes assetType = AssetTemplateTypes.Default;
                     // The type string is lowered before parsing and TryParse is case-sensitive
                     // here, so a mismatch silently leaves the list empty.
                     if (rtFAsset != null && rtFAsset["type"] != null && Enum.TryParse(rtFAsset["type"].ToString().ToLower(), out assetType))

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using System.Collections.ObjectModel;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Exceptions;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;

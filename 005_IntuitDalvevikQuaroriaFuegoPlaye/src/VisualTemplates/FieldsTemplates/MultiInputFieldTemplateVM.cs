@@ -253,10 +253,9 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
                             rowItem.Column1 = (i + 1) + ".";
                             rowItem.RowNumber = i + 1;
 
-                            // Columns 2 to 6 are the only bound value columns renumbered here;
-                            // column 1 holds the row label, and a row bound past column 6 would
-                            // keep its old index.
-                            for (int j = 2; j < 7; j++)
+                            // Columns 2 to 7 are the bound value columns renumbered here; column 1
+                            // holds the row label.
+                            for (int j = 2; j < 8; j++)
                             {
                                 Object currentBindingObject = rowItem.GetType().GetProperty("Column" + j + "Binding").GetValue(rowItem, null);
                                 if (currentBindingObject != null)
@@ -308,7 +307,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
             {
                 // Button columns are skipped here because they are created with
                 // ControlType.Button, and any column with no JSON binding is skipped too.
-                if (!string.IsNullOrEmpty(column.JSONBinding) && column.ControlType != ControlType.None)
+                if (!string.IsNullOrEmpty(column.JSONBinding) && column.ControlType != ControlType.Button)
                 {
                     string key = column.BindingInformation;
                     // BindingInformation must name a RowValues property such as "Column3", with

@@ -1,10 +1,8 @@
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Serializer;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Validator;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.DataGridUtilities;
-using Intuit.Dalvevik.Quaroria.Fuego.Utility;
 using System;
 using System.Reflection;
 using System.Timers;
@@ -16,19 +14,6 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
 {
     public partial class TabularDataTemplateVM : DataGridBase, IAssetVisualTemplate
     {
-        #region Getter
-        /// <summary>
-        /// Type of visual template
-        /// </summary>
-        public AssetTemplateTypes Type
-        {
-            get
-            {
-                return AssetTemplateTypes.TabularData;
-            }
-        }
-        #endregion
-
         #region Functions
         /// <summary>
         /// Sets the selected item of a combo box column, clearing it when the value is not one of the column's choices

@@ -19,7 +19,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
         /// Fills one row's ColumnN properties from the children of items, in child order, starting
         /// at Column2. Empty or null items leaves the row untouched.
         /// </summary>
-        private void SetTabularData(dynamic items, IFieldCollectionAsset fieldCollectionAsset, DataGridUtilities.RowValues rowValues)
+        private void SetTabularData(dynamic items, IFieldCollectionAsset fieldCollectionAsset, Utility.DataGridUtilities.RowValues rowValues)
         {
             if (items == null || (items != null && items.Children().Count() <= 0))
                 return;

@@ -1,8 +1,6 @@
 using System;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.BusinessModel;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.Enums;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.DataGridUtilities;
 using System.Windows;
 using System.Windows.Controls;

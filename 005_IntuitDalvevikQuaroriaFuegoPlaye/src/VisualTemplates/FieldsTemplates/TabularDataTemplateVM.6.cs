@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Models;
 using System.Windows.Controls;
 using System.Windows;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core;

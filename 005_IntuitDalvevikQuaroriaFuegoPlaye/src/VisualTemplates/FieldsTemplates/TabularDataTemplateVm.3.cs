@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
-using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.State;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.DataGridUtilities;
 using FrameworkElement = System.Windows.FrameworkElement;
@@ -139,7 +138,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
 						else
 						{
 							RepeatButtonVisibility = false;
-							IEnumerable test = row.Asset.Values;
+							IEnumerable test = row.Asset.Values ?? new object[0];
 							foreach (dynamic cell in test)
 							{
 								if (cell["asset"] != null)

@@ -9,10 +9,8 @@ using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.Assets;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.BussinessServiceTranscriptLoader;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.ViewModel;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.AssetsTemplates;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.Shared;
 using System.Windows.Input;
 
 

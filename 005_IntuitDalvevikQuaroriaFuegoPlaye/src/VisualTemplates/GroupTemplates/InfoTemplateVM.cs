@@ -1,8 +1,6 @@
 using System;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Logger.NLogAdapter;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.ResourceManager;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.ViewModel;
 

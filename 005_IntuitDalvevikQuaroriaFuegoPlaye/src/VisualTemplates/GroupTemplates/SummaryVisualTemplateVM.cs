@@ -1,13 +1,9 @@
 using System;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Logger.NLogAdapter;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.ResourceManager;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.ResourceManager.Entity;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.ViewModel;
 using System.Windows;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.Core.Page;
 
 namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.GroupTemplates
 {

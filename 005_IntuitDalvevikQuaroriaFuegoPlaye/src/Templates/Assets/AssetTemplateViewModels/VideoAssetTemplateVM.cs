@@ -8,7 +8,6 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.Assets.AssetTemplateVi
     using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
     using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;
     using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.ViewModel;
-    using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.AssetViewModels;
 
     public class VideoAssetTemplateVM : ViewModelBase, IAssetVisualTemplate
     {

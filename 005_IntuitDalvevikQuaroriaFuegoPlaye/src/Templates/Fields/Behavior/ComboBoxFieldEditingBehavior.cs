@@ -6,7 +6,6 @@ using System.Windows;
 using System;
 using System.Windows.Data;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Interfaces;
 
 namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.Fields.Behavior
 {
@@ -57,9 +56,9 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.Fields.Behavior
                             // For a choice entry the stored value is its Value, not its display
                             // text. Items that are neither a choice entry nor a string store an
                             // empty string.
-                            if(row is DataGridUtilities.ChoiceItemEntry)
+                            if(row is Utility.DataGridUtilities.ChoiceItemEntry)
                             {
-                                var cell = row as DataGridUtilities.ChoiceItemEntry;
+                                var cell = row as Utility.DataGridUtilities.ChoiceItemEntry;
                                 if (cell != null)
                                 {
                                     value = cell.Value;

@@ -19,7 +19,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.Fields.Behavior
     /// Formatter, and shows broadcast validation messages on the box when they name this field's
     /// binding.
     /// </summary>
-    public class InputFieldEditingBehavior : Behavior<System.Windows.Controls.TextBox>
+    public class InputFieldEditingBehavior : System.Windows.Interactivity.Behavior<System.Windows.Controls.TextBox>
     {
         #region Fields
 

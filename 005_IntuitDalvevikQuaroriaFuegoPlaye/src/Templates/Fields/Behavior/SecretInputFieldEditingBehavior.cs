@@ -5,8 +5,6 @@ using System.Windows.Interactivity;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.EventArguments;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Data;
-using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.ValidationRules;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.ViewModel;
 
@@ -15,7 +13,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.Fields.Behavior
     /// <summary>
     /// This behavior is used to show the Editing state of Secret Input Field.
     /// </summary>
-    public class SecretInputFieldEditingBehavior : Behavior<PasswordBox>
+    public class SecretInputFieldEditingBehavior : System.Windows.Interactivity.Behavior<PasswordBox>
     {
         PasswordBox passwordBox;
 

@@ -20,7 +20,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.Fields.FieldTemplateVi
         #endregion
          public string Expression { get; set; }
         public ActionTemplateVM(IActionAsset actionAsset, INavigationManager navManager, IDataManager dataManager, IGroupInfo groupinfo = null)
-            : base(dataManager,navManager)
+            : base(dataManager,navManager, actionAsset)
         {
             if (actionAsset != null)
             {

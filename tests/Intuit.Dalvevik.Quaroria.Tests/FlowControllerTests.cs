@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.FlowController;
+using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;
+using Intuit.Dalvevik.Quaroria.WinFlowController;
+using Xunit;
+
+namespace Intuit.Dalvevik.Quaroria.Tests
+{
+    /// <summary>
+    /// The flow controller as the factory hands it out, running the stand-in flow script in V8.
+    /// </summary>
+    public class FlowControllerTests
+    {
+        private static readonly string Folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fuego");
+
+        private static IFuegoPlayerFlowController Start(string script = null)
+        {
+            var controller = FlowController.Instance.GetFlowController(FlowControllersTypes.ClearScript, script ?? File.ReadAllText(Path.Combine(Folder, "flowjo.js")));
+            Assert.True(controller.Init().Success);
+            return controller;
+        }
+
+        [V8Fact]
+        public void PlaysAFlowFromViewToViewToTheEnd()
+        {
+            var controller = Start();
+            Assert.Contains("\"status\":\"success\"", controller.SetFlowDefinition(File.ReadAllText(Path.Combine(Folder, "flows", "FilingStatus.json"))));
+            Assert.Contains("\"id\":\"status\"", controller.StartFlow());
+
+            Assert.Contains("Page contains invalid entries", controller.ValidateView("continue"));
+            Assert.Contains("\"status\":\"success\"", controller.SetDataVal("filer.status", "single"));
+            Assert.Equal("{\"status\":\"success\"}", controller.ValidateView("continue"));
+            Assert.Contains("\"id\":\"income\"", controller.DoNext("continue", false));
+            Assert.Contains("\"id\":\"status\"", controller.DoNext("back", false));
+            controller.SetDataVal("filer.status", "married");
+            Assert.Contains("\"id\":\"spouse\"", controller.DoNext("continue", true));
+            Assert.Contains("Page contains invalid entries", controller.DoNext("continue", true));
+            controller.SetDataVal("spouse.name", "Ana");
+            controller.SetDataVal("spouse.ssn", "123-45-6789");
+            Assert.Contains("\"id\":\"income\"", controller.DoNext("continue", true));
+            controller.SetDataVal("income.wages", "52000");
+            Assert.Equal("{\"status\":\"success\",\"data\":{\"type\":\"END\",\"outcome\":\"doneWithTopic\"}}", controller.DoNext("done", true));
+            Assert.Contains("\"ssn\":\"123456789\"", controller.GetSerializedDataModels());
+        }
+
+        [V8Fact]
+        public void BackFromTheFirstViewAndUnknownActionsAreErrors()
+        {
+            var controller = Start();
+            controller.SetFlowDefinition(File.ReadAllText(Path.Combine(Folder, "flows", "FilingStatus.json")));
+            controller.StartFlow();
+
+            Assert.Equal("{\"status\":\"error\",\"message\":\"No previous response in stack\"}", controller.DoNext("back", false));
+            Assert.Equal("{\"status\":\"error\",\"message\":\"Unknown action fly\"}", controller.DoNext("fly", false));
+            Assert.Contains("Flow definition has no start view", controller.SetFlowDefinition("{\"views\":{}}"));
+        }
+
+        [V8Fact]
+        public void InitFailuresAndNonStringRepliesAreReportedWithTheirCodes()
+        {
+            Assert.Throws<ArgumentException>(() => FlowController.Instance.GetFlowController(FlowControllersTypes.Auditor, "").Init());
+
+            var broken = FlowController.Instance.GetFlowController(FlowControllersTypes.ClearScript, "var EMC = ;");
+            Assert.Equal(90002, Assert.Throws<FlowControllerServiceOperationException>(() => broken.Init()).Code);
+
+            var numeric = Start("var EMC = { setTraceCallback: function () {}, subscribe: function () {}, startFlow: function () { return 1; } };");
+            Assert.Equal(90001, Assert.Throws<FlowControllerServiceOperationException>(() => numeric.StartFlow()).Code);
+        }
+
+        [V8Fact]
+        public void ADisposedControllerAnswersWithTheDisposeError()
+        {
+            var controller = Start();
+            ((IDisposable)controller).Dispose();
+
+            Assert.Equal("{\"status\":\"error\",\"message\":\"flowjo disposed\"}", controller.StartFlow());
+        }
+    }
+}
