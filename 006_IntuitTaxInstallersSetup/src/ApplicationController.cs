@@ -35,6 +35,11 @@ namespace Intuit.Tax.Installers.Setup
         private static Mutex m_instanceMutex = null;
 
         /// <summary>
+        /// Under Mono, the file lock that stands for the instance mutex across processes
+        /// </summary>
+        private static FileStream m_instanceLock = null;
+
+        /// <summary>
         /// Variable that is used to determine whether or not the Ui should be launched
         /// </summary>
         private bool m_showUI;
@@ -702,6 +707,20 @@ namespace Intuit.Tax.Installers.Setup
             // if we are not the first instance, we will switch to flush mode
             bool failedUniqueCheck = false;
             failedUniqueCheck = m_instanceMutex.WaitOne(TimeSpan.Zero, false);
+
+            // Mono's named mutexes do not reach other processes: a lock on a file named after the mutex does.
+            if (failedUniqueCheck && Type.GetType("Mono.Runtime") != null)
+            {
+                try
+                {
+                    m_instanceLock = new FileStream(Path.Combine(Path.GetTempPath(), m_uniqueMutexName + ".lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                    m_instanceLock.Lock(0, 1);
+                }
+                catch (IOException)
+                {
+                    failedUniqueCheck = false;
+                }
+            }
            return failedUniqueCheck;
         }
 
@@ -1375,6 +1394,12 @@ namespace Intuit.Tax.Installers.Setup
                         // signal a removal event to let the main uninstaller know its alright to remove a file when user presses back
                         m_msiProgressAccum = 0;
                         m_currentMsiPackage = null;
+
+                        // no UI, we need to manually call the uninstall finished, UIController.installProgressChanged calls it for us
+                        if (!m_showUI)
+                        {
+                            installProcessFinished(sender, arg);
+                        }
                     }
                 }
             }

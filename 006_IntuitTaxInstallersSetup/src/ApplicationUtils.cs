@@ -14,6 +14,7 @@ using Microsoft.Win32;
 using System.Runtime.InteropServices;
 using System.Net.NetworkInformation;
 using System.Threading;
+using Intuit.Dalvevik.Esd.Core.Specific.Installation;
 
 namespace Intuit.Tax.Installers.Setup
 {
@@ -465,6 +466,11 @@ namespace Intuit.Tax.Installers.Setup
                     fileSec.AddAccessRule(fsar);
                     System.IO.File.SetAccessControl(filename, fileSec);
                 }
+                catch (PlatformNotSupportedException)
+                {
+                    // No access control lists here (Mono): the file keeps the access it has.
+                    return true;
+                }
                 catch (Exception e)
                 {
                     ApplicationUtils.WriteLiteLog(String.Format("changeFilePermission() Exception: Unable to change file permissions for {0}, Message: {1}", user, e.Message));
@@ -483,10 +489,8 @@ namespace Intuit.Tax.Installers.Setup
 
         private static object GetExecutablePath(object sender, EventArgs args)
         {
-            Process p = Process.GetCurrentProcess();
-            ProcessModule module = p.MainModule;
-
-            return module.FileName;
+            // The entry assembly, not the process's main module: under Mono that is mono itself.
+            return Assembly.GetEntryAssembly().Location;
         }
 
         private static object GetDialog(object sender, EventArgs args)
@@ -682,7 +686,8 @@ namespace Intuit.Tax.Installers.Setup
         {
             string systemDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.System);
 
-            return System.IO.Path.GetPathRoot(systemDir);
+            // Mono has no system folder: the volume of the temp folder is taken instead.
+            return System.IO.Path.GetPathRoot(systemDir.Length > 0 ? systemDir : System.IO.Path.GetTempPath());
         }
 
         public static string getSystemFolderPath()
@@ -746,6 +751,12 @@ namespace Intuit.Tax.Installers.Setup
 
             Process proc = null;
             int exitCode = 0;
+
+            // Mono has no system folder and no msiexec.exe: the Windows Installer stand-in runs its command line.
+            if (getSystemFolderPath().Length == 0 && Path.GetFileName(exepath).Equals("msiexec.exe", StringComparison.OrdinalIgnoreCase))
+            {
+                return MsiInterop.MsiExec(arg);
+            }
 
             try
             {
@@ -1226,13 +1237,13 @@ namespace Intuit.Tax.Installers.Setup
         /// <param name="msiPath"></param>
         public static int SilentlyUninstallMSIPackage(String msiGUID, String msiPath)
         {
-            // A product GUID takes precedence over the package path. Either one is quoted, and /qb
-            // shows only a basic progress UI.
-            String command_args = @"""" + msiGUID + @""" /qb";
+            // A product GUID takes precedence over the package path. Either one is quoted after /x
+            // (remove), and /qb shows only a basic progress UI.
+            String command_args = @"/x """ + msiGUID + @""" /qb";
 
             if(String.IsNullOrEmpty(msiGUID))
             {
-                command_args = "\"" + msiPath + "\" /qb";
+                command_args = "/x \"" + msiPath + "\" /qb";
             }
 
             return launchExecutable(@"msiexec.exe", command_args, true, false, true);
@@ -1420,6 +1431,12 @@ namespace Intuit.Tax.Installers.Setup
             String msidllPath = "msi.dll";
             String msiDLLToLookFor = System.IO.Path.Combine(ApplicationUtils.getSystemFolderPath(), msidllPath);
             Boolean fIsInstalled = false;
+
+            // Mono has no msi.dll: the Windows Installer stand-in gives its version.
+            if (ApplicationUtils.getSystemFolderPath().Length == 0)
+            {
+                return MsiInterop.InstallerVersion >= new Version(3, 1);
+            }
 
             try
             {
@@ -1678,7 +1695,7 @@ namespace Intuit.Tax.Installers.Setup
                     }
                     logfile =
                         Path.Combine(originalLogFile.Directory.FullName,
-                                     Path.GetFileNameWithoutExtension(logfile) + Path.GetRandomFileName() + "." + ext);
+                                     Path.GetFileNameWithoutExtension(logfile) + Path.GetRandomFileName() + ext);
 
                     ApplicationController.LITE_LOG_FILENAME = logfile;
 

@@ -162,7 +162,7 @@ namespace Intuit.Tax.Installers.Setup
                 DialogResult newFolderResult = inputFolderNameForm.ShowDialog(this.ParentForm);
                 if (newFolderResult == DialogResult.OK)
                 {
-                    if (pathLengthIsOK(strParentPath + inputFolderNameForm.newFolderName()))
+                    if (pathLengthIsOK(strParentPath + @"\" + inputFolderNameForm.newFolderName()))
                     {
                         DirectoryInfo newFolderPath = new DirectoryInfo(strParentPath + @"\" + inputFolderNameForm.newFolderName());
 
@@ -1868,11 +1868,14 @@ namespace Intuit.Tax.Installers.Setup
         /// Expands %VAR% references in source into destination, whose capacity is passed as size.
         /// Variables that are not defined are left as written.
         /// </summary>
-        [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
-        public static extern int ExpandEnvironmentStrings(
-            [MarshalAs(UnmanagedType.LPTStr)] string source,
-            [Out] StringBuilder destination,
-            int size);
+        public static int ExpandEnvironmentStrings(
+            string source,
+            StringBuilder destination,
+            int size)
+        {
+            // kernel32 is missing under Mono: the Win32 stand-in maps the call to .NET.
+            return Kernel32NativeMethods.ExpandEnvironmentStrings(source, destination, size);
+        }
 
     }
 }

@@ -869,9 +869,8 @@ namespace Intuit.Tax.Installers.Setup
                     msipackage.Attributes.Append(attr);
 
                     attr = document.CreateAttribute("showInAddRemoveList");
-                    // bool.ToString writes "True" or "False", but the parser treats only "Yes" as
-                    // true. A package added here therefore reads back as not shown in Add/Remove.
-                    attr.Value = var.ShowInAddRemove.ToString();
+                    // Written as the parser reads it: only "Yes" is true.
+                    attr.Value = var.ShowInAddRemove ? "Yes" : "No";
                     msipackage.Attributes.Append(attr);
 
                     attr = document.CreateAttribute("layoutLocation");

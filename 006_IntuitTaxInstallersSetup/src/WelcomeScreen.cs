@@ -134,7 +134,7 @@ namespace Intuit.Tax.Installers.Setup
             }
 
             RuntimeVariable variable = ((IInstallerDataDictionary)Owner).getInstallVariableForKey<RuntimeVariable>("ADDFEATURE") as RuntimeVariable;
-            if (variable == null)
+            if (variable == null || variable.Value.ToString() == "0")
             {
                 base.nextButton_Click(sender, e);
             }
