@@ -4,7 +4,20 @@ using System.IO;
 namespace Intuit.Dalvevik.Map
 {
     /// <summary>
-    /// The application's log: one line a call, appended to a file in the temp folder.
+    /// The severities of the log, lowest first.
+    /// </summary>
+    public enum LogLevel
+    {
+        Trace,
+        Debug,
+        Info,
+        Warn,
+        Error
+    }
+
+    /// <summary>
+    /// The application's log: one line a call, appended to a file in the temp folder. Lines below
+    /// Level are dropped.
     /// </summary>
     public class Logger
     {
@@ -14,6 +27,7 @@ namespace Intuit.Dalvevik.Map
         private Logger()
         {
             LogFilePath = Path.Combine(Path.GetTempPath(), "Intuit.Dalvevik.log");
+            Level = LogLevel.Info;
         }
 
         public static Logger Instance()
@@ -26,18 +40,67 @@ namespace Intuit.Dalvevik.Map
         /// </summary>
         public string LogFilePath { get; set; }
 
-        public void Info(string message)
+        /// <summary>
+        /// The lowest severity written.
+        /// </summary>
+        public LogLevel Level { get; set; }
+
+        public bool IsTraceEnabled()
         {
-            Write("INFO", message);
+            return Level <= LogLevel.Trace;
         }
 
-        private void Write(string level, string message)
+        public bool IsDebugEnabled()
         {
+            return Level <= LogLevel.Debug;
+        }
+
+        public void Trace(string message)
+        {
+            Write(LogLevel.Trace, message);
+        }
+
+        public void Debug(string message)
+        {
+            Write(LogLevel.Debug, message);
+        }
+
+        public void Info(string message)
+        {
+            Write(LogLevel.Info, message);
+        }
+
+        public void Warn(string message)
+        {
+            Write(LogLevel.Warn, message);
+        }
+
+        public void Error(string message)
+        {
+            Write(LogLevel.Error, message);
+        }
+
+        public void Error(Exception exception)
+        {
+            Write(LogLevel.Error, Convert.ToString(exception));
+        }
+
+        public void Error(string message, Exception exception)
+        {
+            Write(LogLevel.Error, message + " " + exception);
+        }
+
+        private void Write(LogLevel level, string message)
+        {
+            if (level < Level)
+            {
+                return;
+            }
             lock (syncObj)
             {
                 try
                 {
-                    File.AppendAllText(LogFilePath, DateTime.Now.ToString("o") + " " + level + " " + message + Environment.NewLine);
+                    File.AppendAllText(LogFilePath, DateTime.Now.ToString("o") + " " + level.ToString().ToUpperInvariant() + " " + message + Environment.NewLine);
                 }
                 catch (IOException)
                 {

@@ -1,4 +1,5 @@
 using System.Linq;
+using Intuit.Dalvevik.Quaroria.Service.Authentication;
 
 namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 {
@@ -62,6 +63,11 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         /// </summary>
         /// <value>TaxML data.</value>
         public string TaxMLData { get; set; }
+
+        /// <summary>
+        /// Gets or sets the password the file is opened with.
+        /// </summary>
+        public AuthenticationCredentialsData Credentials { get; set; }
     }
 
 }

@@ -1,0 +1,43 @@
+namespace Intuit.Dalvevik.Quaroria.Service.DeductionValuation
+{
+    ///<summary>
+    /// The item whose deduction value is asked for.
+    ///</summary>
+    public class DeductionsValuationContext
+    {
+        ///<summary>Gets or sets the item.</summary>
+        public string Item { get; set; }
+    }
+
+    ///<summary>
+    /// Asks the user for deduction values; true when the user saved them.
+    ///</summary>
+    public delegate bool RetreiveValuationsHandler(DeductionsValuationContext context);
+
+    ///<summary>
+    /// Values donated items: the application registers the dialog that asks the user.
+    ///</summary>
+    public class DeductionsValuationService
+    {
+        private static readonly DeductionsValuationService myInstance = new DeductionsValuationService();
+        private RetreiveValuationsHandler myHandler;
+
+        ///<summary>Gets the service.</summary>
+        public static DeductionsValuationService Instance
+        {
+            get { return myInstance; }
+        }
+
+        ///<summary>Registers (or with null, removes) the handler that asks the user.</summary>
+        public void RegisterValuationRetrievalHandler(RetreiveValuationsHandler handler)
+        {
+            myHandler = handler;
+        }
+
+        ///<summary>Asks the user through the handler; false when none is registered.</summary>
+        public bool RetrieveValuations(DeductionsValuationContext context)
+        {
+            return myHandler != null && myHandler(context);
+        }
+    }
+}

@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using System.IO;
+using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.FlowController;
+using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services;
+using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.Core.JSONSerializer;
+using Intuit.Dalvevik.Quaroria.Fuego.Stubs;
+using Intuit.Dalvevik.Quaroria.WinFlowController;
+
+namespace Intuit.Dalvevik.Quaroria.Service.Fuego
+{
+    ///<summary>
+    /// Whether the interview player can run: it needs its flow script.
+    ///</summary>
+    public static class FuegoServiceConfig
+    {
+        ///<summary>Gets or sets the folder of the flow script (flowjo.js) and the flows (flows/).</summary>
+        public static string FuegoFolder { get; set; } = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "fuego");
+
+        ///<summary>Tells whether the flow script is installed.</summary>
+        public static bool IsFuegoServiceSupported()
+        {
+            return File.Exists(Path.Combine(FuegoFolder, "flowjo.js"));
+        }
+    }
+
+    ///<summary>
+    /// Hosts the interview player.
+    ///</summary>
+    public interface IFuegoService
+    {
+        ///<summary>Starts the player for the active return.</summary>
+        void Initialize();
+
+        ///<summary>Saves the answers of the player.</summary>
+        void Save();
+
+        ///<summary>Stops the player.</summary>
+        void Shutdown();
+    }
+
+    ///<summary>
+    /// Creates the flow controller (001's factory, ClearScript) with the flow script, the interview
+    /// service and the JSON serializer, and hosts 005's <see cref="FuegoPlayerShell"/>.
+    ///</summary>
+    public class FuegoService : IFuegoService
+    {
+        private static readonly FuegoService myInstance = new FuegoService();
+
+        ///<summary>Gets the service.</summary>
+        public static FuegoService Instance
+        {
+            get { return myInstance; }
+        }
+
+        ///<summary>Gets the player shell (null until initialized).</summary>
+        public FuegoPlayerShell Shell { get; private set; }
+
+        public void Initialize()
+        {
+            Shutdown();
+            string folder = FuegoServiceConfig.FuegoFolder;
+            IFuegoPlayerFlowController controller = FlowController.Instance.GetFlowController(FlowControllersTypes.ClearScript, File.ReadAllText(Path.Combine(folder, "flowjo.js")));
+            FileInterviewService interviewService = new FileInterviewService(Path.Combine(folder, "flows"), Path.Combine(folder, "answers.json"));
+            Shell = new FuegoPlayerShell(controller, interviewService, new NewtonsoftJsonSerializer());
+        }
+
+        ///<summary>Plays a topic; returns the control the player paints its screens in.</summary>
+        public object Play(string topic)
+        {
+            if (Shell == null)
+            {
+                Initialize();
+            }
+
+            return Shell.Play(topic, new Dictionary<string, string>());
+        }
+
+        public void Save()
+        {
+            if (Shell != null)
+            {
+                Shell.Save();
+            }
+        }
+
+        public void Shutdown()
+        {
+            if (Shell != null)
+            {
+                Shell.Dispose();
+                Shell = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+
+namespace Intuit.Dalvevik.Quaroria.Service.Interview
+{
+    ///<summary>
+    /// How the EasyStep interview starts.
+    ///</summary>
+    public enum EasyStepMode
+    {
+        NORMAL_MODE,
+        DIRECT_MODE,
+        PATTERN_MODE,
+    }
+
+    ///<summary>
+    /// Gives access to the controls of the interview screen.
+    ///</summary>
+    public interface IControlAccessor
+    {
+    }
+
+    ///<summary>
+    /// The interview as the screens it hosts see it.
+    ///</summary>
+    public interface IInterview
+    {
+        ///<summary>Ends the current user control with a result code (1004 back, 1008 continue).</summary>
+        void SetUserControlResultCode(int resultCode);
+    }
+}
+
+namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
+{
+    ///<summary>
+    /// Runs the EasyStep interview: its mode, the screens shown, and the switches to forms mode.
+    ///</summary>
+    public class InterviewPresenter : IInterview
+    {
+        private readonly List<string> myScreens = new List<string>();
+
+        public event EventHandler SendKeywordSearchFeedback = delegate { };
+        public event EventHandler ShowMoreInfoHelp = delegate { };
+        public event EventHandler SwitchToInterview = delegate { };
+        public event EventHandler GoToFormsMode = delegate { };
+
+        ///<summary>Gets or sets a value indicating whether keyword search is offered.</summary>
+        public bool EnableSearch { get; set; }
+
+        ///<summary>Gets or sets a value indicating whether screens show their debug information.</summary>
+        public bool ShowDebugInfo { get; set; }
+
+        ///<summary>Gets or sets a value indicating whether tooltips show debug information.</summary>
+        public bool ShowDebugToolTipInfo { get; set; }
+
+        ///<summary>Gets the mode the interview runs in.</summary>
+        public EasyStepMode Mode { get; private set; }
+
+        ///<summary>Gets a value indicating whether the interview runs.</summary>
+        public bool IsRunning { get; private set; }
+
+        ///<summary>Gets a value indicating whether the interview is suspended.</summary>
+        public bool IsSuspended { get; private set; }
+
+        ///<summary>Gets the screens shown, in order.</summary>
+        public IList<string> Screens
+        {
+            get { return myScreens; }
+        }
+
+        ///<summary>Gets the result code the last user control ended with.</summary>
+        public int LastResultCode { get; private set; }
+
+        public void StartEasyStep(EasyStepMode mode)
+        {
+            Mode = mode;
+            IsRunning = true;
+            IsSuspended = false;
+            myScreens.Clear();
+        }
+
+        public void SuspendEasyStep()
+        {
+            IsSuspended = IsRunning;
+        }
+
+        public void ResumeEasyStep()
+        {
+            IsSuspended = false;
+        }
+
+        public void ClearEasyStepInterface()
+        {
+            IsRunning = false;
+            IsSuspended = false;
+            myScreens.Clear();
+        }
+
+        public void ShowTopicList()
+        {
+            Show("TopicList");
+        }
+
+        public void ShowEFCustomerServiceMessage(bool fromMenu)
+        {
+            Show("EFCustomerServiceMessage");
+        }
+
+        public void ShowEFHistoryMessage()
+        {
+            Show("EFHistory");
+        }
+
+        public void ShowTestCreditCardTokenizer()
+        {
+            Show("TestCreditCardTokenizer");
+        }
+
+        public void SetUserControlResultCode(int resultCode)
+        {
+            LastResultCode = resultCode;
+        }
+
+        private void Show(string screen)
+        {
+            myScreens.Add(screen);
+            SwitchToInterview(this, EventArgs.Empty);
+        }
+    }
+
+    ///<summary>
+    /// The keywords searched in the interview.
+    ///</summary>
+    public class KeywordSearchPresenter
+    {
+        private readonly List<string> myKeywords = new List<string>();
+
+        ///<summary>Gets the keywords searched.</summary>
+        public IList<string> Keywords
+        {
+            get { return myKeywords; }
+        }
+
+        public void ClearKeywords()
+        {
+            myKeywords.Clear();
+        }
+    }
+
+    ///<summary>
+    /// The tabs of the interview screen.
+    ///</summary>
+    public class TabPresenter
+    {
+    }
+}

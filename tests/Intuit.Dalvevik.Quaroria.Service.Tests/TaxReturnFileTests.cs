@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Intuit.Dalvevik.Map;
+using Intuit.Dalvevik.Quaroria.Persistence;
+using Intuit.Dalvevik.Quaroria.Service.Authentication;
+using Intuit.Dalvevik.Quaroria.Service.Entitlement;
+using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
+using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
+using Xunit;
+
+namespace Intuit.Dalvevik.Quaroria.Service.Tests
+{
+    public class TaxReturnFileTests : IDisposable
+    {
+        private readonly string myFolder = Path.Combine(Path.GetTempPath(), "svc-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly TaxDataModelService myEngine = TaxDataModelService.Instance;
+        private readonly TdmRuntime myRuntime;
+
+        public TaxReturnFileTests()
+        {
+            Directory.CreateDirectory(myFolder);
+            TaxReturnService.Instance.ReturnsListFile = Path.Combine(myFolder, "returns.xml");
+            myRuntime = myEngine.CreateRuntime(new CreateRuntimeContext());
+            myEngine.ActiveRuntime = myRuntime;
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(myFolder, true);
+        }
+
+        private TaxReturnProject NewReturn()
+        {
+            TaxReturnProject project = myEngine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(myRuntime) { GroupTemplateId = "US1040PER" });
+            myEngine.ActiveTaxReturnProject = project;
+            myEngine.SetFormFieldValue("INFOWKS", "TPFNAME", 0, "Ann, \"Jr\"");
+            myEngine.SetFormFieldValue("FEFHDSUM", "PREPTIME", 0, "000042");
+            return project;
+        }
+
+        private TaxReturnProject Open(string file, AuthenticationCredentialsData credentials)
+        {
+            return TaxContainerPersistenceService.Instance.CreateTaxReturnProject(new CreateTaxReturnProjectContext(myRuntime) { PersistenceName = file, Credentials = credentials });
+        }
+
+        [Fact]
+        public void SavedReturnOpensWithItsValuesAndJoinsTheReturnsList()
+        {
+            TaxReturnProject project = NewReturn();
+            Assert.True(project.Dirty);
+            string file = Path.Combine(myFolder, "ann.tax2015");
+
+            TaxContainerPersistenceService.Instance.PersistTaxReturnProject(new PersistTaxReturnProjectContext(project, file));
+            Assert.False(project.Dirty);
+            myEngine.DeleteTaxReturnProject(new TaxReturnProjectContext(project));
+
+            TaxReturnProject opened = Open(file, null);
+            myEngine.ActiveTaxReturnProject = opened;
+
+            Assert.Equal("Ann, \"Jr\"", myEngine.GetFormFieldValue("INFOWKS", "TPFNAME", 0));
+            Assert.Equal("000042", myEngine.GetFormFieldValue("FEFHDSUM", "PREPTIME", 0));
+            Assert.Equal("US1040PER", myEngine.FederalFormsetId);
+            Assert.Equal(file, opened.PersistenceName);
+            Assert.Equal(file, new TaxReturnPresenter().GetExistingReturns()[0].FileName);
+        }
+
+        [Fact]
+        public void ProtectedReturnNeedsItsPassword()
+        {
+            TaxReturnProject project = NewReturn();
+            TaxContainerAuthenticationManager.Instance.NewCredentials = new AuthenticationCredentialsData { Password = "secret" };
+            Assert.True(TaxContainerPersistenceService.Instance.AddPasswordToTaxContainerReturn(project));
+            string file = Path.Combine(myFolder, "protected.tax2015");
+            TaxContainerPersistenceService.Instance.PersistTaxReturnProject(new PersistTaxReturnProjectContext(project, file));
+
+            AuthenticationServiceOperationException none = Assert.Throws<AuthenticationServiceOperationException>(() => Open(file, null));
+            Assert.Equal((int)AuthenticationResultCode.RequiresUserAttention, none.Code);
+            Assert.Equal(AuthenticationResultCode.Fail, FileProtectionService.Instance.Authenticate(file, new AuthenticationCredentialsData { Password = "wrong" }));
+
+            myEngine.ActiveTaxReturnProject = Open(file, new AuthenticationCredentialsData { Password = "secret" });
+            Assert.Equal("000042", myEngine.GetFormFieldValue("FEFHDSUM", "PREPTIME", 0));
+            Assert.DoesNotContain("000042", File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void FileErrorsAreReportedWithContainerErrorCodes()
+        {
+            TaxReturnProject project = NewReturn();
+            string notAContainer = Path.Combine(myFolder, "plain.tax2015");
+            File.WriteAllText(notAContainer, "not a tax file");
+
+            Assert.Equal(ContainerErrorCodes.InvalidTaxContainerFile, Assert.Throws<PersistenceException>(() => Open(notAContainer, null)).ContainerExceptionErrorCode);
+            Assert.Equal(ContainerErrorCodes.FileNotFound, Assert.Throws<PersistenceException>(() => Open(Path.Combine(myFolder, "missing.tax2015"), null)).ContainerExceptionErrorCode);
+            PersistenceException save = Assert.Throws<PersistenceException>(() => TaxContainerPersistenceService.Instance.PersistTaxReturnProject(new PersistTaxReturnProjectContext(project, Path.Combine(myFolder, "nofolder", "a.tax2015"))));
+            Assert.Equal(ContainerErrorCodes.DirectoryNotFound, save.ContainerExceptionErrorCode);
+        }
+
+        [Fact]
+        public void EngineReadsItsOwnFilesAndRejectsOthersAndUnknownTemplates()
+        {
+            TaxReturnProject project = NewReturn();
+            string file = Path.Combine(myFolder, "legacy.tax2015");
+            myEngine.PersistTaxReturnProject(new PersistTaxReturnProjectContext(project, file));
+            myEngine.ActiveTaxReturnProject = myEngine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(myRuntime) { PersistenceName = file });
+            Assert.Equal("Ann, \"Jr\"", myEngine.GetFormFieldValue("INFOWKS", "TPFNAME", 0));
+
+            TaxContainerPersistenceService.Instance.PersistTaxReturnProject(new PersistTaxReturnProjectContext(myEngine.ActiveTaxReturnProject, file));
+            ServiceOperationException container = Assert.Throws<ServiceOperationException>(() => myEngine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(myRuntime) { PersistenceName = file }));
+            Assert.Equal((int)ExceptonCodes.Helper_Xamlet_Common_CommonException_Code, container.Code);
+
+            ServiceOperationException unknown = Assert.Throws<ServiceOperationException>(() => myEngine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(myRuntime) { GroupTemplateId = "NOPE" }));
+            Assert.Equal((int)ExceptonCodes.TemplateNotFound, unknown.Code);
+        }
+
+        [Fact]
+        public void EntitlementAnswersUnpaid()
+        {
+            Assert.True(EntitlementService.Instance.IsTrial());
+            Assert.False(EntitlementPresenter.InvokePurchaseDialog(new List<CommerceItem> { new TrialItem() }));
+            Assert.True(EntitlementService.Instance.IsTrial());
+            Assert.Equal(0, EntitlementPresenter.GetAvailableFreeStatesHandler());
+        }
+    }
+}
