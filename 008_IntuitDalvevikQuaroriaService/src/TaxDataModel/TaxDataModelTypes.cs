@@ -165,6 +165,34 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
     ///</summary>
     public class TaxReturnDocument
     {
+        ///<summary>
+        /// Gets or sets the file the document stands for and its format.
+        ///</summary>
+        public TaxReturnDocumentInfo TaxReturnInfo { get; set; }
+
+        ///<summary>
+        /// Gets or sets the TaxML text of a TaxML document.
+        ///</summary>
+        public string TaxMLData { get; set; }
+    }
+
+    ///<summary>
+    /// The file a tax return document stands for.
+    ///</summary>
+    public class TaxReturnDocumentInfo
+    {
+        public string Name { get; set; }
+
+        public TaxDocumentFormat Format { get; set; }
+    }
+
+    ///<summary>
+    /// The format of a tax return document.
+    ///</summary>
+    public enum TaxDocumentFormat
+    {
+        TaxFile,
+        TaxML,
     }
 
     ///<summary>

@@ -9,43 +9,26 @@ using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Map.UI.Wpf;
 using Intuit.Dalvevik.Quaroria.Service.BINLookup;
 using Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF;
-using Intuit.Dalvevik.Quaroria.Service.Interview.Evaluator;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview.ViewModel;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview.WPF;
-using Intuit.Dalvevik.Quaroria.Service.Interview.Interview.WPF.ProductsInEasyStep;
 using Intuit.Dalvevik.Quaroria.Service.Outline;
-using Intuit.Dalvevik.Quaroria.Service.Location;
 using System.Windows.Controls.Primitives;
 using Intuit.Dalvevik.Quaroria.Service.Reporter;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
-using Intuit.Dalvevik.Quaroria.Service.UserData;
-using Intuit.Dalvevik.Quaroria.Service.CommonUI.WPF;
 using Intuit.Dalvevik.Quaroria.Service.Interview;
 using Intuit.Dalvevik.Quaroria.Service;
 using Intuit.Dalvevik.Quaroria.Kernel;
-using Intuit.Dalvevik.Quaroria.Service.Scanning;
 using Intuit.Dalvevik.Quaroria.Persistence;
 using Intuit.Dalvevik.Quaroria.Service.Help;
 using Intuit.Dalvevik.Quaroria.Service.Filing;
 using Intuit.Dalvevik.Quaroria.Service.DeductionValuation;
 using Intuit.Dalvevik.Quaroria.Service.DeductionValuation.WPF;
 using Intuit.Dalvevik.Quaroria.Service.EasyStep.Upgrade;
-using Intuit.Dalvevik.Quaroria.Service.InterpretiveData;
 using Intuit.Dalvevik.Map.Factory;
 using Intuit.Dalvevik.Map;
-using Intuit.Dalvevik.Quaroria.Service.FeatureControl;
-using Intuit.Dalvevik.Quaroria.Service.LocationExpenseModel;
-using Intuit.Dalvevik.Quaroria.Service.AdvanceBankProductInformation;
-using Intuit.Dalvevik.Quaroria.Service.Expense;
-using Intuit.Dalvevik.Quaroria.Service.TaxDataModel.Pattern;
-using Intuit.Dalvevik.Quaroria.Service.ExpenseInfoModel;
-using Intuit.Dalvevik.Quaroria.Service.ChangesApplied;
 using Intuit.Dalvevik.Map.ViewModel;
-using Intuit.Dalvevik.Quaroria.Service.Interview.Interview.WPF.SimpleInterview;
-using Intuit.Dalvevik.Quaroria.Service.Interview.Interview.WPF.DynamicCustomUserControls;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview.WPF.SideBar;
-using Intuit.Dalvevik.Quaroria.Service.Products.Products;
 using Intuit.Dalvevik.Map.Mediator;
 using Intuit.Dalvevik.Quaroria.Service.Forms.Forms;
 
@@ -147,10 +130,10 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Interview
             UseCaseMeditor.EventMediator.Subscribe(UseCaseEvents.LiveCommunityStateChanged, myLiveCommunity_StateChanged);
 
             // Register WPF Commands
-            UseCaseMeditor.CommandMediator.Subscribe(Commands.ToggleInterviewDisplayInfo, ToggleInterviewDisplayInfo);
-            UseCaseMeditor.CommandMediator.Subscribe(Commands.SetInterviewToolTipInfo, SetInterviewToolTipInfo);
+            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.ToggleInterviewDisplayInfo, ToggleInterviewDisplayInfo);
+            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.SetInterviewToolTipInfo, SetInterviewToolTipInfo);
             // This passes the private event's combined delegate as it stands at this moment.
-            ServiceMediator.EventMediator.Subscribe(Commands.SwitchToInterview, mySwitchToInterview);
+            ServiceMediator.EventMediator.Subscribe(UseCaseCommands.SwitchToInterview, mySwitchToInterview);
 
             // Need this to reset the upgrade behavior ONLY if the user is already in the upgrade experience and chooses to switch back to the classic experience
             UseCaseMeditor.EventMediator.Subscribe(UseCaseEvents.UpgradeScreenStatusChangedEvent, UpgradeScreenStatusChangedHandler);
@@ -338,7 +321,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Interview
                 myInterviewPresenter.ClearEasyStepInterface();
             }
 
-            ServiceMediator.EventMediator.Unsubscribe(Commands.SwitchToInterview, mySwitchToInterview);
+            ServiceMediator.EventMediator.Unsubscribe(UseCaseCommands.SwitchToInterview, mySwitchToInterview);
             myInterviewUC = null;
 
             if (myInterviewVM != null)
@@ -488,7 +471,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Interview
         public bool Execute(string messageKey, EventArgs args)
         {
 
-            if (messageKey == Mediator.Commands.MoreAboutThisScreen)
+            if (messageKey == Map.Mediator.Commands.MoreAboutThisScreen)
             {
                 if (IsUpgradeScreen)
                 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows;
 using Intuit.Dalvevik.Quaroria.Service.Reporter;
 using Intuit.Dalvevik.Quaroria.Service.Delivery;
-using Intuit.Dalvevik.Quaroria.Kernel.Command;
 using Intuit.Dalvevik.Quaroria.Kernel;
 using Intuit.Dalvevik.Quaroria.Kernel.Config;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
@@ -21,7 +20,6 @@ using Intuit.Dalvevik.Map.UI.Wpf;
 using Intuit.Dalvevik.Map.Mediator;
 
 using Intuit.Dalvevik.Quaroria.UseCase.Startup;
-using Intuit.Dalvevik.Quaroria.UseCase.UC;
 using Intuit.Dalvevik.Quaroria.UseCase.Startup.Wpf;
 using Intuit.Dalvevik.Quaroria.UseCase.Startup.ViewModel;
 
@@ -78,7 +76,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Startup
             Ioc.Register<IWebResponse, WebResponse>();
 
             ////////////////////////////////////////////////////////////
-            Ioc.Register<IDiagnosticService, Reporter.DiagnosticService>(true);
+            Ioc.Register<IDiagnosticService, DiagnosticService>(true);
 
             // Must run after the diagnostic service is registered; its failures are logged and
             // swallowed, so IApplicationSessionAttribute may stay unregistered.

@@ -23,7 +23,6 @@ using Intuit.Dalvevik.Map.Base.Config;
 
 using Intuit.Dalvevik.Quaroria.Persistence;
 using Intuit.Dalvevik.Quaroria.UseCase.HomeBase.Properties;
-using Intuit.Dalvevik.Quaroria.UseCaseUC;
 using Intuit.Dalvevik.Quaroria.Service;
 using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
@@ -32,20 +31,17 @@ using Intuit.Dalvevik.Quaroria.Service.Entitlement;
 using Intuit.Dalvevik.Quaroria.Service.Reporter;
 using Intuit.Dalvevik.Quaroria.Service.Registration;
 using Intuit.Dalvevik.Quaroria.Service.Printer;
-using Intuit.Dalvevik.Quaroria.Service.Printer.ViewModel;
-using Intuit.Dalvevik.Quaroria.Service.Print;
 using Intuit.Dalvevik.Quaroria.Service.Fuego;
-using Intuit.Dalvevik.Quaroria.Service.Fuego.Services;
 using Intuit.Dalvevik.Quaroria.Service.Filing;
 using Intuit.Dalvevik.Quaroria.Service.Delivery;
 using Intuit.Dalvevik.Quaroria.Service.Import;
-using Intuit.Dalvevik.Quaroria.Service.Bookmarks;
 using Intuit.Dalvevik.Quaroria.Service.Authentication;
 using Intuit.Dalvevik.Quaroria.Service.Authentication.Authentication;
 using Intuit.Dalvevik.Quaroria.Service.Authentication.Authentication.WPF;
 
 using Kernel = Intuit.Dalvevik.Quaroria.Kernel;
 using KernelConfig = Intuit.Dalvevik.Quaroria.Kernel.Config;
+using Factory = Intuit.Dalvevik.Map.Factory;
 using EasyStep = Intuit.Dalvevik.Quaroria.Service.EasyStep;
 using Intuit.Dalvevik.Quaroria.Service.CloudStore;
 

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using Intuit.Dalvevik.Map;
 using Intuit.Dalvevik.Map.Base.Config;
-using Intuit.Dalvevik.Map.Checksum;
 using Intuit.Dalvevik.Map.Factory;
 using Intuit.Dalvevik.Map.Mediator;
 using Intuit.Dalvevik.Map.UI;

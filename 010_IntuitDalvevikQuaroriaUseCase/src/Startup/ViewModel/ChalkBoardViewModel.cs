@@ -3,6 +3,7 @@ using System.Windows.Input;
 using Intuit.Dalvevik.Map.ViewModel;
 using Intuit.Dalvevik.Map.Mediator;
 using Intuit.Dalvevik.Quaroria.Kernel;
+using Intuit.Dalvevik.Quaroria.Kernel.Config;
 using Intuit.Dalvevik.Map;
 using Intuit.Dalvevik.Map.Config;
 using Intuit.Dalvevik.Map.Base.Config;

@@ -7,7 +7,6 @@ using Intuit.Dalvevik.Map.Mediator;
 using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Map.UI.Wpf;
 using Intuit.Dalvevik.Quaroria.Kernel.Config;
-using Intuit.Dalvevik.Quaroria.UseCase.Common.ViewModel;
 using Intuit.Dalvevik.Quaroria.Kernel;
 using Intuit.Dalvevik.Quaroria.UseCase.Startup.Properties;
 using Intuit.Dalvevik.Quaroria.UseCase.Startup.Wpf;
@@ -71,18 +70,17 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Startup.ViewModel
 
             // first, see if the product egine has disabled the command
             string sec = "";
-            // GetPrivateProfileString fills this preallocated buffer in place, so its length caps
-            // the value read.
-            String entry = new String(' ', MaxEntrySize);
+            // GetPrivateProfileString fills this buffer, whose capacity caps the value read.
+            System.Text.StringBuilder entry = new System.Text.StringBuilder(MaxEntrySize);
             var myAttributesFilePath = PathFinder.CombineWithAbsolutePathOfCallingAssembly(myProductAttributesFile);
 
-            // The default is empty, so a missing key leaves a NUL in the first character and
-            // counts as "do not show".
-            NativeMethods.GetPrivateProfileString(ProductAttributesSection, "ShowLicenseAgreement", sec, entry, entry.Length - 1, myAttributesFilePath);
+            // The default is empty, so a missing key leaves the buffer empty and counts as "do not
+            // show".
+            NativeMethods.GetPrivateProfileString(ProductAttributesSection, "ShowLicenseAgreement", sec, entry, entry.Capacity, myAttributesFilePath);
 
             // Only the first character is tested, so any value starting with something other than
             // '0' enables the licence.
-            if (entry[0] == '\0' || entry[0] == '0')
+            if (entry.Length == 0 || entry[0] == '0')
             {
                 // do not show license
                 return returnValue;

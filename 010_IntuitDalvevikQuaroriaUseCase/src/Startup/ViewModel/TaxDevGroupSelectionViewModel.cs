@@ -143,11 +143,10 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Startup.ViewModel
 		{
 			get
 			{
-				// 1024 spaces make a fixed-size buffer that the native call fills; NULs and
-				// padding are stripped afterwards.
-				var sb = new string(' ', 1024);
-				NativeMethods.GetPrivateProfileString(engineOptionsSection, formPathKey, string.Empty, sb, sb.Length, ConfigFilePath);
-				return sb.Replace("\0", string.Empty).Trim();
+				// The native call fills this 1024-character buffer.
+				var sb = new System.Text.StringBuilder(1024);
+				NativeMethods.GetPrivateProfileString(engineOptionsSection, formPathKey, string.Empty, sb, sb.Capacity, ConfigFilePath);
+				return sb.ToString().Trim();
 			}
 			set {
 				NativeMethods.WritePrivateProfileString(engineOptionsSection, formPathKey, value, ConfigFilePath);

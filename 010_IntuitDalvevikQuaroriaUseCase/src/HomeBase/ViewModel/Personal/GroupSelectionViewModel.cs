@@ -52,11 +52,10 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal
         {
             Logger.Instance().Trace("ExecuteNavigateFromReturnTypeSelectView");
 
-            // Any value other than FORM_1040, including no selection, goes to the PrepareW21099
-            // view.
-            if (ReturnType.FORM_1040 == ReturnTypeSelection)
+            // Any value other than US1040PER (the default) goes to the PrepareW21099 view.
+            if (ReturnType.US1040PER == ReturnTypeSelection)
             {
-                NewTaxReturnEventArgs e = new NewTaxReturnEventArgs(Intuit.Dalvevik.Quaroria.Kernel.Config.TemplateIdConfig.TemplateId1040, TaxReturnMode.New);
+                NewTaxReturnEventArgs e = new NewTaxReturnEventArgs(TemplateIdConfig.TemplateId1040, TaxReturnMode.New);
                 UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Quaroria.UseCase.Commands.NewTaxReturn", this, e);
             }
             else

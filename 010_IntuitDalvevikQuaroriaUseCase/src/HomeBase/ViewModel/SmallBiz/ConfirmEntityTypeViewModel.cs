@@ -23,7 +23,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
 
         public ConfirmEntityTypeViewModel()
         {
-            IImportService myImportSvc = Factory.Ioc.TryResolve<IImportService>();
+            IImportService myImportSvc = Ioc.TryResolve<IImportService>();
             // The selection is captured once at construction, so later changes to the context are
             // not reflected on this screen.
             mySelectedQBFile = myImportSvc.LeadByQBContext.SelectedCompanyInfo;
@@ -112,7 +112,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
 
         protected override void ExecuteBackCommand()
         {
-            var importSvc = Factory.Ioc.TryResolve<IImportService>();
+            var importSvc = Ioc.TryResolve<IImportService>();
             if (importSvc != null)
             {
                 // Going back clears the import flag, so returning to an earlier screen does not
@@ -127,7 +127,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
         {
             Logger.Instance().Trace("Continue from 'Confirm Entity Type' Screen");
 
-            var importSvc = Factory.Ioc.TryResolve<IImportService>();
+            var importSvc = Ioc.TryResolve<IImportService>();
             // The flag is set before the branch, so it stays true even when the user goes on to
             // pick the entity type by hand.
             importSvc.LeadByQBContext.ImportBizInfoFromQB = true;

@@ -50,7 +50,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             if (ImportBizInfo)
             {
                 // Confirm QB is installed and Business wants to import their info.,
-                var importSvc = Factory.Ioc.TryResolve<IImportService>();
+                var importSvc = Ioc.TryResolve<IImportService>();
                 var qbc = importSvc.QBConnector;
 
                 // With a null connector, no navigation and no alert happen, so the user stays on

@@ -42,16 +42,16 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             switch (returnType)
             {
                 case ReturnType.FORM_1041:
-                    return Intuit.Dalvevik.Quaroria.Kernel.Config.TemplateIdConfig.TemplateId1041;
+                    return TemplateIdConfig.TemplateId1041;
                 case ReturnType.FORM_1065PT:
                 case ReturnType.FORM_1065LLC:
-                    return Intuit.Dalvevik.Quaroria.Kernel.Config.TemplateIdConfig.TemplateId1065;
+                    return TemplateIdConfig.TemplateId1065;
                 case ReturnType.FORM_1120:
-                    return Intuit.Dalvevik.Quaroria.Kernel.Config.TemplateIdConfig.TemplateId1120;
+                    return TemplateIdConfig.TemplateId1120;
                 case ReturnType.FORM_1120S:
-                    return Intuit.Dalvevik.Quaroria.Kernel.Config.TemplateIdConfig.TemplateId1120S;
+                    return TemplateIdConfig.TemplateId1120S;
                 default:
-                    return Intuit.Dalvevik.Quaroria.Kernel.Config.TemplateIdConfig.TemplateId1065;
+                    return TemplateIdConfig.TemplateId1065;
             }
         }
 

@@ -23,7 +23,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
         {
             // TryResolve may yield null, in which case the connector also stays null; Continue
             // then needs both to be set.
-            myImportSvc = Factory.Ioc.TryResolve<IImportService>();
+            myImportSvc = Ioc.TryResolve<IImportService>();
             if (myImportSvc != null)
             {
                 myQbConnector = myImportSvc.QBConnector;

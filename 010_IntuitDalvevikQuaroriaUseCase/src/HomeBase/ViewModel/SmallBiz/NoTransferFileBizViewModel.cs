@@ -6,6 +6,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
 
     using Intuit.Dalvevik.Map;
     using Intuit.Dalvevik.Map.UI;
+    using Intuit.Dalvevik.Quaroria.UseCase.Commands;
     using System.Diagnostics;
     /// <summary>
     /// Wizard screen for picking a prior-year return file to transfer when none was found

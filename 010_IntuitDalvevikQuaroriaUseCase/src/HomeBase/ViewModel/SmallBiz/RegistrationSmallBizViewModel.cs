@@ -1,6 +1,7 @@
 namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
 {
     using System.Collections.ObjectModel;
+    using Intuit.Dalvevik.Map.UI;
 
     /// <summary>
     /// Holds the business fields of the registration form. Both values start empty, never null.

@@ -64,6 +64,17 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.WPF.Personal
             
         }
 
+        /// <summary>
+        /// Lists the returns already known, then scans for more: each one found comes back
+        /// through ScanForTaxReturnsHandler, and a null one ends the scan.
+        /// </summary>
+        void WpfTransferFilesUserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            TransferListView.ItemsSource = TaxFileCollection;
+            PopulateTransferableReturnsList();
+            TaxReturnService.Instance.BeginScanForTransferableReturns(ScanForTaxReturnsHandler);
+        }
+
         void WpfTransferFilesUserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             // The scan for transferable returns is stopped when the control unloads, so no more

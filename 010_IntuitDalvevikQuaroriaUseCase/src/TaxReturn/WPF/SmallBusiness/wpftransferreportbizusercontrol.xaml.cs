@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Printing;
 using Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel;
-using Intuit.Dalvevik.Quaroria.Persistence.DataBuilder.Alert;
 
 namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.WPF.SmallBusiness
 {
