@@ -9,6 +9,7 @@ using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.Core.JSONSerializer;
 using Intuit.Dalvevik.Quaroria.Fuego.Stubs;
 using Intuit.Dalvevik.Quaroria.WinFlowController;
+using Intuit.Dalvevik.Tests;
 using Xunit;
 
 namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Tests

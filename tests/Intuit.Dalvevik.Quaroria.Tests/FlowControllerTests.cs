@@ -3,6 +3,7 @@ using System.IO;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.FlowController;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;
 using Intuit.Dalvevik.Quaroria.WinFlowController;
+using Intuit.Dalvevik.Tests;
 using Xunit;
 
 namespace Intuit.Dalvevik.Quaroria.Tests

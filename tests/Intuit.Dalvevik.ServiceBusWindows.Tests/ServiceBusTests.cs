@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading;
 using Intuit.Dalvevik.ServiceBusWindows.Exceptions;
 using Newtonsoft.Json.Linq;
+using Intuit.Dalvevik.Tests;
 using Xunit;
 
 namespace Intuit.Dalvevik.ServiceBusWindows.Tests

@@ -2,7 +2,7 @@ using System;
 using Microsoft.ClearScript.V8;
 using Xunit;
 
-namespace Intuit.Dalvevik.ServiceBusWindows.Tests
+namespace Intuit.Dalvevik.Tests
 {
     /// <summary>
     /// A test that needs V8: skipped, with the reason, where ClearScript's native V8 cannot load
