@@ -52,8 +52,6 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Help
                 myWorkspace.UnregisterWorkspaceControlRemoved(DisposeControl);
                 myWorkspace = null;
             }
-            // The control is disposed but the field is not cleared. Dispose(bool) later disposes
-            // it again and sets it to null.
             DisposeControl(myUserControl, new EventArgs());
         }
 
@@ -64,6 +62,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Help
             if (myUserControl != null && myUserControl == sender)
             {
                 myUserControl.Dispose();
+                myUserControl = null;
             }
         }
 
