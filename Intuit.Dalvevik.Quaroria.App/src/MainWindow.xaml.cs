@@ -63,7 +63,10 @@ namespace Intuit.Dalvevik.Quaroria.App
             myHomeBase = new HomeBaseUseCaseController();
             myHomeBase.Start(homeBasePanel);
             myInterview = new InterviewUseCaseController();
+            myInterview.SwitchToInterview += (sender, e) => OnSwitchActiveMode(sender, new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.TaxReturn));
             myForms = new FormsUseCaseController();
+            // The calculator pastes into the form in front through the command targets.
+            CommandTargetManager.Register(myForms);
             myHelp = new HelpUseCaseController();
             myHelp.Start(this);
             myFeedback = new FeedbackUseCaseController();
@@ -183,6 +186,30 @@ namespace Intuit.Dalvevik.Quaroria.App
         private void FormErrors_Click(object sender, RoutedEventArgs e)
         {
             myForms.IsFormErrorViewVisible = formErrorsItem.IsChecked;
+        }
+
+        /// <summary>
+        /// Each filing item is enabled as the interview controller decides for its command (through
+        /// a menu-item proxy, whose Enabled is copied to the item).
+        /// </summary>
+        private void Filing_SubmenuOpened(object sender, RoutedEventArgs e)
+        {
+            foreach (System.Windows.Controls.MenuItem item in filingMenu.Items)
+            {
+                IMenuItem state = new Map.UI.WinForm.ToolStripMenuItemProxy(new System.Windows.Forms.ToolStripMenuItem());
+                myInterview.CanExecuteFilingCommand((string)item.Tag, state);
+                item.IsEnabled = state.Enabled;
+            }
+        }
+
+        private void Filing_Click(object sender, RoutedEventArgs e)
+        {
+            CommandTargetManager.Execute((string)((System.Windows.Controls.MenuItem)sender).Tag, EventArgs.Empty);
+        }
+
+        private void Calculator_Click(object sender, RoutedEventArgs e)
+        {
+            myForms.ShowCalculator(null);
         }
 
         private void Help_Click(object sender, RoutedEventArgs e)

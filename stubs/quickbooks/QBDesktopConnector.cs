@@ -1,5 +1,6 @@
 // Stands in for the QuickBooks desktop connector: a company file is read as text lines
 // "CompanyName=...", "TaxForm=..."; GetCompanies lists the *.QBW files of the company folder.
+// A sample company file ships in sample/ and is copied to QuickBooks/ beside the assemblies.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -370,7 +370,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
                 if (copy != null)
                 {
                     group.Containers.Remove(copy);
-                    foreach (string key in project.Values.Keys.Where(k => k.StartsWith(copy.Address + ":", StringComparison.Ordinal)).ToList())
+                    foreach (string key in project.Values.Keys.Where(k => k.StartsWith(copy.Address + ":", StringComparison.Ordinal) || k.StartsWith(Forms.RenderModel.FormModel.CopyKey(copy.Address) + ":", StringComparison.Ordinal)).ToList())
                     {
                         project.Values.Remove(key);
                     }
@@ -507,7 +507,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         private static ContainerCopy AddCopy(Project project, ContainerCopyList group, XElement form)
         {
             string formId = (string)form.Attribute("id");
-            int number = group.Containers.Count(c => c.TemplateId == formId) + 1;
+            int number = group.Containers.Where(c => c.TemplateId == formId).Select(c => int.Parse(c.Address.Substring(c.Address.LastIndexOf('/') + 1))).DefaultIfEmpty(0).Max() + 1;
             ContainerCopy copy = new ContainerCopy
             {
                 TemplateId = formId,

@@ -122,6 +122,11 @@ namespace Intuit.Dalvevik.ServiceBusWindows.Tests
                 Assert.Equal("syncGET", raised.ScriptMethod);
 
                 Assert.Contains("asked to fail", (string)Data(Await(id => ServiceBus.AsyncGet(endPoint, "{}", "/fail", id))));
+                // The event is raised on the queue's thread right after the error answer.
+                for (int i = 0; i < 500 && raised.ScriptMethod != "asyncGET"; i++)
+                {
+                    Thread.Sleep(10);
+                }
                 Assert.Equal("asyncGET", raised.ScriptMethod);
             }
             finally

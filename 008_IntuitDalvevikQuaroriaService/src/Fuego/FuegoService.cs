@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.FlowController;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.Core.JSONSerializer;
@@ -21,6 +22,16 @@ namespace Intuit.Dalvevik.Quaroria.Service.Fuego
         {
             return File.Exists(Path.Combine(FuegoFolder, "flowjo.js"));
         }
+
+        ///<summary>Gets the topics the interview offers: one per flow definition (flows/&lt;topic&gt;.json).</summary>
+        public static IList<string> Topics
+        {
+            get
+            {
+                string flows = Path.Combine(FuegoFolder, "flows");
+                return Directory.Exists(flows) ? Directory.GetFiles(flows, "*.json").Select(Path.GetFileNameWithoutExtension).OrderBy(t => t).ToList() : new List<string>();
+            }
+        }
     }
 
     ///<summary>
@@ -30,6 +41,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.Fuego
     {
         ///<summary>Starts the player for the active return.</summary>
         void Initialize();
+
+        ///<summary>Plays a topic; returns the control the player paints its screens in.</summary>
+        object Play(string topic);
 
         ///<summary>Saves the answers of the player.</summary>
         void Save();

@@ -433,7 +433,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             ITaxDataModelService tdmService = Factory.Ioc.Resolve<ITaxDataModelService>();
             if (tdmService != null && tdmService.ActiveTaxReturnProject != null)
             {
-                IPDFAttachments pdfAttachmentService = Factory.Ioc.Resolve<IPDFAttachments>();
+                IPDFAttachments pdfAttachmentService = Factory.Ioc.TryResolve<IPDFAttachments>();
                 if (pdfAttachmentService != null)
                 {
                     return pdfAttachmentService.HasAttachment();
@@ -491,15 +491,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                 }
                 else if (groupTemplateList.Count > 1)
                 {
-                    //Present the return template dialog list
-                    Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxDataModel.SelectGroupTemplateDialog newTaxReturnDialog = new Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxDataModel.SelectGroupTemplateDialog(presenter);
-                    IDialogPrompt prompt = new WpfDialogPromptProxy(newTaxReturnDialog);
-                    UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Quaroria.UseCase.Commands.DialogPrompt", prompt, new EventArgs());
-
-                    if (newTaxReturnDialog.ViewModel != null && newTaxReturnDialog.ViewModel.hasValidSelectedGroupTemplate)
-                    {
-                        e.TaxReturnTemplate = newTaxReturnDialog.ViewModel.SelectedGroupTemplateId;
-                    }
+                    e.TaxReturnTemplate = this.SelectGroupTemplate(presenter);
                 }
 
                 //check if it's been selected, else cancel progress
@@ -581,6 +573,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                     TaxReturnCreatedEventArgs returnEventArgs = new TaxReturnCreatedEventArgs(this.ActiveTaxReturn, DisplayTaxReturnMode.View, oldTaxReturn, e.Mode, context.GroupTemplateId, e.TransferFilename);
 
                     this.TaxReturnCreated(this, returnEventArgs);
+                    UseCaseMeditor.EventMediator.Publish(UseCaseEvents.TaxReturnProjectCreated, this, returnEventArgs);
                 }
 
                 // Flush out tax return from memory
@@ -643,6 +636,24 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
             this.CloseProgress();
             return false;
+        }
+
+        /// <summary>
+        /// Presents the return template dialog list; null when nothing valid was picked. (A
+        /// method of its own, so the plain New path never names the WPF dialog.)
+        /// </summary>
+        private string SelectGroupTemplate(TaxReturnPresenter presenter)
+        {
+            Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxDataModel.SelectGroupTemplateDialog newTaxReturnDialog = new Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxDataModel.SelectGroupTemplateDialog(presenter);
+            IDialogPrompt prompt = new WpfDialogPromptProxy(newTaxReturnDialog);
+            UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Quaroria.UseCase.Commands.DialogPrompt", prompt, new EventArgs());
+
+            if (newTaxReturnDialog.ViewModel != null && newTaxReturnDialog.ViewModel.hasValidSelectedGroupTemplate)
+            {
+                return newTaxReturnDialog.ViewModel.SelectedGroupTemplateId;
+            }
+
+            return null;
         }
 
         internal static string DefaultDirectory
@@ -824,7 +835,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                 return false;
             }
 
-            ClearAuthorizationTokens(args.IsTaxMLReturn);
+            ClearAuthorizationTokens(args != null && args.IsTaxMLReturn);
                         
             TaxReturnProject oldTaxReturn = this.ActiveTaxReturn;
 
@@ -1828,7 +1839,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                             int prepTime = 0;
                             int.TryParse(tdmService.GetFormFieldValue("FEFHDSUM", "PREPTIME", 0), out prepTime);
 
-                            int time = TimeSpan.FromMilliseconds(timeWasted + TaxReturnUseCaseController.ResidualMilliSeconds).Minutes;
+                            int time = (int)TimeSpan.FromMilliseconds(timeWasted + TaxReturnUseCaseController.ResidualMilliSeconds).TotalMinutes;
                             prepTime += time;
                             // The value is stored zero-padded to six digits, so 42 becomes
                             // "000042". If parsing fails, prepTime stays 0 and the stored value
@@ -2517,7 +2528,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             // Clear all exported files
             SaveToPdfPrompt.CleanPreviewFiles();
 
-            this.ClearAuthorizationTokens(closeArgs.IsTaxMLReturn);
+            this.ClearAuthorizationTokens(closeArgs != null && closeArgs.IsTaxMLReturn);
 
             TaxContainerAuthenticationManager.Instance.ResetTaxContainerAuthenticationProperties();
             
@@ -2782,9 +2793,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                     alertEventArgs.Buttons = MessageBoxButtons.OK;
                     // 10522 when a locking program was named, otherwise 10366.
                     alertEventArgs.LegacyError = !string.IsNullOrEmpty(lockedFileMessage) ? 10522 : 10366;
-                    AlertDialog alertDialog = new AlertDialog(alertEventArgs);
-                    IDialogPrompt prompt = new WpfDialogPromptProxy(alertDialog);
-                    UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Quaroria.UseCase.Commands.AlertPrompt", prompt, alertEventArgs);
+                    this.ShowLockedFileAlert(alertEventArgs);
                 }
 
                 if (!string.IsNullOrEmpty(problemReportMessage))
@@ -2794,6 +2803,17 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             }
 
             return lockedFileProblem;
+        }
+
+        /// <summary>
+        /// Shows the locked-file alert in the WPF alert dialog (a method of its own, so the plain
+        /// lock check never names the dialog).
+        /// </summary>
+        private void ShowLockedFileAlert(AlertEventArgs alertEventArgs)
+        {
+            AlertDialog alertDialog = new AlertDialog(alertEventArgs);
+            IDialogPrompt prompt = new WpfDialogPromptProxy(alertDialog);
+            UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Quaroria.UseCase.Commands.AlertPrompt", prompt, alertEventArgs);
         }
 
         internal string GetLockedFileMessage(List<Process> lockList)
@@ -2842,6 +2862,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                 UseCaseMeditor.CommandMediator.Unsubscribe("Intuit.Dalvevik.Quaroria.UseCase.Commands.CloseTaxReturn", this.TaxReturnClosingHandler);
                 UseCaseMeditor.CommandMediator.Unsubscribe("Intuit.Dalvevik.Quaroria.UseCase.Commands.TaxReturnClosed", this.CloseTaxReturnHandler);
                 UseCaseMeditor.CommandMediator.Unsubscribe("Intuit.Dalvevik.Quaroria.UseCase.Commands.PrintTaxReturn", this.PrintTaxReturnHandler);
+                UseCaseMeditor.CommandMediator.Unsubscribe("Intuit.Dalvevik.Quaroria.UseCase.Commands.SaveTaxReturnPDF", this.SaveTaxReturnPDFHandler);
+                UseCaseMeditor.CommandMediator.Unsubscribe("Intuit.Dalvevik.Quaroria.UseCase.Commands.SaveSanitizedTaxReturn", this.SaveSanitizedTaxReturnHandler);
 
                 Kernel.ServiceMediator.CommandMediator.Unsubscribe("Intuit.Dalvevik.Quaroria.Kernel.ServiceCommands.OpenTaxReturnDocument", this.OpenTaxReturnDocumentHandler);
                 Kernel.ServiceMediator.CommandMediator.Unsubscribe("Intuit.Dalvevik.Quaroria.Kernel.ServiceCommands.CloseCurrentTaxReturn", this.CloseCurrentTaxReturnHandler);

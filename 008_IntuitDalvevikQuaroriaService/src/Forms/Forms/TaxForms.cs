@@ -63,7 +63,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms
         public void DebugMenuFillAllFields(bool uniqueLetters, string formAddress)
         {
             ITaxDataModelService service = TaxDataModelService.Instance;
-            string formId = FormModel.FormId(formAddress);
+            string formId = FormModel.CopyKey(formAddress);
             IList<string> fields = new FormModel().GetFields(formAddress);
             Dictionary<string, string> values = new Dictionary<string, string>();
             for (int i = 0; i < fields.Count; i++)

@@ -31,7 +31,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.RenderModel
 
     ///<summary>
     /// The forms of a copy as the engine holds them: its fields are the values stored under its
-    /// form id (field indexes count the fields in key order).
+    /// copy key (field indexes count the fields in key order); a field left empty is in error.
     ///</summary>
     public class FormModel : IFormRenderModel, IFormInteractionModel
     {
@@ -42,17 +42,23 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.RenderModel
             return parts.Length >= 2 ? parts[parts.Length - 2] : formAddress;
         }
 
+        ///<summary>The form id the engine keeps a copy's values under: "form", then "form#1" for the second copy, ...</summary>
+        public static string CopyKey(string formAddress)
+        {
+            int number;
+            string[] parts = (formAddress ?? string.Empty).Split('/');
+            return parts.Length >= 2 && int.TryParse(parts[parts.Length - 1], out number) && number > 1 ? FormId(formAddress) + "#" + (number - 1) : FormId(formAddress);
+        }
+
         public IList<string> GetFields(string formAddress)
         {
-            ITaxDataModelService service = TaxDataModelService.Instance;
-            if (service.ActiveTaxReturnProject == null)
-            {
-                return new List<string>();
-            }
+            return GetValues(formAddress).Keys.ToList();
+        }
 
-            string prefix = FormId(formAddress) + ":";
-            return service.GetFieldValues(new TaxReturnProjectContext(service.ActiveTaxReturnProject)).Keys
-                .Where(k => k.StartsWith(prefix, StringComparison.Ordinal)).Select(k => k.Substring(prefix.Length)).OrderBy(k => k, StringComparer.Ordinal).ToList();
+        ///<summary>Lists the indexes of the fields in error (left empty).</summary>
+        public IList<int> GetErrorFields(string formAddress)
+        {
+            return GetValues(formAddress).Values.Select((value, index) => string.IsNullOrWhiteSpace(value) ? index : -1).Where(i => i >= 0).ToList();
         }
 
         public string GetHelpAddress(string formAddress)
@@ -62,24 +68,44 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.RenderModel
 
         public FieldDescriptor GetFieldInDirection(string formAddress, FieldDescriptor current, int direction, bool errorsOnly, bool wrap)
         {
-            int count = errorsOnly ? 0 : GetFields(formAddress).Count;
-            if (count == 0)
+            IList<int> fields = errorsOnly ? GetErrorFields(formAddress) : Enumerable.Range(0, GetFields(formAddress).Count).ToList();
+            if (fields.Count == 0)
             {
                 return null;
             }
 
-            int index = (current != null ? current.FieldIndex : -1) + (direction == 0 ? 1 : -1);
-            if (index < 0 || index >= count)
+            int at = current != null ? current.FieldIndex : -1;
+            int index = direction == 0 ? fields.Where(i => i > at).DefaultIfEmpty(-1).First() : fields.Where(i => i < at).DefaultIfEmpty(-1).Last();
+            if (index < 0)
             {
                 if (!wrap)
                 {
                     return null;
                 }
 
-                index = (index + count) % count;
+                index = direction == 0 ? fields.First() : fields.Last();
             }
 
             return new FieldDescriptor { FormAddress = formAddress, FieldIndex = index, ElementIndex = 0 };
+        }
+
+        private static SortedDictionary<string, string> GetValues(string formAddress)
+        {
+            SortedDictionary<string, string> values = new SortedDictionary<string, string>(StringComparer.Ordinal);
+            ITaxDataModelService service = TaxDataModelService.Instance;
+            if (service.ActiveTaxReturnProject != null)
+            {
+                string prefix = CopyKey(formAddress) + ":";
+                foreach (KeyValuePair<string, string> value in service.GetFieldValues(new TaxReturnProjectContext(service.ActiveTaxReturnProject)))
+                {
+                    if (value.Key.StartsWith(prefix, StringComparison.Ordinal))
+                    {
+                        values[value.Key.Substring(prefix.Length)] = value.Value;
+                    }
+                }
+            }
+
+            return values;
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Intuit.Dalvevik.Map.Factory;
+using Intuit.Dalvevik.Quaroria.Service.Fuego;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Interview
 {
@@ -43,6 +45,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
         public event EventHandler ShowMoreInfoHelp = delegate { };
         public event EventHandler SwitchToInterview = delegate { };
         public event EventHandler GoToFormsMode = delegate { };
+        public event EventHandler ContentChanged = delegate { };
 
         ///<summary>Gets or sets a value indicating whether keyword search is offered.</summary>
         public bool EnableSearch { get; set; }
@@ -68,6 +71,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
             get { return myScreens; }
         }
 
+        ///<summary>Gets the screen the interview shows: the player's control of the topic played, null before one.</summary>
+        public object Content { get; private set; }
+
         ///<summary>Gets the result code the last user control ended with.</summary>
         public int LastResultCode { get; private set; }
 
@@ -77,6 +83,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
             IsRunning = true;
             IsSuspended = false;
             myScreens.Clear();
+            SetContent(null);
         }
 
         public void SuspendEasyStep()
@@ -94,6 +101,29 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
             IsRunning = false;
             IsSuspended = false;
             myScreens.Clear();
+            SetContent(null);
+        }
+
+        ///<summary>
+        /// Plays a topic in the interview player (the registered IFuegoService) and shows the
+        /// player's control; nothing is played while no player is registered.
+        ///</summary>
+        public void PlayTopic(string topic)
+        {
+            IFuegoService fuegoService = Ioc.TryResolve<IFuegoService>();
+            if (fuegoService == null)
+            {
+                return;
+            }
+
+            SetContent(fuegoService.Play(topic));
+            Show(topic);
+        }
+
+        ///<summary>Leaves the interview for the forms.</summary>
+        public void GoToForms()
+        {
+            GoToFormsMode(this, EventArgs.Empty);
         }
 
         public void ShowTopicList()
@@ -119,6 +149,12 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
         public void SetUserControlResultCode(int resultCode)
         {
             LastResultCode = resultCode;
+        }
+
+        private void SetContent(object content)
+        {
+            Content = content;
+            ContentChanged(this, EventArgs.Empty);
         }
 
         private void Show(string screen)

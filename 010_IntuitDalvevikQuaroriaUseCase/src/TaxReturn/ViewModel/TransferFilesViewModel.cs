@@ -700,9 +700,9 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
                     // Rather target characters that are NOT in the first 128 characters of the Ansi byte stream.
 
                     int maxAnsiCharValue = 128;
-                    // Any path character above 128 stops the transfer with an alert before reading
-                    // starts.
-                    if (file.ToCharArray().Any(c => c > maxAnsiCharValue))
+                    // Any path character outside the first 128 stops the transfer with an alert
+                    // before reading starts.
+                    if (file.ToCharArray().Any(c => c >= maxAnsiCharValue))
                     {
                         string message = string.Format(UserPrompts.TransferFailedPathContainsBadCharacters, file);
                         AlertEventArgs args = new AlertEventArgs(message, MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -796,7 +796,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
                     {
                         Dictionary<string, string> returnUserDimensions = new Dictionary<string, string>();
 
-                        UseCaseMeditor.EventMediator.Publish("Intuit.Dalvevik.Map.MetricsEvent", this, new MetricsAggregatorEventArgs("PY_ ReturnUser", returnUserDimensions));
+                        UseCaseMeditor.EventMediator.Publish("Intuit.Dalvevik.Map.MetricsEvent", this, new MetricsAggregatorEventArgs("PY_ReturnUser", returnUserDimensions));
                     }
                 }
             }
@@ -836,7 +836,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
             try
             {
                 IFileProtectionService fileProtectionService = FileProtectionService.Instance;
-                if (fileProtectionService.Authenticate(transferFile, credentials) == AuthenticationResultCode.Fail)
+                if (fileProtectionService.Authenticate(transferFile, credentials) == AuthenticationResultCode.RequiresUserAttention)
                 {
                     PromptForCredentialsViewModel vm = new PromptForCredentialsViewModel(transferFile, credentials);
                     PromptForCredentialsView dialog = new PromptForCredentialsView(vm);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using Intuit.Dalvevik.Quaroria.Service.Forms.RenderModel;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel
@@ -65,16 +66,44 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel
             OnPropertyChanged("ActiveCopy");
         }
 
+        public event EventHandler AddFormRequested = delegate { };
+
         ///<summary>Opens the dialog that adds a form (its list is the catalogue's forms).</summary>
         public void ShowAddFormDialog()
+        {
+            AddFormRequested(this, EventArgs.Empty);
+        }
+
+        ///<summary>Asks for the form errors to be shown or hidden.</summary>
+        public void ToggleFormErrors()
         {
             ShowFormErrors(this, EventArgs.Empty);
         }
 
-        ///<summary>Finds the next (or previous) copy after the current one that has errors; none are kept by the engine stand-in.</summary>
+        ///<summary>
+        /// Finds the next (or previous) copy of the return after the current one that has errors,
+        /// going round the end when wrap; the descriptor stands before its first (after its last)
+        /// field. Null when no other copy has errors.
+        ///</summary>
         public FieldDescriptor FindNextCopyWithErrors(FieldDescriptor current, bool wrap, bool forward)
         {
-            return null;
+            ForceRefresh();
+            List<string> copies = Forms.Select(c => c.Address).ToList();
+            if (!forward)
+            {
+                copies.Reverse();
+            }
+
+            int at = copies.IndexOf(current != null ? current.FormAddress : null);
+            IEnumerable<string> order = copies.Skip(at + 1);
+            if (wrap)
+            {
+                order = order.Concat(copies.Take(Math.Max(at, 0)));
+            }
+
+            FormModel model = new FormModel();
+            string next = order.FirstOrDefault(a => model.GetErrorFields(a).Count > 0);
+            return next == null ? null : new FieldDescriptor { FormAddress = next, FieldIndex = forward ? -1 : int.MaxValue };
         }
     }
 
@@ -97,6 +126,11 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel
             set
             {
                 myIsExpanded = value;
+                if (value)
+                {
+                    ForceRefresh();
+                }
+
                 OnPropertyChanged("IsExpanded");
             }
         }
@@ -111,12 +145,23 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel
             }
         }
 
-        ///<summary>Reads the errors again: the fields marked in error among the ones the user went through.</summary>
+        ///<summary>Reads the errors again: the fields in error of every copy of the return.</summary>
         public void ForceRefresh()
         {
-            if (mySelectedFormField != null && mySelectedFormField.IsInError && !Errors.Any(e => e.CopyAddress == mySelectedFormField.CopyAddress && e.FieldIndex == mySelectedFormField.FieldIndex))
+            Errors.Clear();
+            ITaxDataModelService service = TaxDataModelService.Instance;
+            if (service.ActiveTaxReturnProject == null)
             {
-                Errors.Add(mySelectedFormField);
+                return;
+            }
+
+            FormModel model = new FormModel();
+            foreach (ContainerCopy copy in service.EnumerateContainerCopies(new EnumerateContainerCopiesContext(service.ActiveTaxReturnProject)).SelectMany(g => g.Containers))
+            {
+                foreach (int field in model.GetErrorFields(copy.Address))
+                {
+                    Errors.Add(new ValueAddress { CopyAddress = copy.Address, FieldIndex = field, IsInError = true });
+                }
             }
         }
 

@@ -5,6 +5,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Intuit.Dalvevik.Map.Mediator;
+using Intuit.Dalvevik.Map.UI;
+using Intuit.Dalvevik.Map.UI.Wpf;
+using Intuit.Dalvevik.Quaroria.Kernel;
 using Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel;
 using Intuit.Dalvevik.Quaroria.Service.Forms.RenderModel;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
@@ -35,7 +38,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
     ///<summary>
     /// A form copy: one row per field, label and value; a changed value goes to the engine.
     ///</summary>
-    public class WpfFormView : UserControl, IDisposable
+    public class WpfFormView : UserControl, IDisposable, ICommandTarget
     {
         private readonly string myFormAddress;
         private readonly IFormRenderModel myRenderModel;
@@ -108,7 +111,19 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
         public bool CanExecute(string messageKey)
         {
             string command = Command(messageKey);
-            return command == "CloseForm" || command == "RemoveForm" || command == "PrintForm" || command == "Itemize" || (command == "NextFormError" || command == "PreviousFormError");
+            return command == "CloseForm" || command == "RemoveForm" || command == "PrintForm" || command == "Itemize" || (command == "NextFormError" || command == "PreviousFormError")
+                || (command == "CalculatorPaste" && ActiveField >= 0 && ActiveField < myBoxes.Count);
+        }
+
+        public bool CanExecute(string messageKey, EventArgs args)
+        {
+            return CanExecute(messageKey);
+        }
+
+        public bool Execute(string messageKey, EventArgs args)
+        {
+            Execute(messageKey);
+            return true;
         }
 
         public void Execute(string messageKey)
@@ -133,6 +148,11 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
                 case "PreviousFormError":
                     RequestPreviousFormError(this, Args(ActiveField));
                     break;
+                case "CalculatorPaste":
+                    // The forms controller has put the calculator's value on the clipboard.
+                    myBoxes[ActiveField].Text = Clipboard.GetText();
+                    myBoxes[ActiveField].Focus();
+                    break;
             }
         }
 
@@ -155,7 +175,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
         private void Fill()
         {
             ITaxDataModelService service = TaxDataModelService.Instance;
-            string formId = FormModel.FormId(myFormAddress);
+            string formId = FormModel.CopyKey(myFormAddress);
             IList<string> fields = myRenderModel.GetFields(myFormAddress);
             for (int i = 0; i < fields.Count; i++)
             {
@@ -164,7 +184,13 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
                 int element;
                 int.TryParse(parts.Length > 1 ? parts[1] : "0", out element);
                 TextBox box = new TextBox { Text = service.GetFormFieldValue(formId, parts[0], element), MinWidth = 200 };
-                box.GotFocus += (s, e) => { ActiveField = index; RequestNextFormField(this, Args(index)); };
+                box.GotFocus += (s, e) =>
+                {
+                    ActiveField = index;
+                    FormsDisplayEventArgs args = Args(index);
+                    args.IsInError = string.IsNullOrWhiteSpace(box.Text);
+                    RequestNextFormField(this, args);
+                };
                 box.LostFocus += (s, e) => service.SetFormFieldValue(formId, parts[0], element, box.Text);
                 myBoxes.Add(box);
                 DockPanel row = new DockPanel();
@@ -176,7 +202,8 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
     }
 
     ///<summary>
-    /// The list of the forms of the return; a double-click shows one.
+    /// The list of the forms of the return; a double-click shows one. Above it: add a form, show
+    /// the form errors, and back to the interview.
     ///</summary>
     public class OpenFormsView : UserControl
     {
@@ -193,8 +220,42 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
                     ViewModel.RequestShowForm(copy.Address, copy.ShortName);
                 }
             };
-            Content = list;
+            StackPanel buttons = new StackPanel();
+            Button add = new Button { Content = "Add a form" };
+            add.Click += (s, e) => ViewModel.ShowAddFormDialog();
+            Button errors = new Button { Content = "Form errors" };
+            errors.Click += (s, e) => ViewModel.ToggleFormErrors();
+            Button interview = new Button { Content = "Back to interview" };
+            interview.Click += (s, e) => ServiceMediator.EventMediator.Publish("Intuit.Dalvevik.Quaroria.UseCase.Commands.SwitchToInterview", this, EventArgs.Empty);
+            buttons.Children.Add(add);
+            buttons.Children.Add(errors);
+            buttons.Children.Add(interview);
+            DockPanel panel = new DockPanel();
+            DockPanel.SetDock(buttons, Dock.Top);
+            panel.Children.Add(buttons);
+            panel.Children.Add(list);
+            Content = panel;
+            ViewModel.AddFormRequested += (s, e) => AddForm();
             ViewModel.ForceRefresh();
+        }
+
+        ///<summary>Asks for a form id through the add-form dialog, then lists and shows the new copy.</summary>
+        private void AddForm()
+        {
+            ITaxDataModelService service = TaxDataModelService.Instance;
+            if (service.ActiveTaxReturnProject == null)
+            {
+                return;
+            }
+
+            AddFormNavigationWindow window = new AddFormNavigationWindow();
+            window.ViewModel.ContainerCopyContext = new CreateContainerCopyContext(service.ActiveTaxReturnProject);
+            window.ViewModel.ShowForm += (s, e) =>
+            {
+                ViewModel.ForceRefresh();
+                ViewModel.RequestShowForm(e.FormCopyAddress, e.DisplayName);
+            };
+            ServiceMediator.CommandMediator.Publish("Intuit.Dalvevik.Quaroria.Kernel.ServiceCommands.DialogPrompt", new WpfDialogPromptProxy(window), EventArgs.Empty);
         }
 
         public OpenFormsViewModel ViewModel { get; private set; }

@@ -2,13 +2,15 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using Intuit.Dalvevik.Quaroria.Service.Fuego;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview.ViewModel;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview.WPF.SideBar;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview.WPF
 {
     ///<summary>
-    /// The interview screen: the side bar (named "sideBar") beside the content of its model.
+    /// The interview screen: the side bar (named "sideBar") beside the content of its model, and
+    /// above them a button per topic of the interview and one that goes to the forms.
     ///</summary>
     public class InterviewViewUC : UserControl
     {
@@ -16,6 +18,20 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview.WPF
         {
             NameScope.SetNameScope(this, new NameScope());
             DockPanel panel = new DockPanel();
+            WrapPanel topics = new WrapPanel();
+            foreach (string topic in FuegoServiceConfig.Topics)
+            {
+                string name = topic;
+                Button play = new Button { Content = name, Margin = new Thickness(2) };
+                play.Click += (s, e) => Model(model => model.PlayTopic(name));
+                topics.Children.Add(play);
+            }
+
+            Button forms = new Button { Content = "Forms", Margin = new Thickness(2) };
+            forms.Click += (s, e) => Model(model => model.GoToForms());
+            topics.Children.Add(forms);
+            DockPanel.SetDock(topics, Dock.Top);
+            panel.Children.Add(topics);
             SideBarUC sideBar = new SideBarUC { DataContext = new SideBarViewModel() };
             RegisterName("sideBar", sideBar);
             DockPanel.SetDock(sideBar, Dock.Left);
@@ -24,6 +40,15 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview.WPF
             content.SetBinding(ContentControl.ContentProperty, new Binding("Content"));
             panel.Children.Add(content);
             Content = panel;
+        }
+
+        private void Model(System.Action<InterviewViewModel> action)
+        {
+            InterviewViewModel model = DataContext as InterviewViewModel;
+            if (model != null)
+            {
+                action(model);
+            }
         }
     }
 }

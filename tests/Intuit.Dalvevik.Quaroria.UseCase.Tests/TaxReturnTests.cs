@@ -1,0 +1,335 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Intuit.Dalvevik.Map;
+using Intuit.Dalvevik.Map.Factory;
+using Intuit.Dalvevik.Map.Logging;
+using Intuit.Dalvevik.Map.ViewModel;
+using Intuit.Dalvevik.Map.UI;
+using Intuit.Dalvevik.Quaroria.App;
+using Intuit.Dalvevik.Quaroria.Service.Authentication;
+using Intuit.Dalvevik.Quaroria.Service.Entitlement;
+using Intuit.Dalvevik.Quaroria.Service.Printer;
+using Intuit.Dalvevik.Quaroria.Service.Registration;
+using Intuit.Dalvevik.Quaroria.Service.Reporter;
+using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
+using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
+using Intuit.Dalvevik.Quaroria.UseCase.TaxReturn;
+using Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel;
+using Xunit;
+
+namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
+{
+    /// <summary>
+    /// The tax-return jobs through the controller as the main window starts it, on the services
+    /// the program registers. Dialogs are answered by a handler in place of the real one, alerts
+    /// through the alert service.
+    /// </summary>
+    public class TaxReturnTests : IDisposable
+    {
+        private const string Commands = "Intuit.Dalvevik.Quaroria.UseCase.Commands.";
+        private static readonly string Folder = Path.Combine(Path.GetTempPath(), "TaxReturnTests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
+        private readonly TaxReturnUseCaseController myController;
+        private readonly List<string> myAlerts = new List<string>();
+        private DialogResult myAlertAnswer = DialogResult.OK;
+        private readonly Func<object, EventArgs, object> myRealDialogPrompt;
+
+        public TaxReturnTests()
+        {
+            Directory.CreateDirectory(Folder);
+            TaxReturnService.Instance.ReturnsListFile = Path.Combine(Folder, "returns.xml");
+            ServiceRegistration.RegisterServices();
+            if (Ioc.TryResolve<IDiagnosticService>() == null)
+            {
+                Ioc.Register<IDiagnosticService, DiagnosticService>(true);
+            }
+            // The save and open file dialogs are answered OK with the name the controller put in.
+            myRealDialogPrompt = (Func<object, EventArgs, object>)Delegate.CreateDelegate(typeof(Func<object, EventArgs, object>),
+                typeof(ServiceRegistration).GetMethod("ShowDialogPrompt", BindingFlags.NonPublic | BindingFlags.Static));
+            UseCaseMeditor.CommandMediator.Unsubscribe(ServiceRegistration.DialogPromptCommand, myRealDialogPrompt);
+            UseCaseMeditor.CommandMediator.Subscribe(ServiceRegistration.DialogPromptCommand, AnswerDialog);
+            AlertService.Instance.RegisterAlertHandler((caption, prompt, buttons, icon, legacy) => { myAlerts.Add(prompt + "|" + legacy); return myAlertAnswer; });
+
+            myController = new TaxReturnUseCaseController();
+            // The interview player behind the Fuego service is WPF.
+            myController.IntializeFuegoServiceDelegate = null;
+            myController.CreateRuntime("runtime");
+        }
+
+        public void Dispose()
+        {
+            if (myController.ActiveTaxReturn != null)
+            {
+                Publish("CloseTaxReturn", new TaxReturnClosingEventArgs { CloseWithoutPromptingForSave = true });
+                Publish("TaxReturnClosed", new TaxReturnClosedEventArgs());
+            }
+            myController.Dispose();
+            UseCaseMeditor.CommandMediator.Unsubscribe(ServiceRegistration.DialogPromptCommand, AnswerDialog);
+            ServiceRegistration.SubscribeCommandHandlers();
+            AlertService.Instance.SetDefaultAlertHandler();
+        }
+
+        private static object AnswerDialog(object sender, EventArgs args)
+        {
+            return sender is IDialogPrompt ? (object)DialogResult.OK : null;
+        }
+
+        private static object Publish(string command, EventArgs args)
+        {
+            return UseCaseMeditor.CommandMediator.Publish(Commands + command, null, args);
+        }
+
+        private static string File(string name)
+        {
+            return Path.Combine(Folder, name);
+        }
+
+        private void NewReturnWithValues(string first, string last)
+        {
+            Assert.Equal(true, Publish("NewTaxReturn", new NewTaxReturnEventArgs("US1040PER", TaxReturnMode.New)));
+            TaxDataModelService.Instance.SetFormFieldValue("INFOWKS", "TPFNAME", 0, first);
+            TaxDataModelService.Instance.SetFormFieldValue("INFOWKS", "TPLNAME", 0, last);
+            // The password nag was already offered twice (it is a WPF dialog).
+            TaxContainerPersistenceService.Instance.PswdReminderCount = 2;
+        }
+
+        private object SaveAs(string fileName)
+        {
+            return Publish("SaveTaxReturn", new SaveTaxReturnEventArgs { SaveAs = true, TargetFileName = fileName });
+        }
+
+        [Fact]
+        public void NewReturnIsCreatedFromTheGroupTemplateAndAnnouncedToTheTransfer()
+        {
+            TaxReturnCreatedEventArgs announced = null;
+            EventHandler listener = (s, e) => announced = e as TaxReturnCreatedEventArgs;
+            UseCaseMeditor.EventMediator.Subscribe(UseCaseEvents.TaxReturnProjectCreated, listener);
+            try
+            {
+                object created = Publish("NewTaxReturn", new NewTaxReturnEventArgs("US1040PER", TaxReturnMode.New) { TransferFilename = "Smith.tax2014" });
+                Assert.Equal(true, created);
+            }
+            finally
+            {
+                UseCaseMeditor.EventMediator.Unsubscribe(UseCaseEvents.TaxReturnProjectCreated, listener);
+            }
+
+            TaxReturnProject project = myController.ActiveTaxReturn;
+            Assert.Same(project, TaxDataModelService.Instance.ActiveTaxReturnProject);
+            Assert.Equal("US1040PER", TaxDataModelService.Instance.FederalFormsetId);
+            Assert.Equal("Smith.tax2014", announced.TransferFilename);
+            // The billing stand-in answers unpaid: creating a return buys nothing.
+            Assert.True(EntitlementService.Instance.IsTrial());
+        }
+
+        [Fact]
+        public void NewReturnIsRefusedWhileRegistrationIsRequired()
+        {
+            RegistrationService.Instance.RegistrationForced = true;
+            try
+            {
+                Assert.Equal(false, Publish("NewTaxReturn", new NewTaxReturnEventArgs("US1040PER", TaxReturnMode.New)));
+            }
+            finally
+            {
+                RegistrationService.Instance.RegistrationForced = false;
+            }
+            Assert.Null(myController.ActiveTaxReturn);
+            Assert.Single(myAlerts);
+        }
+
+        [Fact]
+        public void ASavedReturnOpensAgainWithTheSameValuesAndHeadsTheRecentList()
+        {
+            string file = File("Smith.tax2015");
+            NewReturnWithValues("Ann", "Smith \"Jr\", III");
+            Assert.Equal(true, SaveAs(file));
+            Assert.False(myController.IsTaxReturnDirty());
+            IDictionary<string, string> saved = TaxDataModelService.Instance.GetFieldValues(new TaxReturnProjectContext(myController.ActiveTaxReturn));
+
+            Assert.Null(Publish("CloseTaxReturn", new TaxReturnClosingEventArgs()));
+            Publish("TaxReturnClosed", new TaxReturnClosedEventArgs());
+            Assert.Null(myController.ActiveTaxReturn);
+
+            Assert.Equal(true, Publish("OpenTaxReturn", new OpenTaxReturnEventArgs(file)));
+            Assert.Equal(file, myController.ActiveTaxReturn.PersistenceName);
+            Assert.Equal(saved, TaxDataModelService.Instance.GetFieldValues(new TaxReturnProjectContext(myController.ActiveTaxReturn)));
+            Assert.Equal("Smith \"Jr\", III", TaxDataModelService.Instance.GetFormFieldValue("INFOWKS", "TPLNAME", 0));
+            Assert.Equal(file, TaxReturnService.Instance.ExistingReturns[0].FileName);
+            Assert.Empty(myAlerts);
+        }
+
+        /// <summary>
+        /// PREPTIME gets the whole minutes of session time since the last save.
+        /// </summary>
+        [Fact]
+        public void SaveCreditsTheWholeMinutesSinceTheLastSaveToPrepTime()
+        {
+            NewReturnWithValues("Ann", "Smith");
+            FieldInfo residual = typeof(TaxReturnUseCaseController).GetField("ResidualMilliSeconds", BindingFlags.NonPublic | BindingFlags.Static);
+            residual.SetValue(null, 61L * 60000);
+            PerformanceTracking.RestartTimer("Time Spent Without Save");
+            Assert.Equal(true, SaveAs(File("Prep.tax2015")));
+            Assert.Equal("000061", TaxDataModelService.Instance.GetFormFieldValue("FEFHDSUM", "PREPTIME", 0));
+        }
+
+        [Fact]
+        public void SaveToAMissingOrReadOnlyFolderReportsTheMappedError()
+        {
+            NewReturnWithValues("Ann", "Smith");
+            Assert.Equal(false, SaveAs(Path.Combine(Folder, "missing", "a.tax2015")));
+            Assert.Equal(false, SaveAs("/sys/a.tax2015"));
+            Assert.Equal(new[] { UserPrompts.TaxContainerSaveDirectoryNotFoundMessage + "|567810", UserPrompts.SaveReadOnlyFile + "|567812" }, myAlerts);
+            Assert.True(myController.IsTaxReturnDirty());
+        }
+
+        [Fact]
+        public void ADamagedFileReportsTheContainerErrorByItsName()
+        {
+            foreach (string name in new[] { "damaged.tax2015", "._damaged.tax2015", "damaged.txt" })
+            {
+                System.IO.File.WriteAllText(File(name), "not a tax file");
+                Assert.Equal(false, Publish("OpenTaxReturn", new OpenTaxReturnEventArgs(File(name))));
+            }
+            Assert.Equal(new[]
+            {
+                UserPrompts.CorruptTaxContainerOpenBackupFile + "|102345",
+                UserPrompts.TaxContainerOpenInvalidMACResourceFile + "|102349",
+                UserPrompts.CorruptTaxContainerOpenBackupFile + "|102346",
+            }, myAlerts);
+            Assert.Null(myController.ActiveTaxReturn);
+        }
+
+        /// <summary>
+        /// The controller's password prompt is a WPF dialog (read): the container asks for it
+        /// with RequiresUserAttention, and a wrong one fails.
+        /// </summary>
+        [Fact]
+        public void AProtectedFileNeedsItsPassword()
+        {
+            string file = File("Protected.tax2015");
+            NewReturnWithValues("Ann", "Smith");
+            TaxContainerAuthenticationManager.Instance.NewCredentials = new AuthenticationCredentialsData { Password = "s3cret" };
+            Assert.True(TaxContainerPersistenceService.Instance.AddPasswordToTaxContainerReturn(myController.ActiveTaxReturn));
+            Assert.False(TaxContainerPersistenceService.Instance.ShowPasswordDialog());
+            Assert.Equal(true, SaveAs(file));
+
+            Assert.Equal(AuthenticationResultCode.RequiresUserAttention, FileProtectionService.Instance.Authenticate(file, null));
+            Assert.Equal(AuthenticationResultCode.Fail, FileProtectionService.Instance.Authenticate(file, new AuthenticationCredentialsData { Password = "wrong" }));
+            Assert.Equal("Ann", TaxContainerPersistenceService.Instance.ReadFieldValues(file, new AuthenticationCredentialsData { Password = "s3cret" })["INFOWKS:TPFNAME:0"]);
+        }
+
+        [Fact]
+        public void CloseOfAChangedReturnAsksToSaveAndCancelKeepsItOpen()
+        {
+            NewReturnWithValues("Ann", "Smith");
+            myAlertAnswer = DialogResult.Cancel;
+            Assert.Equal(false, Publish("CloseTaxReturn", new TaxReturnClosingEventArgs()));
+            Assert.NotNull(myController.ActiveTaxReturn);
+
+            myAlertAnswer = DialogResult.No;
+            Assert.Null(Publish("CloseTaxReturn", new TaxReturnClosingEventArgs()));
+            Assert.Null(Publish("TaxReturnClosed", null));
+            Assert.Null(myController.ActiveTaxReturn);
+            Assert.Null(TaxDataModelService.Instance.ActiveTaxReturnProject);
+            Assert.Equal(new[] { UserPrompts.SaveFile + "|0", UserPrompts.SaveFile + "|0" }, myAlerts);
+        }
+
+        private class MenuItem : IMenuItem
+        {
+            public List<IMenuItem> Items = new List<IMenuItem>();
+            public bool Enabled { get; set; } = true;
+            public object Tag { get; set; }
+            public string Text { get; set; }
+            public int MergeIndex { get; set; } = 3;
+            public IMenuItem NewMenuItem() { return new MenuItem(); }
+            public void InsertMenuItem(int mergeIndex, IMenuItem item) { Items.Add(item); }
+            public void RemoveSiblings(int mergeIndex) { Items.Clear(); }
+            public void RegisterClick(EventHandler handler) { }
+        }
+
+        [Fact]
+        public void DeleteDropsTheFileFromTheRecentListAndTheDisk()
+        {
+            string file = File("Gone.tax2015");
+            NewReturnWithValues("Ann", "Smith");
+            Assert.Equal(true, SaveAs(file));
+            MenuItem recent = new MenuItem();
+            myController.UpdateRecentFilesMenuItem(recent, false);
+            Assert.Equal("&1 Gone", recent.Items[0].Text);
+            Assert.Equal(file, recent.Items[0].Tag);
+
+            Assert.Equal(true, Publish("DeleteTaxReturn", new DeleteTaxReturnEventArgs(file, "US1040PER", true)));
+            Assert.False(System.IO.File.Exists(file));
+            myController.UpdateRecentFilesMenuItem(recent, false);
+            Assert.DoesNotContain(recent.Items, i => file.Equals(i.Tag));
+        }
+
+        [Fact]
+        public void PrintAndPdfGoThroughThePrintManagerWithTheReturnsValues()
+        {
+            NewReturnWithValues("Ann", "Smith");
+            string pdf = File("Smith.pdf");
+            SaveToPdfPrompt.TargetFile = pdf;
+            try
+            {
+                int jobs = Directory.Exists(PrintManager.SpoolFolder) ? Directory.GetFiles(PrintManager.SpoolFolder).Length : 0;
+                Assert.Equal(true, Publish("PrintTaxReturn", EventArgs.Empty));
+                Assert.Equal(jobs + 1, Directory.GetFiles(PrintManager.SpoolFolder).Length);
+                Assert.Equal(true, Publish("SaveTaxReturnPDF", EventArgs.Empty));
+            }
+            finally
+            {
+                SaveToPdfPrompt.TargetFile = null;
+            }
+            string content = System.IO.File.ReadAllText(pdf);
+            Assert.StartsWith("%PDF-", content);
+            Assert.Contains("TPFNAME:0 = Ann", content);
+        }
+
+        [Fact]
+        public void TheSanitizedSaveWritesTheOpenReturnBesideTheSavedOnes()
+        {
+            string file = File("Clean.tax2015");
+            NewReturnWithValues("Ann", "Smith");
+            Assert.Equal(true, SaveAs(file));
+            Assert.Equal(true, Publish("SaveSanitizedTaxReturn", new SaveTaxReturnEventArgs { TaxReturn = myController.ActiveTaxReturn }));
+            string sanitized = Folder + "\\" + string.Format(UserPrompts.DefaultSanitizedFileName, "Clean") + ".diag2015";
+            Assert.Contains("INFOWKS:TPLNAME:0=", System.IO.File.ReadAllText(sanitized));
+        }
+
+        /// <summary>
+        /// The transfer screens are WPF (read); the search, the copy and the path check run here.
+        /// </summary>
+        [Fact]
+        public void APriorYearFileIsFoundAndTransferredAndABadPathIsRefused()
+        {
+            string priorYear = Path.Combine(Folder, "prior");
+            Directory.CreateDirectory(priorYear);
+            NewReturnWithValues("Ann", "Prior");
+            Assert.Equal(true, SaveAs(File("Smith.tax2015")));
+            System.IO.File.Copy(File("Smith.tax2015"), Path.Combine(priorYear, "Smith.tax2014"), true);
+            TaxReturnService.Instance.PriorYearFolders.Add(priorYear);
+            try
+            {
+                ReturnInfo found = new TaxReturnPresenter().TransferableReturns.Single(r => r.FileName.StartsWith(priorYear));
+                Assert.Equal("US1040PER", found.TemplateId);
+
+                Assert.Equal(true, Publish("NewTaxReturn", new NewTaxReturnEventArgs("US1040PER", TaxReturnMode.New) { TransferFilename = found.FileName }));
+                Assert.True(TaxReturnPresenter.TransferReturn(found.FileName, null));
+                Assert.Equal("Prior", TaxDataModelService.Instance.GetFormFieldValue("INFOWKS", "TPLNAME", 0));
+                Assert.False(TaxReturnPresenter.TransferReport.IsEmpty());
+
+                new TransferFilesViewModel(default(ViewExecutionContext)).PerformAutoTransfer(Path.Combine(priorYear, "Sm\u0080th.tax2014"), null);
+                Assert.Equal(string.Format(UserPrompts.TransferFailedPathContainsBadCharacters, Path.Combine(priorYear, "Sm\u0080th.tax2014")) + "|0", myAlerts.Single());
+            }
+            finally
+            {
+                TaxReturnService.Instance.PriorYearFolders.Remove(priorYear);
+            }
+        }
+    }
+}
