@@ -32,7 +32,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Tests
 
         private TaxReturnProject NewReturn()
         {
-            TaxReturnProject project = myEngine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(myRuntime) { GroupTemplateId = "US1040PER" });
+            TaxReturnProject project = myEngine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(myRuntime) { GroupTemplateId = "F2015US1040PER" });
             myEngine.ActiveTaxReturnProject = project;
             myEngine.SetFormFieldValue("INFOWKS", "TPFNAME", 0, "Ann, \"Jr\"");
             myEngine.SetFormFieldValue("FEFHDSUM", "PREPTIME", 0, "000042");
@@ -60,7 +60,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Tests
 
             Assert.Equal("Ann, \"Jr\"", myEngine.GetFormFieldValue("INFOWKS", "TPFNAME", 0));
             Assert.Equal("000042", myEngine.GetFormFieldValue("FEFHDSUM", "PREPTIME", 0));
-            Assert.Equal("US1040PER", myEngine.FederalFormsetId);
+            Assert.Equal("F2015US1040PER", myEngine.FederalFormsetId);
             Assert.Equal(file, opened.PersistenceName);
             Assert.Equal(file, new TaxReturnPresenter().GetExistingReturns()[0].FileName);
         }

@@ -25,7 +25,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             ServiceRegistration.RegisterServices();
             engine = Ioc.Resolve<ITaxDataModelService>();
             engine.ActiveRuntime = engine.CreateRuntime(new CreateRuntimeContext());
-            engine.ActiveTaxReturnProject = engine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(engine.ActiveRuntime) { GroupTemplateId = "US1040PER" });
+            engine.ActiveTaxReturnProject = engine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(engine.ActiveRuntime) { GroupTemplateId = "F2015US1040PER" });
         }
 
         private string AddForm(string templateId)
@@ -48,8 +48,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         {
             string first = AddForm("SCHA");
             string second = AddForm("SCHA");
-            Assert.Equal("US1040PER_1/SCHA/1", first);
-            Assert.Equal("US1040PER_1/SCHA/2", second);
+            Assert.Equal("F2015US1040PER_1/SCHA/1", first);
+            Assert.Equal("F2015US1040PER_1/SCHA/2", second);
             Assert.Null(AddForm("NOSUCHFORM"));
 
             var open = new OpenFormsViewModel();
@@ -65,7 +65,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         [Fact]
         public void EachFieldGetsItsOwnItemizationWorksheet()
         {
-            string f1040 = "US1040PER_1/F1040/1";
+            string f1040 = "F2015US1040PER_1/F1040/1";
             var wages = engine.CreateItemization(new ItemizationDisplayEventArgs { FormAddress = f1040, FieldIndex = 0 });
             var interest = engine.CreateItemization(new ItemizationDisplayEventArgs { FormAddress = f1040, FieldIndex = 1 });
             Assert.NotEqual(wages.FormAddress, interest.FormAddress);
@@ -89,8 +89,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         [Fact]
         public void FormErrorsAreTheEmptyFieldsAndNextErrorWalksThemAcrossForms()
         {
-            string info = "US1040PER_1/INFOWKS/1";
-            string f1040 = "US1040PER_1/F1040/1";
+            string info = "F2015US1040PER_1/INFOWKS/1";
+            string f1040 = "F2015US1040PER_1/F1040/1";
             Enter(info, "A", "");
             Enter(info, "B", "x");
             Enter(info, "C", " ");

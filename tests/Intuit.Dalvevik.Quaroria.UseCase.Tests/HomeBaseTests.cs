@@ -2,15 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Intuit.Dalvevik.Map.Factory;
 using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Quaroria.App;
+using Intuit.Dalvevik.Quaroria.Service.Authentication;
 using Intuit.Dalvevik.Quaroria.Service.CloudStore;
 using Intuit.Dalvevik.Quaroria.Service.Import;
 using Intuit.Dalvevik.Quaroria.Service.Import.QuickBooks;
 using Intuit.Dalvevik.Quaroria.Service.Registration;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
+using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
 using Intuit.Dalvevik.Quaroria.UseCase.HomeBase;
 using Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel;
 using Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal;
@@ -87,9 +90,9 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             TaxReturnService.Instance.ReturnsListFile = Path.Combine(myFolder, "returns.xml");
             string older = NewFile("older.tax2015", "");
             string newer = NewFile("newer.tax2015", "");
-            TaxReturnService.Instance.AddReturn(older, "US1040PER");
-            TaxReturnService.Instance.AddReturn(Path.Combine(myFolder, "gone.tax2015"), "US1040PER");
-            TaxReturnService.Instance.AddReturn(newer, "US1040PER");
+            TaxReturnService.Instance.AddReturn(older, "F2015US1040PER");
+            TaxReturnService.Instance.AddReturn(Path.Combine(myFolder, "gone.tax2015"), "F2015US1040PER");
+            TaxReturnService.Instance.AddReturn(newer, "F2015US1040PER");
 
             // The list's own constructor also builds the WPF delete dialog's factory; the
             // injecting one leaves it out.
@@ -134,7 +137,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
 
             groups.NavigateFromReturnTypeSelectView.Execute(null);
             NewTaxReturnEventArgs created = Published<NewTaxReturnEventArgs>(groups);
-            Assert.Equal("US1040PER", created.TaxReturnTemplate);
+            Assert.Equal("F2015US1040PER", created.TaxReturnTemplate);
             Assert.Equal(TaxReturnMode.New, created.Mode);
 
             groups.ReturnTypeSelection = Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal.ReturnType.W21099;
@@ -150,7 +153,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
 
             panel.NavigateToDesktopView.Execute(null);
             NewTaxReturnEventArgs created = Published<NewTaxReturnEventArgs>(panel);
-            Assert.Equal("USW21099", created.TaxReturnTemplate);
+            Assert.Equal("F2015USW21099", created.TaxReturnTemplate);
             Assert.Equal(TaxReturnMode.Default, created.Mode);
 
             panel.NavigateToOnlineView.Execute(null);
@@ -255,7 +258,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
 
             Assert.Equal("StartLeadByQB,ImportBizInfo,OneQBFileFound,ConfirmEntityType", string.Join(",", views));
             NewTaxReturnEventArgs created = Published<NewTaxReturnEventArgs>(confirm);
-            Assert.Equal("US1065", created.TaxReturnTemplate);
+            Assert.Equal("F2015US1065", created.TaxReturnTemplate);
             Assert.Equal(TaxReturnMode.Ctor, created.Mode);
             Assert.True(import.LeadByQBContext.ImportBizInfoFromQB);
             Assert.Empty(myAlerts);
@@ -357,6 +360,34 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             noTransfer.SkipCommand.Execute(null);
             Assert.Equal("StartLeadByQB", string.Join(",", views));
             Assert.Empty(myCommands);
+        }
+
+        /// <summary>
+        /// The wizard's transfer (TransferHelper.DoTransfer) asks for the password in a WPF dialog
+        /// first (read); its year check and this year's formset run here.
+        /// </summary>
+        [Fact]
+        public void APriorYearBusinessFileGivesThisYearsFormsetTheEngineCreates()
+        {
+            Type helperType = typeof(LeadByQBBaseViewModel).GetNestedType("TransferHelper", BindingFlags.NonPublic);
+            object helper = Activator.CreateInstance(helperType);
+            Func<string, object[], string> call = (name, args) => (string)helperType.GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(helper, args);
+            string priorYear = Path.Combine(myFolder, "Harbor.tax2014");
+            TaxContainerPersistenceService.Write(priorYear, "F2014US1065", new Dictionary<string, string> { { "INFOWKS:BUSNAME:0", "Harbor Light Partners" } }, null);
+            string thisYear = Path.Combine(myFolder, "Harbor.tax2015");
+            TaxContainerPersistenceService.Write(thisYear, "F2015US1065", new Dictionary<string, string>(), null);
+
+            string lyFormsetId = call("GetLYFormsetIdFromTaxReturn", new object[] { priorYear, new AuthenticationCredentialsData() });
+            string cyFormsetId = call("FormCYFormsetId", new object[] { lyFormsetId });
+            Assert.Equal(TemplateIdConfig.TemplateId1065, cyFormsetId);
+            ITaxDataModelService engine = Ioc.Resolve<ITaxDataModelService>();
+            TdmRuntime runtime = engine.CreateRuntime(new CreateRuntimeContext());
+            TaxReturnProject created = engine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(runtime) { GroupTemplateId = cyFormsetId });
+            Assert.Equal("1065", engine.EnumerateGroupTemplates(new EnumerateGroupTemplatesContext(runtime) { TaxReturnProjectId = created.Id }).Single().ReturnType);
+            Assert.Empty(myAlerts);
+
+            Assert.Equal(string.Empty, call("GetLYFormsetIdFromTaxReturn", new object[] { thisYear, new AuthenticationCredentialsData() }));
+            Assert.Equal("Please select a 2014 tax return to transfer.", myAlerts.Single());
         }
 
         #endregion

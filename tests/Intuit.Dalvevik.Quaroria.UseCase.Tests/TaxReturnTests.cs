@@ -89,7 +89,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
 
         private void NewReturnWithValues(string first, string last)
         {
-            Assert.Equal(true, Publish("NewTaxReturn", new NewTaxReturnEventArgs("US1040PER", TaxReturnMode.New)));
+            Assert.Equal(true, Publish("NewTaxReturn", new NewTaxReturnEventArgs("F2015US1040PER", TaxReturnMode.New)));
             TaxDataModelService.Instance.SetFormFieldValue("INFOWKS", "TPFNAME", 0, first);
             TaxDataModelService.Instance.SetFormFieldValue("INFOWKS", "TPLNAME", 0, last);
             // The password nag was already offered twice (it is a WPF dialog).
@@ -109,7 +109,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             UseCaseMeditor.EventMediator.Subscribe(UseCaseEvents.TaxReturnProjectCreated, listener);
             try
             {
-                object created = Publish("NewTaxReturn", new NewTaxReturnEventArgs("US1040PER", TaxReturnMode.New) { TransferFilename = "Smith.tax2014" });
+                object created = Publish("NewTaxReturn", new NewTaxReturnEventArgs("F2015US1040PER", TaxReturnMode.New) { TransferFilename = "Smith.tax2014" });
                 Assert.Equal(true, created);
             }
             finally
@@ -119,7 +119,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
 
             TaxReturnProject project = myController.ActiveTaxReturn;
             Assert.Same(project, TaxDataModelService.Instance.ActiveTaxReturnProject);
-            Assert.Equal("US1040PER", TaxDataModelService.Instance.FederalFormsetId);
+            Assert.Equal("F2015US1040PER", TaxDataModelService.Instance.FederalFormsetId);
             Assert.Equal("Smith.tax2014", announced.TransferFilename);
             // The billing stand-in answers unpaid: creating a return buys nothing.
             Assert.True(EntitlementService.Instance.IsTrial());
@@ -131,7 +131,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             RegistrationService.Instance.RegistrationForced = true;
             try
             {
-                Assert.Equal(false, Publish("NewTaxReturn", new NewTaxReturnEventArgs("US1040PER", TaxReturnMode.New)));
+                Assert.Equal(false, Publish("NewTaxReturn", new NewTaxReturnEventArgs("F2015US1040PER", TaxReturnMode.New)));
             }
             finally
             {
@@ -262,7 +262,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             Assert.Equal("&1 Gone", recent.Items[0].Text);
             Assert.Equal(file, recent.Items[0].Tag);
 
-            Assert.Equal(true, Publish("DeleteTaxReturn", new DeleteTaxReturnEventArgs(file, "US1040PER", true)));
+            Assert.Equal(true, Publish("DeleteTaxReturn", new DeleteTaxReturnEventArgs(file, "F2015US1040PER", true)));
             Assert.False(System.IO.File.Exists(file));
             myController.UpdateRecentFilesMenuItem(recent, false);
             Assert.DoesNotContain(recent.Items, i => file.Equals(i.Tag));
@@ -311,14 +311,15 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             Directory.CreateDirectory(priorYear);
             NewReturnWithValues("Ann", "Prior");
             Assert.Equal(true, SaveAs(File("Smith.tax2015")));
-            System.IO.File.Copy(File("Smith.tax2015"), Path.Combine(priorYear, "Smith.tax2014"), true);
+            // Last year's program wrote the same values under last year's formset id.
+            TaxContainerPersistenceService.Write(Path.Combine(priorYear, "Smith.tax2014"), "F2014US1040PER", TaxContainerPersistenceService.Instance.ReadFieldValues(File("Smith.tax2015"), null), null);
             TaxReturnService.Instance.PriorYearFolders.Add(priorYear);
             try
             {
                 ReturnInfo found = new TaxReturnPresenter().TransferableReturns.Single(r => r.FileName.StartsWith(priorYear));
-                Assert.Equal("US1040PER", found.TemplateId);
+                Assert.Equal("F2014US1040PER", found.TemplateId);
 
-                Assert.Equal(true, Publish("NewTaxReturn", new NewTaxReturnEventArgs("US1040PER", TaxReturnMode.New) { TransferFilename = found.FileName }));
+                Assert.Equal(true, Publish("NewTaxReturn", new NewTaxReturnEventArgs("F2015US1040PER", TaxReturnMode.New) { TransferFilename = found.FileName }));
                 Assert.True(TaxReturnPresenter.TransferReturn(found.FileName, null));
                 Assert.Equal("Prior", TaxDataModelService.Instance.GetFormFieldValue("INFOWKS", "TPLNAME", 0));
                 Assert.False(TaxReturnPresenter.TransferReport.IsEmpty());

@@ -153,7 +153,8 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxPersistence
             return manifest.EntiyKeyToDocumentMap[manifest.DocumentId].GetAttribute(TemplateAttribute);
         }
 
-        internal static void Write(string fileName, string templateId, IDictionary<string, string> values, AuthenticationCredentialsData credentials)
+        ///<summary>Writes a container file holding the values under the given template id (a prior year's file carries that year's id).</summary>
+        public static void Write(string fileName, string templateId, IDictionary<string, string> values, AuthenticationCredentialsData credentials)
         {
             StringBuilder csv = new StringBuilder("#template,").AppendLine(Quote(templateId));
             foreach (KeyValuePair<string, string> value in values)
