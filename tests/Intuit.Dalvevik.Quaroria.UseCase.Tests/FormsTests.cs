@@ -83,7 +83,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             var history = new TaxForms(null).TaxHistory;
             Assert.Equal("52000", history["AGI:0"]);
             Assert.Single(history);
-            Assert.Equal(string.Empty, new CoreFormsAccessor().GetTaxHistoryForm());
+            Assert.Equal("F2015US1040PER_1/TAXHIST/1", new CoreFormsAccessor().GetTaxHistoryForm());
+            Assert.Equal("F2015US1040PER_1/STSUM/1", new CoreFormsAccessor().GetStateTaxSummaryForm());
         }
 
         [Fact]
