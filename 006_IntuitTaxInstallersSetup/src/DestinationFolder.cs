@@ -8,7 +8,6 @@ using ShellDll;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using System.IO;
-using Intuit.Tax.Installers.Reporting;
 using System.Runtime.InteropServices;
 
 

@@ -66,18 +66,6 @@ namespace Intuit.Tax.Installers.Setup
             }
         }
 
-        public string ReadValue(string section, string key)
-        {
-            foreach (var entry in GetSection(section))
-            {
-                if (string.Equals(entry.Key, key, StringComparison.OrdinalIgnoreCase))
-                {
-                    return entry.Value;
-                }
-            }
-            return null;
-        }
-
         public void Flush()
         {
             StringBuilder sb = new StringBuilder();

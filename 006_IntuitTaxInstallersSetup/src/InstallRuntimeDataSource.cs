@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using Microsoft.Win32;
 using Intuit.Dalvevik.Esd.Core.Portable.Definitions;
-using Intuit.Dalvevik.Esd.Core.Portable.Utilities;
 using System.ServiceProcess;
 using System.Security.Cryptography;
 

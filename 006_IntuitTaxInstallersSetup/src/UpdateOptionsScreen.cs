@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Drawing;
 using System.Net.NetworkInformation;
-using Intuit.Tax.Installers.Common.ConfigFileResources;
 
 namespace Intuit.Tax.Installers.Setup
 {

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Resources;
-using Intuit.Tax.Installers.Common.ConfigFileResources;
 
 namespace Intuit.Tax.Installers.Setup
 {

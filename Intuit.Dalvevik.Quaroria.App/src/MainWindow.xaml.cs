@@ -22,7 +22,6 @@ namespace Intuit.Dalvevik.Quaroria.App
     public partial class MainWindow : Window, IWorkspace
     {
         public const string ShowFormErrorViewCommand = "Intuit.Dalvevik.Quaroria.UseCase.Commands.ShowFormErrorView";
-        public const string HideAppOverlayCommand = "Intuit.Dalvevik.Quaroria.Kernel.ServiceCommands.HideAppOverlay";
         public const string RequestShutdownCommand = "Intuit.Dalvevik.Quaroria.UseCase.Commands.RequestShutdown";
         public const string ShutdownApplicationCommand = "Intuit.Dalvevik.Quaroria.UseCase.Commands.ShutdownApplication";
         public const string ServiceProgressEvent = "Intuit.Dalvevik.Quaroria.Kernel.ServiceEvents.Progress";
@@ -49,11 +48,10 @@ namespace Intuit.Dalvevik.Quaroria.App
         /// </summary>
         public void Start()
         {
-            UseCaseMeditor.EventMediator.Subscribe(UseCaseEvents.Progress, OnProgress);
+            UseCaseMeditor.EventMediator.Subscribe(UseCaseEvents.EventProgress, OnProgress);
             ServiceMediator.EventMediator.Subscribe(ServiceProgressEvent, OnProgress);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.SwitchActiveMode, OnSwitchActiveMode);
             UseCaseMeditor.CommandMediator.Subscribe(ShowFormErrorViewCommand, OnShowFormErrorView);
-            ServiceMediator.CommandMediator.Subscribe(HideAppOverlayCommand, OnHideAppOverlay);
 
             myTaxReturn = new TaxReturnUseCaseController();
             myTaxReturn.TaxReturnCreated += OnTaxReturnCreated;
@@ -148,13 +146,6 @@ namespace Intuit.Dalvevik.Quaroria.App
         private object OnShowFormErrorView(object sender, EventArgs args)
         {
             formErrorsItem.IsChecked = myForms.IsFormErrorViewVisible;
-            return null;
-        }
-
-        private object OnHideAppOverlay(object sender, EventArgs args)
-        {
-            overlay.Content = null;
-            overlay.Visibility = Visibility.Collapsed;
             return null;
         }
 

@@ -15,6 +15,7 @@ using Intuit.Dalvevik.Quaroria.Service.Interview.Interview;
 using Intuit.Dalvevik.Quaroria.Service.Reporter;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 using Intuit.Dalvevik.Quaroria.UseCase;
+using Intuit.Dalvevik.Quaroria.UseCase.Commands;
 
 namespace Intuit.Dalvevik.Quaroria.App
 {
@@ -27,9 +28,7 @@ namespace Intuit.Dalvevik.Quaroria.App
     /// </summary>
     public static class ServiceRegistration
     {
-        public const string DialogPromptCommand = "Intuit.Dalvevik.Quaroria.UseCase.Commands.DialogPrompt";
         public const string ServiceDialogPromptCommand = "Intuit.Dalvevik.Quaroria.Kernel.ServiceCommands.DialogPrompt";
-        public const string AlertPromptCommand = "Intuit.Dalvevik.Quaroria.UseCase.Commands.AlertPrompt";
         public const string PurchaseStatesCommand = "Intuit.Dalvevik.Quaroria.UseCase.Commands.PurchaseStates";
 
         /// <summary>
@@ -66,9 +65,9 @@ namespace Intuit.Dalvevik.Quaroria.App
         /// </summary>
         public static void SubscribeCommandHandlers()
         {
-            Join(UseCaseMeditor.CommandMediator, DialogPromptCommand, ShowDialogPrompt);
+            Join(UseCaseMeditor.CommandMediator, UseCaseCommands.DialogPrompt, ShowDialogPrompt);
             Join(ServiceMediator.CommandMediator, ServiceDialogPromptCommand, ShowDialogPrompt);
-            Join(UseCaseMeditor.CommandMediator, AlertPromptCommand, AlertPrompt.Show);
+            Join(UseCaseMeditor.CommandMediator, CommandConstants.CommandAlertPrompt, AlertPrompt.Show);
             Join(UseCaseMeditor.CommandMediator, PurchaseStatesCommand, PurchaseStates);
             Join(UseCaseMeditor.EventMediator, MetricsEventContext.MetricsEvent, SendMetrics);
             Join(ServiceMediator.EventMediator, MetricsEventContext.MetricsEvent, SendMetrics);

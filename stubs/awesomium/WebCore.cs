@@ -1,4 +1,5 @@
-// Stands in for the Awesomium browser core: keeps only the core's life-cycle state.
+// Stands in for the Awesomium browser core: keeps only the core's life-cycle state (nothing here
+// starts the core).
 namespace Awesomium.Core
 {
     ///<summary>
@@ -11,13 +12,6 @@ namespace Awesomium.Core
 
         ///<summary>Gets a value indicating whether the core is shutting down.</summary>
         public static bool IsShuttingDown { get; private set; }
-
-        ///<summary>Starts the core.</summary>
-        public static void Initialize()
-        {
-            IsInitialized = true;
-            IsShuttingDown = false;
-        }
 
         ///<summary>Shuts the core down.</summary>
         public static void Shutdown()

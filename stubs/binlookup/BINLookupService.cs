@@ -23,12 +23,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.BINLookup
         ///<summary>Gets or sets the BIN table file.</summary>
         public string TableFile { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bins.txt");
 
-        ///<summary>Gets the number of BINs loaded.</summary>
-        public int Count
-        {
-            get { return myBanks.Count; }
-        }
-
         ///<summary>Loads the BIN table.</summary>
         public void Start()
         {

@@ -68,13 +68,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.CloudStore
             get { return myInstance; }
         }
 
-        ///<summary>Gets the number of times the service was set up.</summary>
-        public int InitializeCount { get; private set; }
-
-        ///<summary>Sets the service up for the open return.</summary>
+        ///<summary>Sets the service up for the open return; no field is kept without a server.</summary>
         public void Initialize()
         {
-            InitializeCount++;
         }
     }
 }

@@ -24,9 +24,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Delivery
         ///<summary>Gets or sets the file the installed components are listed in.</summary>
         public string InstalledListFile { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "installed.txt");
 
-        ///<summary>Gets a value indicating whether the client was started.</summary>
-        public bool Started { get; private set; }
-
         ///<summary>Gets the version of the installed tax forms ("TPS" in the list), empty when unknown.</summary>
         public string TpsVersionString
         {
@@ -44,10 +41,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.Delivery
             }
         }
 
-        ///<summary>Starts the client.</summary>
+        ///<summary>Starts the client; it has no update to look for.</summary>
         public void Startup(IWin32Window owner)
         {
-            Started = true;
         }
 
         ///<summary>Reads the installed components.</summary>

@@ -1,8 +1,7 @@
 // Stands in for the entitlement and purchase (billing) service: nothing can be bought here, so
-// the product answers unpaid (trial); only a test's own call to MarkPaid changes that.
+// the product always answers unpaid (trial).
 using System;
 using System.Collections.Generic;
-using Intuit.Dalvevik.Quaroria.Service.DeviceId;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Entitlement
 {
@@ -21,7 +20,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Entitlement
         private SaveEntitlementsDialogHandler mySaveEntitlementsHandler;
         private AvailableFreeStatesHandler myFreeStatesHandler;
         private IsStateEntitledHandler myIsStateEntitledHandler;
-        private bool myPaid;
         private readonly List<string> myPurchaseRequests = new List<string>();
 
         ///<summary>Gets the service.</summary>
@@ -33,9 +31,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Entitlement
         ///<summary>Gets the edition the user is entitled to.</summary>
         public string EntitledEdition { get; private set; } = VariantConst.EditionNames.DesktopTurboTax;
 
-        ///<summary>Gets the machine id the entitlement is bound to.</summary>
-        public string MachineId { get; private set; }
-
         ///<summary>Gets the items the user was offered, in order.</summary>
         public IList<string> PurchaseRequests
         {
@@ -45,13 +40,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Entitlement
         ///<summary>Tells whether the product runs as an unpaid trial.</summary>
         public bool IsTrial()
         {
-            return !myPaid;
-        }
-
-        ///<summary>Marks the product paid; only tests call this.</summary>
-        internal void MarkPaid()
-        {
-            myPaid = true;
+            return true;
         }
 
         ///<summary>Reports the edition to the entitlement handler.</summary>
@@ -63,10 +52,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.Entitlement
             }
         }
 
-        ///<summary>Binds the entitlement to this machine.</summary>
+        ///<summary>Binds the entitlement to this machine; with nothing bought there is nothing to bind.</summary>
         public void SetMachineId()
         {
-            MachineId = DeviceIdGenerator.GenerateDeviceId();
         }
 
         ///<summary>Tells the handler a return was created or opened.</summary>

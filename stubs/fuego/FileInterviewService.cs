@@ -33,11 +33,6 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Stubs
         /// </summary>
         public string GetFlowDefinition(FlowRequest request, string screenId)
         {
-            if (request == null)
-            {
-                throw new ArgumentNullException("request");
-            }
-
             var answers = LoadAnswers();
             var sent = string.IsNullOrEmpty(request.DataJson) ? null : JObject.Parse("{" + request.DataJson + "}")["data"] as JObject;
             if (sent != null && sent.HasValues)

@@ -7,10 +7,10 @@
 //   "views": {viewId: {"groupInfo": {...}, "actions": {name: action}}}}
 // An action: {"goto": viewId} | {"back": true} | {"end": outcome} | {"jump": screenId, "outcome"}
 //   | {"external": true} (the host syncs the data, then sends the action "true" or "false")
-//   with optional "branches": [{"if": expression, "goto"|"end"|"jump": ...}], "set": {binding: value}
-//   and "validate": false (actions validate the view unless they say so or go back).
+//   with optional "branches": [{"if": expression, "goto"|"end"|"jump": ...}]; actions other than
+//   back validate the view when asked to.
 // Bindings are paths into the data: "filer.name", "dependents[1].age"; "dependents[].age" names the
-// type of every item. Types: string, money, number, percent, date, ssn, phone, boolean.
+// type of every item. Types: string, money, number, date, ssn, boolean.
 var EMC = (function () {
     var flow = null;
     var data = {};
@@ -43,12 +43,10 @@ var EMC = (function () {
     function parsePath(binding) {
         var parts = [];
         String(binding).split(".").forEach(function (segment) {
-            var m = /^([^\[]*)((\[\d*\])*)$/.exec(segment);
+            var m = /^([^\[]*)((\[\d+\])*)$/.exec(segment);
             if (!m) { throw new Error("Bad binding " + binding); }
             if (m[1]) { parts.push(m[1]); }
-            (m[2].match(/\[\d*\]/g) || []).forEach(function (ix) {
-                parts.push(ix.length > 2 ? parseInt(ix.slice(1, -1), 10) : -1);
-            });
+            (m[2].match(/\[\d+\]/g) || []).forEach(function (ix) { parts.push(parseInt(ix.slice(1, -1), 10)); });
         });
         return parts;
     }
@@ -115,10 +113,8 @@ var EMC = (function () {
     var validators = {
         money: function (v) { return /^-?\$?[\d,]*\.?\d*$/.test(v) && /\d/.test(v) ? null : "Enter an amount"; },
         number: function (v) { return /^-?\d+(\.\d+)?$/.test(v) ? null : "Enter a number"; },
-        percent: function (v) { return /^\d+(\.\d+)?%?$/.test(v) && parseFloat(v) <= 100 ? null : "Enter a percentage up to 100"; },
         date: function (v) { return parseDate(v) ? null : "Enter a date as MM/DD/YYYY"; },
         ssn: function (v) { return /^\d{3}-?\d{2}-?\d{4}$/.test(v) ? null : "Enter a 9-digit number"; },
-        phone: function (v) { return String(v).replace(/\D/g, "").length === 10 ? null : "Enter a 10-digit phone number"; },
         boolean: function (v) { return /^(true|false)$/i.test(v) ? null : "Answer yes or no"; },
         string: function () { return null; }
     };
@@ -144,10 +140,8 @@ var EMC = (function () {
                 var n = Math.round(parseFloat(s.replace(/[$,]/g, "")));
                 if (isNaN(n)) { return s; }
                 return (n < 0 ? "-" : "") + String(Math.abs(n)).replace(/\B(?=(\d{3})+(?!\d))/g, ",");
-            case "percent": return parseFloat(s) + "%";
             case "date": var d = parseDate(s); return d ? pad(d.m, 2) + "/" + pad(d.d, 2) + "/" + d.y : s;
             case "ssn": var ds = s.replace(/\D/g, ""); return ds.length === 9 ? ds.slice(0, 3) + "-" + ds.slice(3, 5) + "-" + ds.slice(5) : s;
-            case "phone": var p = s.replace(/\D/g, ""); return p.length === 10 ? "(" + p.slice(0, 3) + ") " + p.slice(3, 6) + "-" + p.slice(6) : s;
             case "boolean": return /^true$/i.test(s) ? "Yes" : "No";
             default: return s;
         }
@@ -157,7 +151,7 @@ var EMC = (function () {
         if (value === null || value === undefined || value === "") { return null; }
         var s = String(value);
         switch (type) {
-            case "money": case "number": case "percent": return parseFloat(s.replace(/[$,%]/g, ""));
+            case "money": case "number": return parseFloat(s.replace(/[$,]/g, ""));
             case "date": var d = parseDate(s); return d.y + "-" + pad(d.m, 2) + "-" + pad(d.d, 2);
             case "ssn": return s.replace(/\D/g, "");
             case "boolean": return /^true$/i.test(s);
@@ -170,8 +164,6 @@ var EMC = (function () {
         var env = {};
         Object.keys(data).forEach(function (k) { env[k] = data[k]; });
         if (currentModel) { Object.keys(currentModel).forEach(function (k) { env[k] = currentModel[k]; }); }
-        env.value = getValue;
-        env.set = function (binding, value) { setValue(binding, store(dataType(binding), value)); return value; };
         var names = Object.keys(env).filter(function (k) { return /^[A-Za-z_$][\w$]*$/.test(k); });
         var fn = Function.apply(null, names.concat(["return (" + expression + ");"]));
         return fn.apply(null, names.map(function (k) { return env[k]; }));
@@ -269,7 +261,7 @@ var EMC = (function () {
         validateView: guarded(function (action) {
             if (!flow || !viewId) { return fail("No flow started"); }
             var step = currentView().actions[action];
-            if (!step || step.back || step.validate === false) { return ok(); }
+            if (!step || step.back) { return ok(); }
             var errors = invalidEntries();
             return errors.length ? fail("Page contains invalid entries", errors) : ok();
         }),
@@ -283,11 +275,10 @@ var EMC = (function () {
                 currentModel = null;
                 return viewReply();
             }
-            if (validateFirst && step.validate !== false) {
+            if (validateFirst) {
                 var errors = invalidEntries();
                 if (errors.length) { return fail("Page contains invalid entries", errors); }
             }
-            Object.keys(step.set || {}).forEach(function (b) { setValue(b, step.set[b]); });
             var branches = step.branches || [];
             for (var i = 0; i < branches.length; i++) {
                 if (evaluate(branches[i]["if"])) { return target(branches[i]); }

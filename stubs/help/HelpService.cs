@@ -1,6 +1,6 @@
-// Stands in for the help server: help requests are kept in order (the topics a user asked for)
-// instead of being fetched and shown.
-using System.Collections.Generic;
+// Stands in for the help server: each help request (the topic a user asked for) is written to the
+// log instead of being fetched and shown.
+using Intuit.Dalvevik.Map;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Help
 {
@@ -10,7 +10,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Help
     public class HelpService : IHelpService
     {
         private static readonly HelpService myInstance = new HelpService();
-        private readonly List<string> myRequests = new List<string>();
 
         ///<summary>Gets the service.</summary>
         public static HelpService Instance
@@ -18,16 +17,10 @@ namespace Intuit.Dalvevik.Quaroria.Service.Help
             get { return myInstance; }
         }
 
-        ///<summary>Gets the requests made, as "type:key".</summary>
-        public IList<string> Requests
-        {
-            get { return myRequests; }
-        }
-
-        ///<summary>Notes the request.</summary>
+        ///<summary>Logs the request as "type:key".</summary>
         public void DisplayHelp(HelpType type, string key, bool popup)
         {
-            myRequests.Add(type + ":" + key);
+            Logger.Instance().Info("Help requested: " + type + ":" + key);
         }
     }
 }

@@ -35,21 +35,12 @@ namespace Intuit.Spc.Esd.WinClient.Api
         public ComponentDescriptor(string name, string domain, string id, string displayName, string version)
         {
             Name = name;
-            Domain = domain;
-            Id = id;
             DisplayName = displayName;
-            Version = version;
         }
 
         public string Name { get; private set; }
 
-        public string Domain { get; private set; }
-
-        public string Id { get; private set; }
-
         public string DisplayName { get; private set; }
-
-        public string Version { get; private set; }
     }
 
     /// <summary>
@@ -207,13 +198,10 @@ namespace Intuit.Spc.Esd.WinClient.Api.Configuration
     /// </summary>
     public class ApplicationSettings
     {
-        public ApplicationSettings(string applicationId, AutomaticUpdateSetting setting)
+        public ApplicationSettings(AutomaticUpdateSetting setting)
         {
-            ApplicationId = applicationId;
             AutoUpdateSetting = setting;
         }
-
-        public string ApplicationId { get; private set; }
 
         public AutomaticUpdateSetting AutoUpdateSetting { get; set; }
     }
@@ -229,7 +217,7 @@ namespace Intuit.Spc.Esd.WinClient.Api.Configuration
             }
             AutomaticUpdateSetting setting;
             Enum.TryParse(app.GetAttribute("AutoUpdateSetting"), out setting);
-            return new ApplicationSettings(applicationId, setting);
+            return new ApplicationSettings(setting);
         }
     }
 }
@@ -237,16 +225,13 @@ namespace Intuit.Spc.Esd.WinClient.Api.Configuration
 namespace Intuit.Spc.Esd.WinClient.Api.Updates
 {
     /// <summary>
-    /// The update manager of one application.
+    /// The update manager of one application: nothing here asks it for updates.
     /// </summary>
     public class UpdateManagerUX
     {
         public UpdateManagerUX(string applicationId)
         {
-            ApplicationId = applicationId;
         }
-
-        public string ApplicationId { get; private set; }
     }
 }
 

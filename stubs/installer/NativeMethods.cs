@@ -14,10 +14,6 @@ namespace Intuit.Tax.Installers.Setup
     {
         public enum ShowWindowFlags
         {
-            SW_HIDE = 0,
-            SW_SHOWNORMAL = 1,
-            SW_SHOWMINIMIZED = 2,
-            SW_SHOWMAXIMIZED = 3,
             SW_RESTORE = 9
         }
 
@@ -32,6 +28,9 @@ namespace Intuit.Tax.Installers.Setup
             return form != null && form.WindowState == FormWindowState.Minimized;
         }
 
+        /// <summary>
+        /// SW_RESTORE (the one flag asked for) shows the window at its normal size.
+        /// </summary>
         public static bool ShowWindowAsync(IntPtr hWnd, ShowWindowFlags flags)
         {
             Form form = FormOf(hWnd);
@@ -41,9 +40,8 @@ namespace Intuit.Tax.Installers.Setup
             }
             form.BeginInvoke(new MethodInvoker(delegate
             {
-                form.WindowState = flags == ShowWindowFlags.SW_SHOWMINIMIZED ? FormWindowState.Minimized
-                    : flags == ShowWindowFlags.SW_SHOWMAXIMIZED ? FormWindowState.Maximized : FormWindowState.Normal;
-                form.Visible = flags != ShowWindowFlags.SW_HIDE;
+                form.WindowState = FormWindowState.Normal;
+                form.Visible = true;
             }));
             return true;
         }
@@ -125,21 +123,15 @@ namespace Intuit.Tax.Installers.Setup
         [StructLayout(LayoutKind.Sequential)]
         public struct PROCESS_INFORMATION
         {
-            public IntPtr hProcess;
             public uint dwProcessId;
         }
 
-        [StructLayout(LayoutKind.Sequential)]
         public struct SECURITY_ATTRIBUTES
         {
-            public int nLength;
         }
 
-        [StructLayout(LayoutKind.Sequential)]
         public struct LUID
         {
-            public uint LowPart;
-            public int HighPart;
         }
 
         [StructLayout(LayoutKind.Sequential)]
@@ -157,16 +149,12 @@ namespace Intuit.Tax.Installers.Setup
 
         public enum SECURITY_IMPERSONATION_LEVEL
         {
-            SecurityAnonymous,
-            SecurityIdentification,
-            SecurityImpersonation,
-            SecurityDelegation
+            SecurityImpersonation = 2
         }
 
         public enum TOKEN_TYPE
         {
-            TokenPrimary = 1,
-            TokenImpersonation
+            TokenPrimary = 1
         }
 
         public static bool OpenProcessToken(IntPtr processHandle, uint desiredAccess, out IntPtr tokenHandle)
@@ -194,7 +182,6 @@ namespace Intuit.Tax.Installers.Setup
             try
             {
                 Process process = Process.Start(new ProcessStartInfo(applicationName, arguments) { UseShellExecute = false, WorkingDirectory = currentDirectory ?? "" });
-                processInformation.hProcess = process.Handle;
                 processInformation.dwProcessId = (uint)process.Id;
                 return true;
             }

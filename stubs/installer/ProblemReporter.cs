@@ -121,15 +121,6 @@ namespace Intuit.Spc.Map.Features.Reporter
 
     public class SendReportCompletedEventArgs : EventArgs
     {
-        public SendReportCompletedEventArgs(string reportFolder, Exception error)
-        {
-            ReportFolder = reportFolder;
-            Error = error;
-        }
-
-        public string ReportFolder { get; private set; }
-
-        public Exception Error { get; private set; }
     }
 
     public abstract class ReportSender
@@ -149,20 +140,18 @@ namespace Intuit.Spc.Map.Features.Reporter
         {
             ThreadPool.QueueUserWorkItem(delegate
             {
-                string folder = null;
-                Exception error = null;
                 try
                 {
-                    folder = SendReport();
+                    SendReport();
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    error = e;
+                    // a report that cannot be written is lost, as one the server refuses would be
                 }
                 EventHandler<SendReportCompletedEventArgs> handler = SendReportCompleted;
                 if (handler != null)
                 {
-                    handler(this, new SendReportCompletedEventArgs(folder, error));
+                    handler(this, new SendReportCompletedEventArgs());
                 }
             });
         }
@@ -283,10 +272,7 @@ namespace Intuit.Spc.Map.Features.Reporter
         public ProblemReportController(ReportSender sender, ViewConfiguration configuration)
         {
             m_sender = sender;
-            Configuration = configuration;
         }
-
-        public ViewConfiguration Configuration { get; private set; }
 
         public bool? ShowModal(ProblemReportOperation operation)
         {

@@ -9,8 +9,6 @@ namespace ShellDll
 {
     public enum SpecialFolders
     {
-        Desktop,
-        MyComputer,
         ProgramFiles
     }
 
@@ -59,8 +57,7 @@ namespace ShellDll
     {
         public ShellItem GetSpecialFolder(SpecialFolders folder)
         {
-            string path = folder == SpecialFolders.Desktop ? Environment.GetFolderPath(Environment.SpecialFolder.Desktop)
-                : folder == SpecialFolders.ProgramFiles ? Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) : "";
+            string path = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
             return new ShellItem(path.Length > 0 ? path : System.IO.Path.GetPathRoot(System.IO.Path.GetTempPath()));
         }
     }

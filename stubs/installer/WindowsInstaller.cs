@@ -83,7 +83,6 @@ namespace Intuit.Dalvevik.Esd.Core.Specific.Installation
             MsiProductName = name;
             MsiProductCode = productCode;
             CommandLineArgs = commandLineArgs ?? new List<string>();
-            ShowInAddRemove = showInAddRemove;
         }
 
         public string MsiPackagePath
@@ -103,8 +102,6 @@ namespace Intuit.Dalvevik.Esd.Core.Specific.Installation
         public string MsiProductCode { get; private set; }
 
         public List<string> CommandLineArgs { get; private set; }
-
-        public bool ShowInAddRemove { get; private set; }
     }
 
     /// <summary>
@@ -298,24 +295,17 @@ namespace Intuit.Dalvevik.Esd.Core.Specific.Installation
         {
             NoChange = 0,
             Default = 1,
-            None = 2,
-            Basic = 3,
-            Reduced = 4,
-            Full = 5
+            None = 2
         }
 
         public enum MsiInstallLevel
         {
-            INSTALLLEVEL_DEFAULT = 0,
-            INSTALLLEVEL_MINIMUM = 1,
-            INSTALLLEVEL_MAXIMUM = 0xFFFF
+            INSTALLLEVEL_DEFAULT = 0
         }
 
         public enum MsiInstallState
         {
-            INSTALLSTATE_ABSENT = 2,
-            INSTALLSTATE_LOCAL = 3,
-            INSTALLSTATE_DEFAULT = 5
+            INSTALLSTATE_ABSENT = 2
         }
 
         public static MsiInstallUILevel MsiSetInternalUI(MsiInstallUILevel level, ref IntPtr window)
@@ -329,20 +319,13 @@ namespace Intuit.Dalvevik.Esd.Core.Specific.Installation
         }
 
         /// <summary>
-        /// INSTALLSTATE_ABSENT removes the product; other states leave an installed product as it is.
+        /// INSTALLSTATE_ABSENT (the one state asked for) removes the product.
         /// </summary>
         public static uint MsiConfigureProduct(string productCode, MsiInstallLevel level, MsiInstallState state)
         {
             try
             {
-                if (state == MsiInstallState.INSTALLSTATE_ABSENT)
-                {
-                    RemoveProduct(productCode, null);
-                }
-                else if (!MsiHelper.IsProductInstalled(productCode))
-                {
-                    return ERROR_UNKNOWN_PRODUCT;
-                }
+                RemoveProduct(productCode, null);
                 return ERROR_SUCCESS;
             }
             catch (MsiException e)

@@ -1,6 +1,6 @@
 // Stand-in for System.Windows.Interactivity (the Blend SDK assembly, served by no package registry):
 // Behavior<T> and Interaction.GetBehaviors, the members the interview player uses. A behavior is
-// attached when it joins an element's behavior collection and detached when it leaves it.
+// attached when it joins an element's behavior collection.
 namespace System.Windows.Interactivity
 {
     using System.Collections.ObjectModel;
@@ -12,12 +12,10 @@ namespace System.Windows.Interactivity
     public abstract class Behavior : DependencyObject
     {
         internal abstract void Attach(DependencyObject associatedObject);
-
-        internal abstract void Detach();
     }
 
     /// <summary>
-    /// A behavior for elements of type T; OnAttached and OnDetaching hook and unhook its handlers.
+    /// A behavior for elements of type T; OnAttached hooks its handlers.
     /// </summary>
     public abstract class Behavior<T> : Behavior where T : DependencyObject
     {
@@ -33,24 +31,13 @@ namespace System.Windows.Interactivity
 
         internal override void Attach(DependencyObject associatedObject)
         {
-            if (this.AssociatedObject != null)
-            {
-                throw new InvalidOperationException("The behavior is already attached to an element.");
-            }
-
             this.AssociatedObject = (T)associatedObject;
             this.OnAttached();
-        }
-
-        internal override void Detach()
-        {
-            this.OnDetaching();
-            this.AssociatedObject = null;
         }
     }
 
     /// <summary>
-    /// The behaviors of one element; adding attaches, removing detaches.
+    /// The behaviors of one element; adding attaches.
     /// </summary>
     public sealed class BehaviorCollection : Collection<Behavior>
     {
@@ -66,22 +53,6 @@ namespace System.Windows.Interactivity
             base.InsertItem(index, item);
             item.Attach(this.owner);
         }
-
-        protected override void RemoveItem(int index)
-        {
-            this[index].Detach();
-            base.RemoveItem(index);
-        }
-
-        protected override void ClearItems()
-        {
-            foreach (var behavior in this)
-            {
-                behavior.Detach();
-            }
-
-            base.ClearItems();
-        }
     }
 
     /// <summary>
@@ -94,11 +65,6 @@ namespace System.Windows.Interactivity
 
         public static BehaviorCollection GetBehaviors(DependencyObject obj)
         {
-            if (obj == null)
-            {
-                throw new ArgumentNullException("obj");
-            }
-
             var behaviors = (BehaviorCollection)obj.GetValue(BehaviorsProperty);
             if (behaviors == null)
             {

@@ -19,9 +19,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Printer
         ///<summary>Gets or sets the spool folder print jobs are written to.</summary>
         public static string SpoolFolder { get; set; } = Path.Combine(Path.GetTempPath(), "Quaroria", "spool");
 
-        ///<summary>Gets the number of jobs printed.</summary>
-        public int JobCount { get; private set; }
-
         ///<summary>Registers a print manager when none is registered.</summary>
         public static void RegisterInstance()
         {
@@ -35,7 +32,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Printer
 
         public void Initialize()
         {
-            JobCount = 0;
         }
 
         public void ShowPrintWindow(PrintSelections selection, bool selectedOnly)
@@ -47,7 +43,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Printer
                 sb.AppendLine("== " + form.Key).AppendLine(string.Join(Environment.NewLine, form.Value));
             }
 
-            JobCount++;
             File.WriteAllText(Path.Combine(SpoolFolder, "job" + DateTime.Now.Ticks + ".txt"), sb.ToString());
         }
 

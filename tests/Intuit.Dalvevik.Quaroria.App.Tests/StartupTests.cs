@@ -10,6 +10,7 @@ using Intuit.Dalvevik.Quaroria.Service.Interview;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 using Intuit.Dalvevik.Quaroria.UseCase;
+using Intuit.Dalvevik.Quaroria.UseCase.Commands;
 using Intuit.Dalvevik.Quaroria.UseCase.Startup;
 using Intuit.Dalvevik.Quaroria.UseCase.Startup.ViewModel;
 using Xunit;
@@ -88,7 +89,7 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
         [Fact]
         public void TheDialogPromptAnswersTheDialogsResultAndNothingCountsAsRejection()
         {
-            const string key = ServiceRegistration.DialogPromptCommand;
+            const string key = UseCaseCommands.DialogPrompt;
             ServiceRegistration.SubscribeCommandHandlers();
             object owner = new object();
             ServiceRegistration.DialogOwner = owner;
@@ -111,7 +112,7 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             try
             {
                 var alert = new AlertEventArgs("Save?", MessageBoxButtons.YesNo) { LegacyError = 7 };
-                Assert.Same(alert, UseCaseMeditor.CommandMediator.Publish(ServiceRegistration.AlertPromptCommand, this, alert));
+                Assert.Same(alert, UseCaseMeditor.CommandMediator.Publish(CommandConstants.CommandAlertPrompt, this, alert));
                 Assert.Equal(DialogResult.Yes, alert.Result);
                 Assert.Equal("Save?/7", seen);
             }

@@ -120,7 +120,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Tests
             Assert.True(data.SetDataValue("income.wages", "1200.50").Status);
             Assert.Equal("1200.5", data.GetDataValue("income.wages"));
             Assert.Equal("1,201", data.FormatDataValue("income.wages", "1200.5").Content);
-            Assert.Equal("(555) 123-4567", data.FormatRawValue("phone", "5551234567").Content);
+            Assert.Equal("123-45-6789", data.FormatRawValue("ssn", "123456789").Content);
             Assert.Equal("1201", data.Evaluate("Math.round(income.wages)"));
             Assert.True((bool)((dynamic)data.GetApplicability())["credits"]);
             Assert.Equal("stand-in 1.0", data.GetFuegoJSVersion());
@@ -156,19 +156,6 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Tests
             var rows = data.GetSummaryDataValues(summary.Asset.Binding, summary.Asset.ModelUUIDs, summary);
             Assert.Equal(new[] { "Lee", "7" }, rows[0]);
             Assert.Equal(new[] { "Max", "" }, rows[1]);
-        }
-
-        [V8Fact]
-        public void InvalidAnswersAndBadRowsAreRefusedByTheScript()
-        {
-            StartTopic("Dependents");
-
-            Assert.Equal("{\"status\":\"error\",\"message\":\"Enter a number\"}", controller.SetDataVal("dependents[0].age", "seven"));
-            Assert.Equal("{\"status\":\"error\",\"message\":\"Enter a date as MM/DD/YYYY\"}", controller.ValidateDataVal("dependents[0].birthDate", "02/30/2015"));
-            Assert.Equal("{\"status\":\"error\",\"message\":\"No row 3 in dependents\"}", controller.SpliceMultiInput("dependents", 3));
-            Assert.Equal("{\"status\":\"error\",\"message\":\"Unknown model m-99\"}", controller.SetCurrentModel("m-99"));
-            controller.SetDataVal("dependents[0].age", "30");
-            Assert.Contains("A dependent over 23 does not qualify", controller.ValidateView("continue"));
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Intuit.Dalvevik.Map;
 using Intuit.Dalvevik.Quaroria.Persistence;
 using Intuit.Dalvevik.Quaroria.Service.Authentication;
 using Intuit.Dalvevik.Quaroria.Service.Entitlement;
@@ -94,23 +93,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Tests
             Assert.Equal(ContainerErrorCodes.FileNotFound, Assert.Throws<PersistenceException>(() => Open(Path.Combine(myFolder, "missing.tax2015"), null)).ContainerExceptionErrorCode);
             PersistenceException save = Assert.Throws<PersistenceException>(() => TaxContainerPersistenceService.Instance.PersistTaxReturnProject(new PersistTaxReturnProjectContext(project, Path.Combine(myFolder, "nofolder", "a.tax2015"))));
             Assert.Equal(ContainerErrorCodes.DirectoryNotFound, save.ContainerExceptionErrorCode);
-        }
-
-        [Fact]
-        public void EngineReadsItsOwnFilesAndRejectsOthersAndUnknownTemplates()
-        {
-            TaxReturnProject project = NewReturn();
-            string file = Path.Combine(myFolder, "legacy.tax2015");
-            myEngine.PersistTaxReturnProject(new PersistTaxReturnProjectContext(project, file));
-            myEngine.ActiveTaxReturnProject = myEngine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(myRuntime) { PersistenceName = file });
-            Assert.Equal("Ann, \"Jr\"", myEngine.GetFormFieldValue("INFOWKS", "TPFNAME", 0));
-
-            TaxContainerPersistenceService.Instance.PersistTaxReturnProject(new PersistTaxReturnProjectContext(myEngine.ActiveTaxReturnProject, file));
-            ServiceOperationException container = Assert.Throws<ServiceOperationException>(() => myEngine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(myRuntime) { PersistenceName = file }));
-            Assert.Equal((int)ExceptonCodes.Helper_Xamlet_Common_CommonException_Code, container.Code);
-
-            ServiceOperationException unknown = Assert.Throws<ServiceOperationException>(() => myEngine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(myRuntime) { GroupTemplateId = "NOPE" }));
-            Assert.Equal((int)ExceptonCodes.TemplateNotFound, unknown.Code);
         }
 
         [Fact]

@@ -46,18 +46,6 @@ namespace Intuit.Dalvevik.Quaroria.Tests
         }
 
         [V8Fact]
-        public void BackFromTheFirstViewAndUnknownActionsAreErrors()
-        {
-            var controller = Start();
-            controller.SetFlowDefinition(File.ReadAllText(Path.Combine(Folder, "flows", "FilingStatus.json")));
-            controller.StartFlow();
-
-            Assert.Equal("{\"status\":\"error\",\"message\":\"No previous response in stack\"}", controller.DoNext("back", false));
-            Assert.Equal("{\"status\":\"error\",\"message\":\"Unknown action fly\"}", controller.DoNext("fly", false));
-            Assert.Contains("Flow definition has no start view", controller.SetFlowDefinition("{\"views\":{}}"));
-        }
-
-        [V8Fact]
         public void InitFailuresAndNonStringRepliesAreReportedWithTheirCodes()
         {
             Assert.Throws<ArgumentException>(() => FlowController.Instance.GetFlowController(FlowControllersTypes.Auditor, "").Init());

@@ -265,7 +265,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         }
 
         [Fact]
-        public void ImportWithoutQuickBooksAlertsAndStays()
+        public void ImportWithoutTheAccountingProgramAlertsAndStays()
         {
             QBDesktopConnector.CompanyFolder = Path.Combine(myFolder, "NoQuickBooks");
             Ioc.Resolve<IImportService>().QBConnector = QBConnectorFactory.CreateConnector(ConnectorType.Desktop);
@@ -349,7 +349,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         }
 
         [Fact]
-        public void NoTransferFileAsksForAFileOrSkipsToTheQuickBooksImport()
+        public void NoTransferFileAsksForAFileOrSkipsToTheCompanyFileImport()
         {
             NoTransferFileBizViewModel noTransfer = new NoTransferFileBizViewModel();
             List<TRMView> views = Navigation(noTransfer);

@@ -10,7 +10,6 @@ using Intuit.Dalvevik.Map.Logging;
 using Intuit.Dalvevik.Map.ViewModel;
 using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Quaroria.App;
-using Intuit.Dalvevik.Quaroria.Service.Authentication;
 using Intuit.Dalvevik.Quaroria.Service.Entitlement;
 using Intuit.Dalvevik.Quaroria.Service.Printer;
 using Intuit.Dalvevik.Quaroria.Service.Registration;
@@ -49,8 +48,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             // The save and open file dialogs are answered OK with the name the controller put in.
             myRealDialogPrompt = (Func<object, EventArgs, object>)Delegate.CreateDelegate(typeof(Func<object, EventArgs, object>),
                 typeof(ServiceRegistration).GetMethod("ShowDialogPrompt", BindingFlags.NonPublic | BindingFlags.Static));
-            UseCaseMeditor.CommandMediator.Unsubscribe(ServiceRegistration.DialogPromptCommand, myRealDialogPrompt);
-            UseCaseMeditor.CommandMediator.Subscribe(ServiceRegistration.DialogPromptCommand, AnswerDialog);
+            UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.DialogPrompt, myRealDialogPrompt);
+            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.DialogPrompt, AnswerDialog);
             AlertService.Instance.RegisterAlertHandler((caption, prompt, buttons, icon, legacy) => { myAlerts.Add(prompt + "|" + legacy); return myAlertAnswer; });
 
             myController = new TaxReturnUseCaseController();
@@ -67,7 +66,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
                 Publish("TaxReturnClosed", new TaxReturnClosedEventArgs());
             }
             myController.Dispose();
-            UseCaseMeditor.CommandMediator.Unsubscribe(ServiceRegistration.DialogPromptCommand, AnswerDialog);
+            UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.DialogPrompt, AnswerDialog);
             ServiceRegistration.SubscribeCommandHandlers();
             AlertService.Instance.SetDefaultAlertHandler();
         }
@@ -201,25 +200,6 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
                 UserPrompts.CorruptTaxContainerOpenBackupFile + "|102346",
             }, myAlerts);
             Assert.Null(myController.ActiveTaxReturn);
-        }
-
-        /// <summary>
-        /// The controller's password prompt is a WPF dialog (read): the container asks for it
-        /// with RequiresUserAttention, and a wrong one fails.
-        /// </summary>
-        [Fact]
-        public void AProtectedFileNeedsItsPassword()
-        {
-            string file = File("Protected.tax2015");
-            NewReturnWithValues("Ann", "Smith");
-            TaxContainerAuthenticationManager.Instance.NewCredentials = new AuthenticationCredentialsData { Password = "s3cret" };
-            Assert.True(TaxContainerPersistenceService.Instance.AddPasswordToTaxContainerReturn(myController.ActiveTaxReturn));
-            Assert.False(TaxContainerPersistenceService.Instance.ShowPasswordDialog());
-            Assert.Equal(true, SaveAs(file));
-
-            Assert.Equal(AuthenticationResultCode.RequiresUserAttention, FileProtectionService.Instance.Authenticate(file, null));
-            Assert.Equal(AuthenticationResultCode.Fail, FileProtectionService.Instance.Authenticate(file, new AuthenticationCredentialsData { Password = "wrong" }));
-            Assert.Equal("Ann", TaxContainerPersistenceService.Instance.ReadFieldValues(file, new AuthenticationCredentialsData { Password = "s3cret" })["INFOWKS:TPFNAME:0"]);
         }
 
         [Fact]

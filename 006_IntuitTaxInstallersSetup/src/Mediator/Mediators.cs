@@ -15,8 +15,6 @@ namespace Intuit.Tax.Installers.Mediator
     {
         void Subscribe(string command, CommandHandler handler);
 
-        void Unsubscribe(string command);
-
         object Publish(string command, object sender, EventArgs args);
     }
 
@@ -26,8 +24,6 @@ namespace Intuit.Tax.Installers.Mediator
     public interface IEventMediator
     {
         void Subscribe(string eventName, EventHandler handler);
-
-        void Unsubscribe(string eventName, EventHandler handler);
 
         void Publish(string eventName, object sender, EventArgs args);
     }
@@ -44,14 +40,6 @@ namespace Intuit.Tax.Installers.Mediator
             lock (m_handlers)
             {
                 m_handlers[command] = handler;
-            }
-        }
-
-        public void Unsubscribe(string command)
-        {
-            lock (m_handlers)
-            {
-                m_handlers.Remove(command);
             }
         }
 
@@ -80,18 +68,6 @@ namespace Intuit.Tax.Installers.Mediator
                 EventHandler existing;
                 m_handlers.TryGetValue(eventName, out existing);
                 m_handlers[eventName] = existing + handler;
-            }
-        }
-
-        public void Unsubscribe(string eventName, EventHandler handler)
-        {
-            lock (m_handlers)
-            {
-                EventHandler existing;
-                if (m_handlers.TryGetValue(eventName, out existing))
-                {
-                    m_handlers[eventName] = existing - handler;
-                }
             }
         }
 

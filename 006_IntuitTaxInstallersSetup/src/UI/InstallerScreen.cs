@@ -87,7 +87,6 @@ namespace Intuit.Tax.Installers.Setup
         public InstallerScreen(IInstallerScreenOwner owner, string name, string prev, string next) : this()
         {
             Owner = owner;
-            ScreenName = name;
             PreviousScreenName = prev;
             NextScreenName = next;
             Name = name;
@@ -105,8 +104,6 @@ namespace Intuit.Tax.Installers.Setup
         }
 
         public IInstallerScreenOwner Owner { get; private set; }
-
-        public string ScreenName { get; private set; }
 
         public string PreviousScreenName { get; private set; }
 

@@ -5,8 +5,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.DeductionValuation
     ///</summary>
     public class DeductionsValuationContext
     {
-        ///<summary>Gets or sets the item.</summary>
-        public string Item { get; set; }
     }
 
     ///<summary>
@@ -32,12 +30,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.DeductionValuation
         public void RegisterValuationRetrievalHandler(RetreiveValuationsHandler handler)
         {
             myHandler = handler;
-        }
-
-        ///<summary>Asks the user through the handler; false when none is registered.</summary>
-        public bool RetrieveValuations(DeductionsValuationContext context)
-        {
-            return myHandler != null && myHandler(context);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Windows.Forms;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Delivery
 {
@@ -29,9 +28,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Delivery
     {
         ///<summary>Gets the version of the installed tax forms.</summary>
         string TpsVersionString { get; }
-
-        ///<summary>Starts the service; owner is the window its dialogs belong to (may be null).</summary>
-        void Startup(IWin32Window owner);
 
         ///<summary>Lists the installed components.</summary>
         DeliveryServiceVersionList GetInstalledList();

@@ -114,16 +114,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.Entitlement
     {
         private static readonly List<string> myEntitledStates = new List<string>();
 
-        ///<summary>Gets the edition last reported by the service.</summary>
-        public static string Edition { get; private set; }
-
-        ///<summary>Gets the number of returns created in this session.</summary>
-        public static int ReturnsCreated { get; private set; }
-
-        ///<summary>Notes the entitled edition.</summary>
+        ///<summary>Called with the entitled edition.</summary>
         public static void EntitlmentHandler(string edition)
         {
-            Edition = edition;
         }
 
         ///<summary>Offers the items through the purchase service; true only when the store reports them bought.</summary>
@@ -166,10 +159,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.Entitlement
             return string.Empty;
         }
 
-        ///<summary>Counts the returns created.</summary>
+        ///<summary>Called when a return was created or opened.</summary>
         public static void TaxReturnProjectCreatedHandler()
         {
-            ReturnsCreated++;
         }
 
         ///<summary>Asks to save the entitlements; nothing was bought, so nothing is saved.</summary>

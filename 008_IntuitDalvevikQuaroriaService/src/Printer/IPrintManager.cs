@@ -6,8 +6,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Printer
     public enum PrintSelections
     {
         Nothing,
-        FilingCopy,
-        AllForms,
     }
 
     ///<summary>

@@ -27,9 +27,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Reporter
         ///<summary>Gets or sets a value indicating whether metrics are sent.</summary>
         bool EnableService { get; set; }
 
-        ///<summary>Gets the id metrics are sent under.</summary>
-        string ApplicationId { get; }
-
         ///<summary>Sends a metrics event.</summary>
         void SendMetricsEvent(MetricsEventContext context);
     }

@@ -17,7 +17,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         public enum ContainerType
         {
             Form,
-            Worksheet,
             TaxBackdrop,
         }
 
@@ -410,12 +409,5 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
     ///</summary>
     public class CalcShutdownException : Exception
     {
-        ///<summary>
-        /// Initializes a new instance of the <see cref="CalcShutdownException"/> class.
-        ///</summary>
-        public CalcShutdownException(string message)
-            : base(message)
-        {
-        }
     }
 }

@@ -19,9 +19,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         ///<summary>Gives the format new files are written in.</summary>
         TaxFileFormat GetLatestTaxFileFormat();
 
-        ///<summary>Drops a return from the list.</summary>
-        void DeleteReturn(string fileName, string templateId);
-
         ///<summary>Stops a scan for prior-year returns.</summary>
         void EndScanForTransferableReturns();
     }
@@ -32,9 +29,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
     ///</summary>
     public class TaxReturnService : ITaxReturnService
     {
-        ///<summary>Extension of this year's return files.</summary>
-        public const string Extension = ".tax2015";
-
         ///<summary>Extension of prior-year return files.</summary>
         public const string PriorYearExtension = ".tax2014";
 
@@ -55,12 +49,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         ///<summary>Gets the folders searched for prior-year returns.</summary>
         public IList<string> PriorYearFolders { get; } = new List<string> { Environment.GetFolderPath(Environment.SpecialFolder.Personal) };
 
-        ///<summary>Gets or sets the format new files are written in.</summary>
-        public TaxFileFormat LatestTaxFileFormat { get; set; } = TaxFileFormat.TaxCsv;
-
         public TaxFileFormat GetLatestTaxFileFormat()
         {
-            return LatestTaxFileFormat;
+            return TaxFileFormat.TaxCsv;
         }
 
         ///<summary>Puts a return at the top of the list (most recently used).</summary>
@@ -75,6 +66,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
             }
         }
 
+        ///<summary>Drops a return from the list.</summary>
         public void DeleteReturn(string fileName, string templateId)
         {
             lock (myLock)

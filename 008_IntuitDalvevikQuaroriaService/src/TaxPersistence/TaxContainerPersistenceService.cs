@@ -350,7 +350,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxPersistence
             }
         }
 
-        private static AESEncryptionProvider Cipher(string password)
+        private static IEncryptionProvider Cipher(string password)
         {
             using (SHA256 sha = SHA256.Create())
             using (MD5 md5 = MD5.Create())

@@ -6,7 +6,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Commands
     public static class CommandConstants
     {
         public const string CommandAlertPrompt = "Intuit.Dalvevik.Quaroria.UseCase.Commands.AlertPrompt";
-        public const string CommandDialogPrompt = "Intuit.Dalvevik.Quaroria.UseCase.Commands.DialogPrompt";
+        public const string CommandDialogPrompt = UseCaseCommands.DialogPrompt;
         public const string CommandNewTaxReturn = "Intuit.Dalvevik.Quaroria.UseCase.Commands.NewTaxReturn";
     }
 }

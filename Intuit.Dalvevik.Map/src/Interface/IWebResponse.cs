@@ -5,9 +5,5 @@ namespace Intuit.Dalvevik.Map.Interface
     /// </summary>
     public interface IWebResponse
     {
-        /// <summary>
-        /// The body of the response to a GET of url.
-        /// </summary>
-        string GetResponse(string url);
     }
 }

@@ -1,19 +1,11 @@
-using System.Net;
 using Intuit.Dalvevik.Map.Interface;
 
 namespace Intuit.Dalvevik.Map.Net
 {
     /// <summary>
-    /// IWebResponse over HTTP(S).
+    /// The application's IWebResponse.
     /// </summary>
     public class WebResponse : IWebResponse
     {
-        public string GetResponse(string url)
-        {
-            using (WebClient client = new WebClient())
-            {
-                return client.DownloadString(url);
-            }
-        }
     }
 }

@@ -34,14 +34,6 @@ namespace Intuit.Dalvevik.Map.UI
             }
         }
 
-        public static void Unregister(ICommandTarget target)
-        {
-            lock (sTargets)
-            {
-                sTargets.Remove(target);
-            }
-        }
-
         /// <summary>
         /// True when any registered target can execute the command.
         /// </summary>

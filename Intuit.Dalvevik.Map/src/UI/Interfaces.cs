@@ -8,10 +8,8 @@ namespace Intuit.Dalvevik.Map.UI
     public interface IWorkspace
     {
         /// <summary>
-        /// The handler is called with each control the workspace removes.
+        /// Stops calling the handler with the controls the workspace removes.
         /// </summary>
-        void RegisterWorkspaceControlRemoved(EventHandler handler);
-
         void UnregisterWorkspaceControlRemoved(EventHandler handler);
     }
 

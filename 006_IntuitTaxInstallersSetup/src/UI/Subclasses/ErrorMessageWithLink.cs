@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -23,17 +22,7 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
             if (!string.IsNullOrEmpty(url))
             {
                 LinkLabel link = new LinkLabel { Location = new Point(12, 78), Size = new Size(416, 20), Text = linkText ?? url };
-                link.LinkClicked += (s, e) =>
-                {
-                    try
-                    {
-                        Process.Start(url);
-                    }
-                    catch (Exception ex)
-                    {
-                        ApplicationUtils.WriteLiteLog(string.Format("Failed to open {0}: {1}", url, ex.Message));
-                    }
-                };
+                link.LinkClicked += (s, e) => ApplicationUtils.openUrlWithDefaultBrowser(url);
                 Controls.Add(link);
             }
             Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(348, 110), Size = new Size(80, 28) };

@@ -74,9 +74,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
         ///<summary>Gets the screen the interview shows: the player's control of the topic played, null before one.</summary>
         public object Content { get; private set; }
 
-        ///<summary>Gets the result code the last user control ended with.</summary>
-        public int LastResultCode { get; private set; }
-
         public void StartEasyStep(EasyStepMode mode)
         {
             Mode = mode;
@@ -148,7 +145,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
 
         public void SetUserControlResultCode(int resultCode)
         {
-            LastResultCode = resultCode;
         }
 
         private void SetContent(object content)
@@ -169,17 +165,8 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
     ///</summary>
     public class KeywordSearchPresenter
     {
-        private readonly List<string> myKeywords = new List<string>();
-
-        ///<summary>Gets the keywords searched.</summary>
-        public IList<string> Keywords
-        {
-            get { return myKeywords; }
-        }
-
         public void ClearKeywords()
         {
-            myKeywords.Clear();
         }
     }
 

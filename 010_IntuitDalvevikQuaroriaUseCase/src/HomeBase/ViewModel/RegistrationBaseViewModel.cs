@@ -285,7 +285,6 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel
                         return;
                     }
 
-                    // Any other answer (Yes) submits without the missing fields.
                     allowContinue = true;
                 }
                 // Always true by this point: a missing-field case either returns above or

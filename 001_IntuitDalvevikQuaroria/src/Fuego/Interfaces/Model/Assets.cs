@@ -21,8 +21,6 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model
         string Value { get; set; }
 
         bool Bulleted { get; set; }
-
-        string Accessibility { get; set; }
     }
 
     public interface IResultTextAsset : ITextAsset

@@ -70,13 +70,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model
         /// </summary>
         dynamic Actions { get; set; }
 
-        List<IGroupInfo> Groups { get; set; }
-
         IAdditionalInfo AdditionalInfo { get; set; }
-
-        bool IsSubGroupInfo { get; set; }
-
-        bool IsSubGroup { get; set; }
 
         ICoveredTopics CoveredTopics { get; set; }
 
@@ -168,8 +162,6 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model
         IAcitonMetaData MetaData { get; set; }
 
         int RowNumber { get; set; }
-
-        Dictionary<string, string> RowNumActionList { get; set; }
     }
 
     public interface IAcitonMetaData
@@ -199,8 +191,6 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model
     public interface IMetaData
     {
         string Ref { get; set; }
-
-        string Rel { get; set; }
 
         string Role { get; set; }
 

@@ -14,8 +14,6 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services
 
         SetDataValueResult SetDataValue(string bindingKey, string value);
 
-        SetDataValueResult SetData(string topLevelData);
-
         SetDataValueResult ValidateDataVal(string bindingKey, string value);
 
         SetDataValueResult FormatDataValue(string bindingKey, string value);
@@ -24,11 +22,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services
 
         bool SetCurrentModel(string model);
 
-        IViewDefinition GetSummaryRowDetails(string actionName);
-
         string Resolve(string expression);
-
-        string GetSerializedDataModels();
 
         string Evaluate(string expression);
 

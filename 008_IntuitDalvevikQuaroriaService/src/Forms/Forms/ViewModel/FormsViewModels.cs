@@ -43,9 +43,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel
 
         public ObservableCollection<ContainerCopy> Forms { get; } = new ObservableCollection<ContainerCopy>();
 
-        ///<summary>Gets the copy the user is in.</summary>
-        public ValueAddress ActiveCopy { get; private set; }
-
         ///<summary>Reads the forms again.</summary>
         public void ForceRefresh()
         {
@@ -62,8 +59,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel
 
         public void SetActiveCopyContext(ValueAddress address)
         {
-            ActiveCopy = address;
-            OnPropertyChanged("ActiveCopy");
         }
 
         public event EventHandler AddFormRequested = delegate { };

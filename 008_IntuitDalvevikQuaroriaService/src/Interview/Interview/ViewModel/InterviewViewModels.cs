@@ -99,12 +99,8 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview.ViewModel
             }
         }
 
-        ///<summary>Gets a value indicating whether the side bar was unloaded.</summary>
-        public bool IsUnloaded { get; private set; }
-
         public void Unload()
         {
-            IsUnloaded = true;
             PropertyChanged = null;
         }
     }

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using Intuit.Dalvevik.Map.Factory;
+using Factory = Intuit.Dalvevik.Map.Factory;
 using Intuit.Dalvevik.Quaroria.Service.Import;
 using Intuit.Dalvevik.Quaroria.Service.Import.QuickBooks;
 
@@ -23,7 +24,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
 
         public ConfirmEntityTypeViewModel()
         {
-            IImportService myImportSvc = Ioc.TryResolve<IImportService>();
+            IImportService myImportSvc = Factory.Ioc.TryResolve<IImportService>();
             // The selection is captured once at construction, so later changes to the context are
             // not reflected on this screen.
             mySelectedQBFile = myImportSvc.LeadByQBContext.SelectedCompanyInfo;
@@ -112,7 +113,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
 
         protected override void ExecuteBackCommand()
         {
-            var importSvc = Ioc.TryResolve<IImportService>();
+            var importSvc = Factory.Ioc.TryResolve<IImportService>();
             if (importSvc != null)
             {
                 // Going back clears the import flag, so returning to an earlier screen does not
@@ -127,7 +128,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
         {
             Logger.Instance().Trace("Continue from 'Confirm Entity Type' Screen");
 
-            var importSvc = Ioc.TryResolve<IImportService>();
+            var importSvc = Factory.Ioc.TryResolve<IImportService>();
             // The flag is set before the branch, so it stays true even when the user goes on to
             // pick the entity type by hand.
             importSvc.LeadByQBContext.ImportBizInfoFromQB = true;
