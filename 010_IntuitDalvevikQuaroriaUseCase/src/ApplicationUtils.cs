@@ -154,7 +154,9 @@ namespace Intuit.Dalvevik.Quaroria.UseCase
         /// </summary>
         public static void SendMenuItemClickedMetrics(Dictionary<string, string> attributes)
         {
-            UseCaseMeditor.EventMediator.Publish("Intuit.Dalvevik.Map.MetricsEvent", null, new MetricsAggregatorEventArgs("MenuItemClicked", attributes));
+            // The event name starts with a zero-width space (U+200B). Subscribers matching on the
+            // name must include that character.
+            UseCaseMeditor.EventMediator.Publish("Intuit.Dalvevik.Map.MetricsEvent", null, new MetricsAggregatorEventArgs("\u200BMenuItemClicked", attributes));
         }
 
         public static string IsIRSSchemaSupported = "Intuit.Dalvevik.Quaroria.Service.IRSSchema.IsSupported";

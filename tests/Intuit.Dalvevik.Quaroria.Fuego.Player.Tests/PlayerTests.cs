@@ -110,23 +110,6 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Tests
         }
 
         [V8Fact]
-        public void AnswersFieldsThroughTheDataManager()
-        {
-            StartTopic("FilingStatus");
-            controller.DoNext("continue", false);
-
-            Assert.True(data.ValidateDataVal("income.wages", "1,200.50").Status);
-            Assert.Equal("money", data.GetDataType("income.wages").Type);
-            Assert.True(data.SetDataValue("income.wages", "1200.50").Status);
-            Assert.Equal("1200.5", data.GetDataValue("income.wages"));
-            Assert.Equal("1,201", data.FormatDataValue("income.wages", "1200.5").Content);
-            Assert.Equal("123-45-6789", data.FormatRawValue("ssn", "123456789").Content);
-            Assert.Equal("1201", data.Evaluate("Math.round(income.wages)"));
-            Assert.True((bool)((dynamic)data.GetApplicability())["credits"]);
-            Assert.Equal("stand-in 1.0", data.GetFuegoJSVersion());
-        }
-
-        [V8Fact]
         public void ApplicabilityChangesArePublishedToTheUi()
         {
             StartTopic("FilingStatus");

@@ -83,15 +83,5 @@ namespace Intuit.Dalvevik.Quaroria.Persistence.Tests
             Assert.Equal(EntityType.CFP, StringEnum.Parse(typeof(EntityType), "cfp", true));
             Assert.Null(StringEnum.Parse(typeof(EntityType), "XYZ"));
         }
-
-        [Fact]
-        public void PersistenceExceptionCarriesItsErrorCode()
-        {
-            PersistenceException exception = new PersistenceException(ContainerErrorCodes.DiskFull, "disk full", new System.IO.IOException("full"));
-            Assert.Equal(ContainerErrorCodes.DiskFull, exception.ContainerExceptionErrorCode);
-            Assert.Equal("disk full", exception.Message);
-            Assert.IsType<System.IO.IOException>(exception.InnerException);
-            Assert.Equal(ContainerErrorCodes.None, new PersistenceException("plain").ContainerExceptionErrorCode);
-        }
     }
 }

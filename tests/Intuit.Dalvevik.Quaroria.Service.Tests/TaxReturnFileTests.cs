@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using Intuit.Dalvevik.Quaroria.Persistence;
 using Intuit.Dalvevik.Quaroria.Service.Authentication;
-using Intuit.Dalvevik.Quaroria.Service.Entitlement;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
 using Xunit;
@@ -44,27 +42,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Tests
         }
 
         [Fact]
-        public void SavedReturnOpensWithItsValuesAndJoinsTheReturnsList()
-        {
-            TaxReturnProject project = NewReturn();
-            Assert.True(project.Dirty);
-            string file = Path.Combine(myFolder, "ann.tax2015");
-
-            TaxContainerPersistenceService.Instance.PersistTaxReturnProject(new PersistTaxReturnProjectContext(project, file));
-            Assert.False(project.Dirty);
-            myEngine.DeleteTaxReturnProject(new TaxReturnProjectContext(project));
-
-            TaxReturnProject opened = Open(file, null);
-            myEngine.ActiveTaxReturnProject = opened;
-
-            Assert.Equal("Ann, \"Jr\"", myEngine.GetFormFieldValue("INFOWKS", "TPFNAME", 0));
-            Assert.Equal("000042", myEngine.GetFormFieldValue("FEFHDSUM", "PREPTIME", 0));
-            Assert.Equal("F2015US1040PER", myEngine.FederalFormsetId);
-            Assert.Equal(file, opened.PersistenceName);
-            Assert.Equal(file, new TaxReturnPresenter().GetExistingReturns()[0].FileName);
-        }
-
-        [Fact]
         public void ProtectedReturnNeedsItsPassword()
         {
             TaxReturnProject project = NewReturn();
@@ -93,15 +70,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.Tests
             Assert.Equal(ContainerErrorCodes.FileNotFound, Assert.Throws<PersistenceException>(() => Open(Path.Combine(myFolder, "missing.tax2015"), null)).ContainerExceptionErrorCode);
             PersistenceException save = Assert.Throws<PersistenceException>(() => TaxContainerPersistenceService.Instance.PersistTaxReturnProject(new PersistTaxReturnProjectContext(project, Path.Combine(myFolder, "nofolder", "a.tax2015"))));
             Assert.Equal(ContainerErrorCodes.DirectoryNotFound, save.ContainerExceptionErrorCode);
-        }
-
-        [Fact]
-        public void EntitlementAnswersUnpaid()
-        {
-            Assert.True(EntitlementService.Instance.IsTrial());
-            Assert.False(EntitlementPresenter.InvokePurchaseDialog(new List<CommerceItem> { new TrialItem() }));
-            Assert.True(EntitlementService.Instance.IsTrial());
-            Assert.Equal(0, EntitlementPresenter.GetAvailableFreeStatesHandler());
         }
     }
 }

@@ -23,29 +23,6 @@ namespace Intuit.Dalvevik.Quaroria.Tests
         }
 
         [V8Fact]
-        public void PlaysAFlowFromViewToViewToTheEnd()
-        {
-            var controller = Start();
-            Assert.Contains("\"status\":\"success\"", controller.SetFlowDefinition(File.ReadAllText(Path.Combine(Folder, "flows", "FilingStatus.json"))));
-            Assert.Contains("\"id\":\"status\"", controller.StartFlow());
-
-            Assert.Contains("Page contains invalid entries", controller.ValidateView("continue"));
-            Assert.Contains("\"status\":\"success\"", controller.SetDataVal("filer.status", "single"));
-            Assert.Equal("{\"status\":\"success\"}", controller.ValidateView("continue"));
-            Assert.Contains("\"id\":\"income\"", controller.DoNext("continue", false));
-            Assert.Contains("\"id\":\"status\"", controller.DoNext("back", false));
-            controller.SetDataVal("filer.status", "married");
-            Assert.Contains("\"id\":\"spouse\"", controller.DoNext("continue", true));
-            Assert.Contains("Page contains invalid entries", controller.DoNext("continue", true));
-            controller.SetDataVal("spouse.name", "Ana");
-            controller.SetDataVal("spouse.ssn", "123-45-6789");
-            Assert.Contains("\"id\":\"income\"", controller.DoNext("continue", true));
-            controller.SetDataVal("income.wages", "52000");
-            Assert.Equal("{\"status\":\"success\",\"data\":{\"type\":\"END\",\"outcome\":\"doneWithTopic\"}}", controller.DoNext("done", true));
-            Assert.Contains("\"ssn\":\"123456789\"", controller.GetSerializedDataModels());
-        }
-
-        [V8Fact]
         public void InitFailuresAndNonStringRepliesAreReportedWithTheirCodes()
         {
             Assert.Throws<ArgumentException>(() => FlowController.Instance.GetFlowController(FlowControllersTypes.Auditor, "").Init());

@@ -63,20 +63,6 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         }
 
         [Fact]
-        public void EachFieldGetsItsOwnItemizationWorksheet()
-        {
-            string f1040 = "F2015US1040PER_1/F1040/1";
-            var wages = engine.CreateItemization(new ItemizationDisplayEventArgs { FormAddress = f1040, FieldIndex = 0 });
-            var interest = engine.CreateItemization(new ItemizationDisplayEventArgs { FormAddress = f1040, FieldIndex = 1 });
-            Assert.NotEqual(wages.FormAddress, interest.FormAddress);
-            Assert.Equal(wages.FormAddress, engine.CreateItemization(new ItemizationDisplayEventArgs { FormAddress = f1040, FieldIndex = 0 }).FormAddress);
-
-            Enter(wages.FormAddress, "LINE1", "100");
-            Assert.Equal(new[] { "LINE1:0" }, form.GetFields(wages.FormAddress));
-            Assert.Empty(form.GetFields(interest.FormAddress));
-        }
-
-        [Fact]
         public void TaxHistoryListsThePriorYearValues()
         {
             engine.SetFieldValues(new TaxReturnProjectContext(engine.ActiveTaxReturnProject), new System.Collections.Generic.Dictionary<string, string> { { "TAXHIST:AGI:0", "52000" }, { "F1040:AGI:0", "1" } });

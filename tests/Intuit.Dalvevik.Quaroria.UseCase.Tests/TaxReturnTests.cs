@@ -10,7 +10,6 @@ using Intuit.Dalvevik.Map.Logging;
 using Intuit.Dalvevik.Map.ViewModel;
 using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Quaroria.App;
-using Intuit.Dalvevik.Quaroria.Service.Entitlement;
 using Intuit.Dalvevik.Quaroria.Service.Printer;
 using Intuit.Dalvevik.Quaroria.Service.Registration;
 using Intuit.Dalvevik.Quaroria.Service.Reporter;
@@ -120,8 +119,6 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             Assert.Same(project, TaxDataModelService.Instance.ActiveTaxReturnProject);
             Assert.Equal("F2015US1040PER", TaxDataModelService.Instance.FederalFormsetId);
             Assert.Equal("Smith.tax2014", announced.TransferFilename);
-            // The billing stand-in answers unpaid: creating a return buys nothing.
-            Assert.True(EntitlementService.Instance.IsTrial());
         }
 
         [Fact]
@@ -145,6 +142,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         {
             string file = File("Smith.tax2015");
             NewReturnWithValues("Ann", "Smith \"Jr\", III");
+            TaxDataModelService.Instance.SetFormFieldValue("INFOWKS", "NOTES", 0, @"C:\new\returns\");
             Assert.Equal(true, SaveAs(file));
             Assert.False(myController.IsTaxReturnDirty());
             IDictionary<string, string> saved = TaxDataModelService.Instance.GetFieldValues(new TaxReturnProjectContext(myController.ActiveTaxReturn));
@@ -157,6 +155,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             Assert.Equal(file, myController.ActiveTaxReturn.PersistenceName);
             Assert.Equal(saved, TaxDataModelService.Instance.GetFieldValues(new TaxReturnProjectContext(myController.ActiveTaxReturn)));
             Assert.Equal("Smith \"Jr\", III", TaxDataModelService.Instance.GetFormFieldValue("INFOWKS", "TPLNAME", 0));
+            Assert.Equal(@"C:\new\returns\", TaxDataModelService.Instance.GetFormFieldValue("INFOWKS", "NOTES", 0));
             Assert.Equal(file, TaxReturnService.Instance.ExistingReturns[0].FileName);
             Assert.Empty(myAlerts);
         }

@@ -362,7 +362,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxPersistence
 
         private static string Quote(string value)
         {
-            return "\"" + (value ?? string.Empty).Replace("\"", "\"\"").Replace("\r", "\\r").Replace("\n", "\\n") + "\"";
+            return "\"" + (value ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\"\"").Replace("\r", "\\r").Replace("\n", "\\n") + "\"";
         }
 
         private static List<string> Unquote(string line)
@@ -384,6 +384,11 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxPersistence
                     {
                         quoted = false;
                     }
+                    else if (c == '\\' && i + 1 < line.Length)
+                    {
+                        i++;
+                        cell.Append(line[i] == 'n' ? '\n' : line[i] == 'r' ? '\r' : line[i]);
+                    }
                     else
                     {
                         cell.Append(c);
@@ -404,12 +409,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxPersistence
                 }
             }
 
-            cells.Add(cell.ToString().Replace("\\n", "\n").Replace("\\r", "\r"));
-            for (int i = 0; i < cells.Count - 1; i++)
-            {
-                cells[i] = cells[i].Replace("\\n", "\n").Replace("\\r", "\r");
-            }
-
+            cells.Add(cell.ToString());
             return cells;
         }
     }

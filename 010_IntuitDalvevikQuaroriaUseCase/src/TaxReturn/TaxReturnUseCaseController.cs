@@ -22,7 +22,6 @@ using Intuit.Dalvevik.Map.UI.Wpf;
 using Intuit.Dalvevik.Map.Base.Config;
 
 using Intuit.Dalvevik.Quaroria.Persistence;
-using Intuit.Dalvevik.Quaroria.UseCase.HomeBase.Properties;
 using Intuit.Dalvevik.Quaroria.Service;
 using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
@@ -47,6 +46,8 @@ using Intuit.Dalvevik.Quaroria.Service.CloudStore;
 
 namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 {
+    using Intuit.Dalvevik.Quaroria.UseCase.HomeBase.Properties;
+
     public class TaxReturnUseCaseController : IDisposable
     {
         #region constants

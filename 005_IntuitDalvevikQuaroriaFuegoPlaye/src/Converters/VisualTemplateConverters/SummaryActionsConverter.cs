@@ -20,9 +20,10 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Converters.VisualTemplateConvert
             {
                 foreach (var action in actionList)
                 {
-                    // newAction is a copy, so the source actions keep their values and converting
-                    // the same list again gives the same result.
-                    var newAction = (IAction)action.Clone();
+                    // newAction is the same object as action, so the source actions are changed in
+                    // place. Converting the same list again matches neither prev nor next and
+                    // returns an empty list.
+                    var newAction = action;
                     // Each Value must be non-null here. The compare ignores case.
                     if (action.Value.ToLower() == "prev")
                     {

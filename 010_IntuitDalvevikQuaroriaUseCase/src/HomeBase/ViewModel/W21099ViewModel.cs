@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Intuit.Dalvevik.Map;
 using Intuit.Dalvevik.Map.Mediator;
+using Intuit.Dalvevik.Quaroria.Resources;
 using System.Windows.Input;
 
 namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel
@@ -16,7 +17,10 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel
         /// The displayed due dates are fixed strings and must be edited for each tax year.
         /// </summary>
         private const string myFreeFederalEfileDatesW2 = "Due by March 31, 2016";
-        private const string myFreeFederalEfileDates1099 = "Due by March 31, 2016";
+        /// <summary>
+        /// The 1099 date comes from a resource constant, unlike the W-2 and print dates beside it.
+        /// </summary>
+        private const string myFreeFederalEfileDates1099 = StringResource.HOMEBASE1099FIELFDUESDATE;
         private const string myPrintToFileDueDate = "Due by March 2, 2016";
         private RelayCommand myNavigateToOnlineView;
         private RelayCommand myNavigateToDesktopView;

@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using Intuit.Dalvevik.Quaroria.UseCase.Startup.Properties;
 using System.Text.RegularExpressions;
 
 namespace Intuit.Dalvevik.Quaroria.UseCase.Startup.ViewModel
 {
+	using Intuit.Dalvevik.Quaroria.UseCase.Startup.Properties;
+
 	public class FormPathItem
 	{
 

@@ -6,11 +6,12 @@ using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Map.ViewModel;
 using System.Text.RegularExpressions;
 using Intuit.Dalvevik.Map.Win32;
-using Intuit.Dalvevik.Quaroria.UseCase.Startup.Properties;
 using System.Windows.Forms;
 
 namespace Intuit.Dalvevik.Quaroria.UseCase.Startup.ViewModel
 {
+	using Intuit.Dalvevik.Quaroria.UseCase.Startup.Properties;
+
 	public class TaxDevGroupSelectionViewModel : ViewModelBase
 	{
 		private List<FormPathItem> myFormPathItems;
