@@ -28,6 +28,7 @@ namespace Intuit.Dalvevik.Quaroria.App
 
         private readonly LifeCycleUseCaseController myLifeCycle;
         private TaxReturnUseCaseController myTaxReturn;
+        private FileMenu myFileMenu;
         private HomeBaseUseCaseController myHomeBase;
         private InterviewUseCaseController myInterview;
         private FormsUseCaseController myForms;
@@ -57,9 +58,11 @@ namespace Intuit.Dalvevik.Quaroria.App
             myTaxReturn.TaxReturnCreated += OnTaxReturnCreated;
             myTaxReturn.TaxReturnClosed += OnTaxReturnClosed;
             myTaxReturn.StartRuntimeCreation();
+            myFileMenu = new FileMenu(myTaxReturn);
 
             myHomeBase = new HomeBaseUseCaseController();
             myHomeBase.Start(homeBasePanel);
+            CommandTargetManager.Front = myHomeBase;
             myInterview = new InterviewUseCaseController();
             myInterview.SwitchToInterview += (sender, e) => OnSwitchActiveMode(sender, new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.TaxReturn));
             myForms = new FormsUseCaseController();
@@ -109,6 +112,7 @@ namespace Intuit.Dalvevik.Quaroria.App
             formsArea.Visibility = Visibility.Collapsed;
             homeBasePanel.Visibility = Visibility.Visible;
             myHomeBase.Start(homeBasePanel);
+            CommandTargetManager.Front = myHomeBase;
         }
 
         private void StopReturnViews()
@@ -141,6 +145,7 @@ namespace Intuit.Dalvevik.Quaroria.App
             bool forms = mode == SwitchActiveModeEventArgs.Mode.Forms;
             formsArea.Visibility = forms ? Visibility.Visible : Visibility.Collapsed;
             interviewHost.Visibility = forms ? Visibility.Collapsed : Visibility.Visible;
+            CommandTargetManager.Front = forms ? (ICommandTarget)myForms : myInterview;
         }
 
         private object OnShowFormErrorView(object sender, EventArgs args)
@@ -169,6 +174,64 @@ namespace Intuit.Dalvevik.Quaroria.App
 
         #region Menu and shutdown
 
+        /// <summary>
+        /// The items that need an open return are enabled while one is open; the recent files
+        /// get an item each, which clicks its entry.
+        /// </summary>
+        private void File_SubmenuOpened(object sender, RoutedEventArgs e)
+        {
+            if (e.OriginalSource != fileMenu)
+            {
+                return;
+            }
+            saveItem.IsEnabled = saveAsItem.IsEnabled = closeItem.IsEnabled = printItem.IsEnabled = pdfItem.IsEnabled = myFileMenu.ReturnOpen;
+            recentMenu.Items.Clear();
+            foreach (System.Windows.Forms.ToolStripItem entry in myFileMenu.RecentFiles)
+            {
+                System.Windows.Controls.MenuItem item = new System.Windows.Controls.MenuItem { Header = entry.Text.Replace("_", "__").Replace('&', '_'), IsEnabled = entry.Enabled };
+                item.Click += (s, a) => entry.PerformClick();
+                recentMenu.Items.Add(item);
+            }
+        }
+
+        private void Open_Click(object sender, RoutedEventArgs e)
+        {
+            myFileMenu.Open();
+        }
+
+        private void Save_Click(object sender, RoutedEventArgs e)
+        {
+            myFileMenu.Save(false);
+        }
+
+        private void SaveAs_Click(object sender, RoutedEventArgs e)
+        {
+            myFileMenu.Save(true);
+        }
+
+        private void Close_Click(object sender, RoutedEventArgs e)
+        {
+            myFileMenu.Close();
+        }
+
+        /// <summary>
+        /// The forms' print request: in a trial it offers the purchase instead of printing.
+        /// </summary>
+        private void Print_Click(object sender, RoutedEventArgs e)
+        {
+            myForms.wpfView_RequestPrintForm(this, e);
+        }
+
+        private void Pdf_Click(object sender, RoutedEventArgs e)
+        {
+            myFileMenu.SavePdf();
+        }
+
+        private void Sanitized_Click(object sender, RoutedEventArgs e)
+        {
+            myFileMenu.SaveSanitized();
+        }
+
         private void Exit_Click(object sender, RoutedEventArgs e)
         {
             Close();
@@ -195,7 +258,7 @@ namespace Intuit.Dalvevik.Quaroria.App
 
         private void Filing_Click(object sender, RoutedEventArgs e)
         {
-            CommandTargetManager.Execute((string)((System.Windows.Controls.MenuItem)sender).Tag, EventArgs.Empty);
+            myInterview.ExecuteFilingCommand((string)((System.Windows.Controls.MenuItem)sender).Tag);
         }
 
         private void Calculator_Click(object sender, RoutedEventArgs e)
@@ -203,9 +266,12 @@ namespace Intuit.Dalvevik.Quaroria.App
             myForms.ShowCalculator(null);
         }
 
+        /// <summary>
+        /// The controller of the screen in front shows that screen's help.
+        /// </summary>
         private void Help_Click(object sender, RoutedEventArgs e)
         {
-            myHelp.GoToMoreAboutThisScreen();
+            CommandTargetManager.Front.Execute(Map.Mediator.Commands.MoreAboutThisScreen, EventArgs.Empty);
         }
 
         private void Feedback_Click(object sender, RoutedEventArgs e)

@@ -248,6 +248,52 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             Assert.DoesNotContain(recent.Items, i => file.Equals(i.Tag));
         }
 
+        /// <summary>
+        /// The File menu's recent files, built through the menu-item proxy, follow a save and
+        /// each opens its return.
+        /// </summary>
+        [Fact]
+        public void TheRecentFilesFollowASaveAndOpenTheirReturn()
+        {
+            FileMenu menu = new FileMenu(myController);
+            string file = File("Recent.tax2015");
+            NewReturnWithValues("Ann", "Recent");
+            Assert.Equal(true, SaveAs(file));
+            Assert.Equal(true, menu.Close());
+
+            System.Windows.Forms.ToolStripItem entry = menu.RecentFiles.First();
+            Assert.Equal("&1 Recent", entry.Text);
+            entry.PerformClick();
+            Assert.Equal(file, myController.ActiveTaxReturn.PersistenceName);
+        }
+
+        [Fact]
+        public void TheFileMenusSaveWritesTheChangedReturnToItsFile()
+        {
+            string file = File("Menu.tax2015");
+            NewReturnWithValues("Ann", "Smith");
+            Assert.Equal(true, SaveAs(file));
+            TaxDataModelService.Instance.SetFormFieldValue("INFOWKS", "TPLNAME", 0, "Jones");
+
+            Assert.Equal(true, new FileMenu(myController).Save(false));
+            Assert.False(myController.IsTaxReturnDirty());
+            Assert.Equal("Jones", TaxContainerPersistenceService.Instance.ReadFieldValues(file, null)["INFOWKS:TPLNAME:0"]);
+        }
+
+        [Fact]
+        public void TheFileMenusCloseAsksToSaveAndClosesOnNo()
+        {
+            FileMenu menu = new FileMenu(myController);
+            NewReturnWithValues("Ann", "Smith");
+            myAlertAnswer = DialogResult.Cancel;
+            Assert.Equal(false, menu.Close());
+            Assert.NotNull(myController.ActiveTaxReturn);
+
+            myAlertAnswer = DialogResult.No;
+            Assert.Equal(true, menu.Close());
+            Assert.Null(myController.ActiveTaxReturn);
+        }
+
         [Fact]
         public void PrintAndPdfGoThroughThePrintManagerWithTheReturnsValues()
         {
@@ -259,7 +305,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
                 int jobs = Directory.Exists(PrintManager.SpoolFolder) ? Directory.GetFiles(PrintManager.SpoolFolder).Length : 0;
                 Assert.Equal(true, Publish("PrintTaxReturn", EventArgs.Empty));
                 Assert.Equal(jobs + 1, Directory.GetFiles(PrintManager.SpoolFolder).Length);
-                Assert.Equal(true, Publish("SaveTaxReturnPDF", EventArgs.Empty));
+                Assert.Equal(true, new FileMenu(myController).SavePdf());
             }
             finally
             {

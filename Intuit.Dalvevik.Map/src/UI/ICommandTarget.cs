@@ -23,6 +23,13 @@ namespace Intuit.Dalvevik.Map.UI
     {
         private static readonly List<ICommandTarget> sTargets = new List<ICommandTarget>();
 
+        /// <summary>
+        /// The controller of the screen in front, which takes the commands meant for that screen
+        /// (help for it) whether or not it says it can. It is kept apart from the global targets,
+        /// because a view falls back to them.
+        /// </summary>
+        public static ICommandTarget Front { get; set; }
+
         public static void Register(ICommandTarget target)
         {
             lock (sTargets)
