@@ -202,49 +202,33 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         }
 
         [Fact]
-        public void CloseOfAChangedReturnAsksToSaveAndCancelKeepsItOpen()
+        public void TheFileMenusCloseOfAChangedReturnAsksToSaveAndCancelKeepsItOpen()
         {
+            FileMenu menu = new FileMenu(myController);
             NewReturnWithValues("Ann", "Smith");
             myAlertAnswer = DialogResult.Cancel;
-            Assert.Equal(false, Publish("CloseTaxReturn", new TaxReturnClosingEventArgs()));
+            Assert.Equal(false, menu.Close());
             Assert.NotNull(myController.ActiveTaxReturn);
 
             myAlertAnswer = DialogResult.No;
-            Assert.Null(Publish("CloseTaxReturn", new TaxReturnClosingEventArgs()));
-            Assert.Null(Publish("TaxReturnClosed", null));
+            Assert.Equal(true, menu.Close());
             Assert.Null(myController.ActiveTaxReturn);
             Assert.Null(TaxDataModelService.Instance.ActiveTaxReturnProject);
             Assert.Equal(new[] { UserPrompts.SaveFile + "|0", UserPrompts.SaveFile + "|0" }, myAlerts);
-        }
-
-        private class MenuItem : IMenuItem
-        {
-            public List<IMenuItem> Items = new List<IMenuItem>();
-            public bool Enabled { get; set; } = true;
-            public object Tag { get; set; }
-            public string Text { get; set; }
-            public int MergeIndex { get; set; } = 3;
-            public IMenuItem NewMenuItem() { return new MenuItem(); }
-            public void InsertMenuItem(int mergeIndex, IMenuItem item) { Items.Add(item); }
-            public void RemoveSiblings(int mergeIndex) { Items.Clear(); }
-            public void RegisterClick(EventHandler handler) { }
         }
 
         [Fact]
         public void DeleteDropsTheFileFromTheRecentListAndTheDisk()
         {
             string file = File("Gone.tax2015");
+            FileMenu menu = new FileMenu(myController);
             NewReturnWithValues("Ann", "Smith");
             Assert.Equal(true, SaveAs(file));
-            MenuItem recent = new MenuItem();
-            myController.UpdateRecentFilesMenuItem(recent, false);
-            Assert.Equal("&1 Gone", recent.Items[0].Text);
-            Assert.Equal(file, recent.Items[0].Tag);
+            Assert.Equal(file, menu.RecentFiles.First().Tag);
 
             Assert.Equal(true, Publish("DeleteTaxReturn", new DeleteTaxReturnEventArgs(file, "F2015US1040PER", true)));
             Assert.False(System.IO.File.Exists(file));
-            myController.UpdateRecentFilesMenuItem(recent, false);
-            Assert.DoesNotContain(recent.Items, i => file.Equals(i.Tag));
+            Assert.DoesNotContain(menu.RecentFiles, i => file.Equals(i.Tag));
         }
 
         /// <summary>
@@ -277,20 +261,6 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             Assert.Equal(true, new FileMenu(myController).Save(false));
             Assert.False(myController.IsTaxReturnDirty());
             Assert.Equal("Jones", TaxContainerPersistenceService.Instance.ReadFieldValues(file, null)["INFOWKS:TPLNAME:0"]);
-        }
-
-        [Fact]
-        public void TheFileMenusCloseAsksToSaveAndClosesOnNo()
-        {
-            FileMenu menu = new FileMenu(myController);
-            NewReturnWithValues("Ann", "Smith");
-            myAlertAnswer = DialogResult.Cancel;
-            Assert.Equal(false, menu.Close());
-            Assert.NotNull(myController.ActiveTaxReturn);
-
-            myAlertAnswer = DialogResult.No;
-            Assert.Equal(true, menu.Close());
-            Assert.Null(myController.ActiveTaxReturn);
         }
 
         [Fact]
