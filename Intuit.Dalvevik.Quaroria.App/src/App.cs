@@ -2,6 +2,8 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Intuit.Dalvevik.Map;
+using Intuit.Dalvevik.Map.Factory;
+using Intuit.Dalvevik.Quaroria.Service.Entitlement;
 using Intuit.Dalvevik.Quaroria.UseCase.Startup;
 
 namespace Intuit.Dalvevik.Quaroria.App
@@ -33,6 +35,9 @@ namespace Intuit.Dalvevik.Quaroria.App
 
             // The licence is shown through the dialog prompt before initializeMain runs.
             ServiceRegistration.SubscribeCommandHandlers();
+            // So is the TaxDev formset selection, whose search asks the entitlement service (by Ioc)
+            // for the edition.
+            Ioc.Register<IEntitlementService>(EntitlementService.Instance);
 
             TextBlock status = new TextBlock { Margin = new Thickness(24), Text = "Starting..." };
             Window splash = new Window

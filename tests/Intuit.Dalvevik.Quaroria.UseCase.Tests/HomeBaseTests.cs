@@ -146,6 +146,24 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         }
 
         [Fact]
+        public void BusinessGroupSelectionWarnsWithoutAChoiceAndStartsTheChosenReturn()
+        {
+            GroupSelectionSmallBizViewModel groups = new GroupSelectionSmallBizViewModel();
+
+            groups.NavigateFromGroupSelectView.Execute(null);
+            Assert.Equal(groups.GroupSelectionWarningMessage, myAlerts.Single());
+            Assert.Equal(Intuit.Dalvevik.Quaroria.UseCase.HomeBase.Properties.Resources.GroupSelectionWarning, myAlerts.Single());
+            Assert.Empty(myCommands);
+
+            groups.ReturnTypeSelection = Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz.ReturnType.FORM_1065PT;
+            Assert.Empty(groups.GroupSelectionWarningMessage);
+            groups.NavigateFromGroupSelectView.Execute(null);
+            NewTaxReturnEventArgs created = Published<NewTaxReturnEventArgs>(groups);
+            Assert.Equal("F2015US1065", created.TaxReturnTemplate);
+            Assert.Equal(TaxReturnMode.New, created.Mode);
+        }
+
+        [Fact]
         public void W21099PanelStartsAW21099ReturnOrGoesBackToTheList()
         {
             W21099ViewModel panel = new W21099ViewModel();

@@ -11,6 +11,8 @@ using Intuit.Dalvevik.Map.ViewModel;
 using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Quaroria.App;
 using Intuit.Dalvevik.Quaroria.Service.Entitlement;
+using Intuit.Dalvevik.Quaroria.Service.Interview;
+using Intuit.Dalvevik.Quaroria.Service.Interview.Interview;
 using Intuit.Dalvevik.Quaroria.Service.Printer;
 using Intuit.Dalvevik.Quaroria.Service.Registration;
 using Intuit.Dalvevik.Quaroria.Service.Reporter;
@@ -311,6 +313,66 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             {
                 TaxReturnService.Instance.PriorYearFolders.Remove(priorYear);
             }
+        }
+
+        /// <summary>
+        /// The interview as the main window starts it on each created return
+        /// (InterviewUseCaseController registers the presenter and gives it the transfer, a WPF
+        /// control: a numbered name stands in for each one built).
+        /// </summary>
+        private InterviewPresenter StartInterviewOnEachReturn()
+        {
+            InterviewPresenter presenter = new InterviewPresenter();
+            Ioc.Register<InterviewPresenter>(presenter);
+            int built = 0;
+            presenter.TransferUserControl = () => "transfer " + ++built;
+            myController.TaxReturnCreated += (s, e) => presenter.StartEasyStep(EasyStepMode.NORMAL_MODE);
+            return presenter;
+        }
+
+        [Fact]
+        public void ANewReturnStartsWithTheTransferWhich1008EndsAnd1004StartsAgain()
+        {
+            InterviewPresenter presenter = StartInterviewOnEachReturn();
+            NewReturnWithValues("Ann", "Smith");
+            Assert.Equal("transfer 1", presenter.Content);
+
+            Ioc.Resolve<IInterview>().SetUserControlResultCode(1004);
+            Assert.Equal("transfer 2", presenter.Content);
+            Ioc.Resolve<IInterview>().SetUserControlResultCode(1008);
+            Assert.Null(presenter.Content);
+            Assert.Equal(new[] { "Transfer", "Transfer", "TopicList" }, presenter.Screens);
+
+            // A return read from its file starts without the transfer.
+            Assert.Equal(true, SaveAs(File("Ann.tax2015")));
+            Assert.Equal(true, Publish("OpenTaxReturn", new OpenTaxReturnEventArgs(File("Ann.tax2015"))));
+            Assert.Null(presenter.Content);
+        }
+
+        /// <summary>
+        /// What the transfer control runs when it loads with a file chosen before (its view model's
+        /// PerformAutoTransfer), on last year's return as the program saved it. For a W-2/1099
+        /// return it moves the interview on at once; other returns go on to the progress screen,
+        /// which is WPF (read).
+        /// </summary>
+        [Fact]
+        public void TheTransferCopiesTheProgramsPriorYearFileIntoTheNewReturnAndMovesOn()
+        {
+            string lastYear = File("Lee.tax2014");
+            Assert.Equal(true, Publish("NewTaxReturn", new NewTaxReturnEventArgs("F2015USW21099", TaxReturnMode.Default)));
+            TaxDataModelService.Instance.SetFormFieldValue("INFOWKS", "BUSNAME", 0, "Lee Books");
+            TaxContainerPersistenceService.Instance.PswdReminderCount = 2;
+            Assert.Equal(true, SaveAs(lastYear));
+
+            InterviewPresenter presenter = StartInterviewOnEachReturn();
+            Assert.Equal(true, Publish("NewTaxReturn", new NewTaxReturnEventArgs("F2015USW21099", TaxReturnMode.Default)));
+            Assert.Equal(string.Empty, TaxDataModelService.Instance.GetFormFieldValue("INFOWKS", "BUSNAME", 0));
+            Assert.Equal("transfer 1", presenter.Content);
+
+            new TransferFilesViewModel(ViewExecutionContext.RunTime).PerformAutoTransfer(lastYear, null);
+            Assert.Equal("Lee Books", TaxDataModelService.Instance.GetFormFieldValue("INFOWKS", "BUSNAME", 0));
+            Assert.Null(presenter.Content);
+            Assert.Equal("TopicList", presenter.Screens.Last());
         }
     }
 }

@@ -31,6 +31,7 @@ using Intuit.Dalvevik.Map.ViewModel;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview.WPF.SideBar;
 using Intuit.Dalvevik.Map.Mediator;
 using Intuit.Dalvevik.Quaroria.Service.Forms.Forms;
+using Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.WPF;
 
 namespace Intuit.Dalvevik.Quaroria.UseCase.Interview
 {
@@ -108,6 +109,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Interview
                 // Carries in a value that was set through EnableSearch before the presenter
                 // existed.
                 myInterviewPresenter.EnableSearch = EnableSearch;
+                // A new return starts with the prior-year transfer.
+                myInterviewPresenter.TransferUserControl = () => new WpfTransferFilesManagerUserControl();
                 Ioc.Register<InterviewPresenter>(myInterviewPresenter);
             }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Intuit.Dalvevik.Map.Factory;
 using Intuit.Dalvevik.Quaroria.Service.Fuego;
+using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Interview
 {
@@ -74,6 +75,12 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
         ///<summary>Gets the screen the interview shows: the player's control of the topic played, null before one.</summary>
         public object Content { get; private set; }
 
+        ///<summary>
+        /// Gets or sets what builds the prior-year transfer, the user control a new return starts
+        /// with (it ends through SetUserControlResultCode); the interview controller sets it.
+        ///</summary>
+        public Func<object> TransferUserControl { get; set; }
+
         public void StartEasyStep(EasyStepMode mode)
         {
             Mode = mode;
@@ -81,6 +88,12 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
             IsSuspended = false;
             myScreens.Clear();
             SetContent(null);
+            // A new return (one not read from a file) starts with the transfer.
+            TaxReturnProject project = TaxDataModelService.Instance.ActiveTaxReturnProject;
+            if (project != null && string.IsNullOrEmpty(project.PersistenceName))
+            {
+                ShowTransfer();
+            }
         }
 
         public void SuspendEasyStep()
@@ -143,8 +156,30 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
             Show("TestCreditCardTokenizer");
         }
 
+        ///<summary>
+        /// Ends the user control shown: 1008 (continue) goes on to the topics, 1004 (back) shows
+        /// it again from its first screen.
+        ///</summary>
         public void SetUserControlResultCode(int resultCode)
         {
+            if (resultCode == 1008)
+            {
+                SetContent(null);
+                ShowTopicList();
+            }
+            else if (resultCode == 1004)
+            {
+                ShowTransfer();
+            }
+        }
+
+        private void ShowTransfer()
+        {
+            if (TransferUserControl != null)
+            {
+                SetContent(TransferUserControl());
+                Show("Transfer");
+            }
         }
 
         private void SetContent(object content)

@@ -23,10 +23,10 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
         private RelayCommand myNavigateFromGuideMeView;
         
         private string myGroupSelectionWarningMessage;
-        private Visibility myShowGroupSelectionWarningVisibility;
+        private bool myShowGroupSelectionWarningVisibility;
 
         private string myRecommendedFormsetText;
-        private Visibility myRecommendedFormsetVisibility;
+        private bool myRecommendedFormsetVisibility;
 
         private ReturnType myReturnType;
         private Boolean mySmallBusinessReturnSelection;
@@ -186,11 +186,11 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                 OnPropertyChanged("GroupSelectionWarningMessage");
                 // A null or empty message collapses the warning area, which is how setting a new
                 // return type hides a stale warning.
-                ShowGroupSelectionWarningVisibility = string.IsNullOrEmpty(myGroupSelectionWarningMessage) ? Visibility.Collapsed : Visibility.Visible;
+                ShowGroupSelectionWarningVisibility = !string.IsNullOrEmpty(myGroupSelectionWarningMessage);
             }
         }
 
-        public Visibility ShowGroupSelectionWarningVisibility
+        public bool ShowGroupSelectionWarningVisibility
         {
             get { return myShowGroupSelectionWarningVisibility; }
             set
@@ -209,11 +209,11 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                 OnPropertyChanged("RecommendedFormsetText");
                 // Only an exact empty string collapses the label; a null value would leave it
                 // visible. SetRecommendedFormsetText always assigns a non-null string.
-                RecommendedFormsetVisibility = RecommendedFormsetText == string.Empty ? Visibility.Collapsed : Visibility.Visible;
+                RecommendedFormsetVisibility = RecommendedFormsetText != string.Empty;
             }
         }
 
-        public Visibility RecommendedFormsetVisibility
+        public bool RecommendedFormsetVisibility
         {
             get { return myRecommendedFormsetVisibility; }
             set
