@@ -1,6 +1,7 @@
 // Stand-in for the interview back end (the service that hands the player its flow definitions and
 // keeps the interview's answers): flow definitions are JSON files in a folder, one per flow, named
-// by topic; the answers are kept in one JSON file.
+// by topic; the answers are one JSON text, read and written through the store the host gives (the
+// open return).
 namespace Intuit.Dalvevik.Quaroria.Fuego.Stubs
 {
     using System;
@@ -8,22 +9,26 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Stubs
     using System.Linq;
     using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
     using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
+    using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
 
     /// <summary>
     /// Reads flow definitions ("&lt;topic&gt;.json", each {"id", "topic", "start", "data", "views"})
-    /// from a folder and keeps the answers sent with each request in a file.
+    /// from a folder and keeps the answers sent with each request in the given store.
     /// </summary>
     public class FileInterviewService : IInterviewService
     {
         private readonly string myFlowFolder;
 
-        private readonly string myAnswersFile;
+        private readonly Func<string> myReadAnswers;
 
-        public FileInterviewService(string flowFolder, string answersFile)
+        private readonly Action<string> myWriteAnswers;
+
+        public FileInterviewService(string flowFolder, Func<string> readAnswers, Action<string> writeAnswers)
         {
             myFlowFolder = flowFolder;
-            myAnswersFile = answersFile;
+            myReadAnswers = readAnswers;
+            myWriteAnswers = writeAnswers;
         }
 
         /// <summary>
@@ -38,7 +43,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Stubs
             if (sent != null && sent.HasValues)
             {
                 answers.Merge(sent, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
-                File.WriteAllText(myAnswersFile, answers.ToString());
+                myWriteAnswers(answers.ToString(Formatting.None));
             }
 
             switch (request.OutCome ?? string.Empty)
@@ -81,7 +86,8 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Stubs
 
         private JObject LoadAnswers()
         {
-            return File.Exists(myAnswersFile) ? JObject.Parse(File.ReadAllText(myAnswersFile)) : new JObject();
+            string answers = myReadAnswers();
+            return string.IsNullOrEmpty(answers) ? new JObject() : JObject.Parse(answers);
         }
     }
 }

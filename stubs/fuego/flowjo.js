@@ -19,7 +19,7 @@ var EMC = (function () {
     var history = [];
     var listeners = {};
     var trace = function () { };
-    var lastApplicability = null;
+    var lastTexts = null;
 
     function reply(status, message, payload) {
         var r = { status: status };
@@ -210,7 +210,16 @@ var EMC = (function () {
         });
         return errors;
     }
+    // The view's texts that show data ("${...}"), by asset id: {id: {"value": resolved text}}.
+    function resolvedTexts() {
+        var map = {};
+        walk(flow && viewId ? currentView().groupInfo : null, function (n) {
+            if (n.id && typeof n.value === "string" && n.value.indexOf("${") >= 0) { map[n.id] = { value: resolve(n.value) }; }
+        });
+        return JSON.stringify(map);
+    }
     function viewReply() {
+        lastTexts = resolvedTexts();
         var groupInfo = JSON.parse(JSON.stringify(currentView().groupInfo));
         walk(groupInfo, function (n) {
             if (n.type === "summary" && n.binding) {
@@ -225,7 +234,6 @@ var EMC = (function () {
             history.push(viewId);
             viewId = step.goto;
             currentModel = null;
-            lastApplicability = null;
             return viewReply();
         }
         if (step.external) { return ok({ type: "EXTERNAL" }); }
@@ -294,12 +302,13 @@ var EMC = (function () {
             var error = validate(binding, value);
             if (error) { return fail(error); }
             setValue(binding, store(type, value));
-            var map = applicability();
-            if (lastApplicability !== null && JSON.stringify(map) !== JSON.stringify(lastApplicability)) {
-                publish("uiUpdates", { applicability: map });
+            // Texts the new value changes go to the screen as {"data": "<the texts by id as JSON>"}.
+            var texts = resolvedTexts();
+            if (texts !== lastTexts) {
+                publish("uiUpdates", { data: texts });
             }
-            lastApplicability = map;
-            return ok({ value: format(type, getValue(binding)), applicability: map });
+            lastTexts = texts;
+            return ok({ value: format(type, getValue(binding)), applicability: applicability() });
         }),
         setData: guarded(function (json) {
             var incoming = typeof json === "string" && json ? JSON.parse(json) : {};
@@ -308,11 +317,9 @@ var EMC = (function () {
             stampModels(data);
             return ok(data);
         }),
-        formatDataVal: guarded(function (binding, value) {
-            var error = validate(binding, value);
-            return error ? fail(error) : ok(format(dataType(binding), value));
-        }),
-        formatRawVal: guarded(function (type, value) { return ok(format(type, value)); }),
+        // Formats as typed, a part-typed value too (it is checked when set): {"value": text}.
+        formatDataVal: guarded(function (binding, value) { return ok({ value: format(dataType(binding), value) }); }),
+        formatRawVal: guarded(function (type, value) { return ok({ value: format(type, value) }); }),
         getSerializedDataModels: guarded(function () { return ok(data); }),
         setCurrentModel: guarded(function (guid) {
             if (guid === "root") { currentModel = null; return ok(); }

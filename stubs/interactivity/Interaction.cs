@@ -1,17 +1,23 @@
 // Stand-in for System.Windows.Interactivity (the Blend SDK assembly, served by no package registry):
 // Behavior<T> and Interaction.GetBehaviors, the members the interview player uses. A behavior is
-// attached when it joins an element's behavior collection.
+// attached when it joins an element's behavior collection; behaviors and their collection are
+// freezables, so bindings on a behavior's properties see the element's data context.
 namespace System.Windows.Interactivity
 {
-    using System.Collections.ObjectModel;
-
     /// <summary>
-    /// A piece of behavior attached to one element; a dependency object, so behaviors can hold
+    /// A piece of behavior attached to one element; a freezable, so behaviors can hold bound
     /// dependency properties.
     /// </summary>
-    public abstract class Behavior : DependencyObject
+    public abstract class Behavior : Freezable
     {
+        internal bool IsAttached { get; set; }
+
         internal abstract void Attach(DependencyObject associatedObject);
+
+        protected override Freezable CreateInstanceCore()
+        {
+            return (Freezable)Activator.CreateInstance(GetType());
+        }
     }
 
     /// <summary>
@@ -32,14 +38,16 @@ namespace System.Windows.Interactivity
         internal override void Attach(DependencyObject associatedObject)
         {
             this.AssociatedObject = (T)associatedObject;
+            this.IsAttached = true;
             this.OnAttached();
         }
     }
 
     /// <summary>
-    /// The behaviors of one element; adding attaches.
+    /// The behaviors of one element; adding attaches (once the added behavior has its element as
+    /// inheritance context, so its bindings are already resolved).
     /// </summary>
-    public sealed class BehaviorCollection : Collection<Behavior>
+    public sealed class BehaviorCollection : FreezableCollection<Behavior>
     {
         private readonly DependencyObject owner;
 
@@ -48,10 +56,21 @@ namespace System.Windows.Interactivity
             this.owner = owner;
         }
 
-        protected override void InsertItem(int index, Behavior item)
+        protected override void OnChanged()
         {
-            base.InsertItem(index, item);
-            item.Attach(this.owner);
+            base.OnChanged();
+            foreach (Behavior item in this)
+            {
+                if (!item.IsAttached)
+                {
+                    item.Attach(this.owner);
+                }
+            }
+        }
+
+        protected override Freezable CreateInstanceCore()
+        {
+            return new BehaviorCollection(this.owner);
         }
     }
 

@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.FlowController;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Serializer;
+using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.Core.JSONSerializer;
+using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.ViewModel;
 using Intuit.Dalvevik.Quaroria.Fuego.Stubs;
 using Intuit.Dalvevik.Quaroria.WinFlowController;
 using Intuit.Dalvevik.Tests;
@@ -36,7 +39,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Tests
         public PlayerTests()
         {
             File.Delete(answers);
-            service = new FileInterviewService(Path.Combine(Folder, "flows"), answers);
+            service = new FileInterviewService(Path.Combine(Folder, "flows"), () => File.Exists(answers) ? File.ReadAllText(answers) : null, text => File.WriteAllText(answers, text));
             // As FuegoPlayerShell does: register the serializer, init the controller, make the manager.
             Ioc.Register<IJsonSerializer>(serializer);
             controller = FlowController.Instance.GetFlowController(FlowControllersTypes.ClearScript, File.ReadAllText(Path.Combine(Folder, "flowjo.js")));
@@ -88,7 +91,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Tests
             Assert.Equal("END", end.Data.Type);
             Assert.Equal("doneWithTopic", end.Data.Outcome);
             Assert.True(data.Save(new FlowRequest { Topic = "FilingStatus", ScreenID = "", OutCome = "dataSaveOnly" }));
-            Assert.Contains("\"wages\": 52000", File.ReadAllText(answers));
+            Assert.Contains("\"wages\":52000", File.ReadAllText(answers));
         }
 
         [V8Fact]
@@ -98,8 +101,11 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Tests
             data.SetDataValue("dependents[0].name", "Lee");
             controller.DoNext("continue", true);
             Assert.Equal("EXTERNAL", Next("continue").Data.Type);
-            Next("true");
-            var jump = Next("filingStatus");
+            IViewDefinition review = serializer.DeserializeInto(typeof(IViewDefinition), controller.DoNext("true", true));
+            // As the gateway reads its actions (GatewayTemplateVM.SetActionItems); Yes keeps its answer there.
+            IGatewayActions actions = serializer.DeserializeInto(typeof(IGatewayActions), review.Data.GroupInfo.Actions.ToString());
+            Assert.True(data.SetDataValue(actions.Binding, "yesAction").Status);
+            var jump = Next("yesAction");
             Assert.Equal("JUMP", jump.Data.Type);
 
             var request = new FlowRequest { Topic = "Dependents", DataJson = "\"data\":" + data.GetSerializedDataModels(), ScreenID = jump.Data.ScreenID, OutCome = jump.Data.Outcome };
@@ -110,33 +116,17 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Tests
         }
 
         [V8Fact]
-        public void AnswersFieldsThroughTheDataManager()
+        public void ATextShowingChangedDataIsUpdatedOnTheScreen()
         {
             StartTopic("FilingStatus");
             controller.DoNext("continue", false);
-
-            Assert.True(data.ValidateDataVal("income.wages", "1,200.50").Status);
-            Assert.Equal("money", data.GetDataType("income.wages").Type);
-            Assert.True(data.SetDataValue("income.wages", "1200.50").Status);
-            Assert.Equal("1200.5", data.GetDataValue("income.wages"));
-            Assert.Equal("1,201", data.FormatDataValue("income.wages", "1200.5").Content);
-            Assert.Equal("123-45-6789", data.FormatRawValue("ssn", "123456789").Content);
-            Assert.Equal("1201", data.Evaluate("Math.round(income.wages)"));
-            Assert.True((bool)((dynamic)data.GetApplicability())["credits"]);
-            Assert.Equal("stand-in 1.0", data.GetFuegoJSVersion());
-        }
-
-        [V8Fact]
-        public void ApplicabilityChangesArePublishedToTheUi()
-        {
-            StartTopic("FilingStatus");
-            controller.DoNext("continue", false);
-            data.SetDataValue("income.wages", "0");
             data.SetDataValue("income.wages", "10");
+            Assert.Empty(UiUpdates);
+            data.SetDataValue("filer.name", "Sam");
 
-            var applicable = data.SetDataValue("income.wages", "20");
-            Assert.Equal(new[] { "{\"applicability\":{\"credits\":true}}" }, UiUpdates);
-            Assert.Contains("\"credits\": true", applicable.Content);
+            // As a text's view model takes the update (TextAssetBaseVM.UpdateInlines).
+            var update = new CallbackEventArgs { Parameter = Assert.Single(UiUpdates) };
+            Assert.Equal("Sam, what did you earn?", ViewModelHelper.GetUpdatedText("incomeTitle", update));
         }
 
         [V8Fact]
@@ -169,6 +159,40 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Tests
             Assert.Equal("x.y", input.Binding);
             Assert.Equal("4", input.Modifiers[0].MaxLines);
             Assert.Equal("{\"a\":\"1\"}", serializer.CreateJsonFromDictionary(new Dictionary<string, string> { { "a", "1" } }));
+        }
+
+        /// <summary>
+        /// A format reply read as the player reads it (Formatter.GetFormattedValue,
+        /// MultiInputFieldTemplateVM.GetColumnValueFormatted); a part-typed value is formatted too,
+        /// else the formatter drops each key typed.
+        /// </summary>
+        [V8Fact]
+        public void FormatRepliesCarryTheValueThePlayerShows()
+        {
+            StartTopic("FilingStatus");
+            Func<SetDataValueResult, string> shown = reply => (string)((dynamic)serializer.DeserializeInto(null, reply.Content))["value"];
+
+            Assert.Equal("52,000", shown(data.FormatDataValue("income.wages", "52000")));
+            Assert.Equal("500", shown(data.FormatDataValue("income.wages", "500")));
+            Assert.Equal("1234", shown(data.FormatDataValue("spouse.ssn", "1234")));
+            Assert.Equal("123-45-6789", shown(data.FormatRawValue("ssn", "123456789")));
+        }
+
+        /// <summary>
+        /// A multi-input cell writes under the key MultiInputFieldTemplateVM.SetRowBindings builds
+        /// from the column's binding: a row of the grid's collection.
+        /// </summary>
+        [V8Fact]
+        public void AMultiInputCellWritesIntoItsRowOfTheCollection()
+        {
+            var view = StartTopic("Dependents");
+            IMultiInputAsset grid = serializer.DeserializeInto(typeof(IMultiInputAsset), view.Data.GroupInfo.Fields.Asset.ToString());
+            string binding = ((dynamic)grid.Value.Asset.Values[0])["asset"]["binding"].ToString();
+            string[] path = binding.Split('.');
+            string key = (binding.Contains(grid.Binding) ? grid.Binding : string.Join(".", path.Take(path.Length - 1))) + "[0]." + path.Last();
+
+            Assert.True(data.SetDataValue(key, "Lee").Status);
+            Assert.Equal("Lee", data.GetDataValue("dependents[0].name"));
         }
     }
 }

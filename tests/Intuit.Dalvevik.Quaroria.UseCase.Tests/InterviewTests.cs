@@ -6,7 +6,6 @@ using Intuit.Dalvevik.Quaroria.App;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.FlowController;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.Core.JSONSerializer;
-using Intuit.Dalvevik.Quaroria.Fuego.Stubs;
 using Intuit.Dalvevik.Quaroria.Service.Fuego;
 using Intuit.Dalvevik.Quaroria.Service.Interview;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview;
@@ -50,6 +49,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             public object Play(string topic) { Played.Add(topic); return "screen of " + topic; }
             public void Save() { }
             public void Shutdown() { }
+            public event EventHandler TopicEnded = delegate { };
+            public void EndTopic() { TopicEnded(this, EventArgs.Empty); }
         }
 
         [Fact]
@@ -110,6 +111,19 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             Assert.Equal(new[] { "FilingStatus" }, presenter.Screens);
         }
 
+        [Fact]
+        public void WhenATopicEndsTheInterviewComesBackToItsTopicList()
+        {
+            var model = new InterviewViewModel(null);
+            var player = new Player();
+            Ioc.Register<IFuegoService>(player);
+            model.PlayTopic("Dependents");
+            player.EndTopic();
+
+            Assert.Null(model.Content);
+            Assert.Equal(new[] { "Dependents", "TopicList" }, presenter.Screens);
+        }
+
         /// <summary>
         /// What FuegoService hands the player shell: the factory's flow controller on the shipped
         /// flow script and the interview service on the shipped flows; every topic the interview
@@ -120,10 +134,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         {
             string folder = FuegoServiceConfig.FuegoFolder;
             Assert.True(FuegoServiceConfig.IsFuegoServiceSupported());
-            string answers = Path.GetTempFileName();
-            File.Delete(answers);
             var serializer = new NewtonsoftJsonSerializer();
-            var service = new FileInterviewService(Path.Combine(folder, "flows"), answers);
+            var service = FuegoServiceConfig.CreateInterviewService();
             var controller = FlowController.Instance.GetFlowController(FlowControllersTypes.ClearScript, File.ReadAllText(Path.Combine(folder, "flowjo.js")));
             try
             {
@@ -139,7 +151,6 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             finally
             {
                 ((IDisposable)controller).Dispose();
-                File.Delete(answers);
             }
         }
     }

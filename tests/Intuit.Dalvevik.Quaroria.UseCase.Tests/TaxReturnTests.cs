@@ -10,6 +10,9 @@ using Intuit.Dalvevik.Map.Logging;
 using Intuit.Dalvevik.Map.ViewModel;
 using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Quaroria.App;
+using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
+using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
+using Intuit.Dalvevik.Quaroria.Service.Fuego;
 using Intuit.Dalvevik.Quaroria.Service.Entitlement;
 using Intuit.Dalvevik.Quaroria.Service.Printer;
 using Intuit.Dalvevik.Quaroria.Service.Registration;
@@ -18,6 +21,7 @@ using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
 using Intuit.Dalvevik.Quaroria.UseCase.TaxReturn;
 using Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
@@ -159,6 +163,27 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             Assert.Equal("Smith \"Jr\", III", TaxDataModelService.Instance.GetFormFieldValue("INFOWKS", "TPLNAME", 0));
             Assert.Equal(file, TaxReturnService.Instance.ExistingReturns[0].FileName);
             Assert.Empty(myAlerts);
+        }
+
+        /// <summary>
+        /// The interview's answers belong to the open return: the interview back end made as each
+        /// return is created or opened (FuegoService.Initialize) keeps them in that return.
+        /// </summary>
+        [Fact]
+        public void TheInterviewAnswersAreKeptWithTheirReturn()
+        {
+            IInterviewService interview = null;
+            myController.IntializeFuegoServiceDelegate = () => interview = FuegoServiceConfig.CreateInterviewService();
+            Func<string> filingStatus = () => (string)JObject.Parse(interview.GetFlowDefinition(new FlowRequest { Topic = "FilingStatus" }, ""))["data"]["filer"]["status"];
+            string file = File("Answers.tax2015");
+            NewReturnWithValues("Ann", "Smith");
+            interview.GetFlowDefinition(new FlowRequest { Topic = "FilingStatus", DataJson = "\"data\":{\"filer\":{\"status\":\"married\"}}", OutCome = "dataSaveOnly" }, "");
+            Assert.Equal(true, SaveAs(file));
+
+            Assert.Equal(true, Publish("NewTaxReturn", new NewTaxReturnEventArgs("F2015US1040PER", TaxReturnMode.New)));
+            Assert.Equal(string.Empty, filingStatus());
+            Assert.Equal(true, Publish("OpenTaxReturn", new OpenTaxReturnEventArgs(file)));
+            Assert.Equal("married", filingStatus());
         }
 
         /// <summary>

@@ -1,16 +1,20 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.FlowController;
+using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.Core.JSONSerializer;
 using Intuit.Dalvevik.Quaroria.Fuego.Stubs;
+using Intuit.Dalvevik.Quaroria.Service.Fuego.Player.Core;
+using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 using Intuit.Dalvevik.Quaroria.WinFlowController;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Fuego
 {
     ///<summary>
-    /// Whether the interview player can run: it needs its flow script.
+    /// Whether the interview player can run (it needs its flow script), its topics and its back end.
     ///</summary>
     public static class FuegoServiceConfig
     {
@@ -32,6 +36,13 @@ namespace Intuit.Dalvevik.Quaroria.Service.Fuego
                 return Directory.Exists(flows) ? Directory.GetFiles(flows, "*.json").Select(Path.GetFileNameWithoutExtension).OrderBy(t => t).ToList() : new List<string>();
             }
         }
+
+        ///<summary>Creates the interview back end on the flows; the answers are kept in the open return.</summary>
+        public static IInterviewService CreateInterviewService()
+        {
+            ITaxDataModelService taxData = TaxDataModelService.Instance;
+            return new FileInterviewService(Path.Combine(FuegoFolder, "flows"), () => taxData.GetFormFieldValue("FUEGO", "ANSWERS", 0), answers => taxData.SetFormFieldValue("FUEGO", "ANSWERS", 0, answers));
+        }
     }
 
     ///<summary>
@@ -50,6 +61,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.Fuego
 
         ///<summary>Stops the player.</summary>
         void Shutdown();
+
+        ///<summary>Raised when the topic played ends, or is left back before its first screen.</summary>
+        event EventHandler TopicEnded;
     }
 
     ///<summary>
@@ -59,6 +73,14 @@ namespace Intuit.Dalvevik.Quaroria.Service.Fuego
     public class FuegoService : IFuegoService
     {
         private static readonly FuegoService myInstance = new FuegoService();
+
+        ///<summary>Loads the player's templates into the application, once, before any screen is painted.</summary>
+        private FuegoService()
+        {
+            TemplateManager.LoadDefaultTemplates();
+        }
+
+        public event EventHandler TopicEnded = delegate { };
 
         ///<summary>Gets the service.</summary>
         public static FuegoService Instance
@@ -74,8 +96,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.Fuego
             Shutdown();
             string folder = FuegoServiceConfig.FuegoFolder;
             IFuegoPlayerFlowController controller = FlowController.Instance.GetFlowController(FlowControllersTypes.ClearScript, File.ReadAllText(Path.Combine(folder, "flowjo.js")));
-            FileInterviewService interviewService = new FileInterviewService(Path.Combine(folder, "flows"), Path.Combine(folder, "answers.json"));
-            Shell = new FuegoPlayerShell(controller, interviewService, new NewtonsoftJsonSerializer());
+            Shell = new FuegoPlayerShell(controller, FuegoServiceConfig.CreateInterviewService(), new NewtonsoftJsonSerializer());
+            Shell.TopicEnd += (sender, e) => TopicEnded(this, e);
+            Shell.TopicEndJumBack += (sender, e) => TopicEnded(this, e);
         }
 
         ///<summary>Plays a topic; returns the control the player paints its screens in.</summary>

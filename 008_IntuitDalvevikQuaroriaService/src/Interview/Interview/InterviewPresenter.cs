@@ -103,7 +103,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
 
         ///<summary>
         /// Plays a topic in the interview player (the registered IFuegoService) and shows the
-        /// player's control; nothing is played while no player is registered.
+        /// player's control until the topic ends; nothing is played while no player is registered.
         ///</summary>
         public void PlayTopic(string topic)
         {
@@ -113,8 +113,17 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview
                 return;
             }
 
+            fuegoService.TopicEnded -= FuegoService_TopicEnded;
+            fuegoService.TopicEnded += FuegoService_TopicEnded;
             SetContent(fuegoService.Play(topic));
             Show(topic);
+        }
+
+        ///<summary>A topic ended in the player: the interview comes back to its topic list.</summary>
+        private void FuegoService_TopicEnded(object sender, EventArgs e)
+        {
+            SetContent(null);
+            ShowTopicList();
         }
 
         ///<summary>Leaves the interview for the forms.</summary>

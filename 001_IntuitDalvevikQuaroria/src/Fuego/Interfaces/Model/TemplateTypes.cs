@@ -69,7 +69,12 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model
         help,
         note,
         prohibited,
-        replacement,
+
+        /// <summary>
+        /// The text helper's name for a plain text run (the player builds "text" runs and hands
+        /// them to it): text resolved through the data, with its tag and link modifiers.
+        /// </summary>
+        replacement = Text,
 
         // Names the flow JSON uses (lower case).
         text = Text,
@@ -127,7 +132,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model
         SingleSelectField = Choice,
         NavQandA = NavigationChoiceField,
         CompactChoiceTemplate = CompactChoiceField,
-        MULTISELECT = MultiSelectField,
+        MULTISELECT = SinglePageMultiChoiceField,
         MONTHSELECTOR = CalenderSelect,
         MultiInputField = MultiInput,
         RoutingsFieldLessThanSixColumns = MultiInputCardLayout,
