@@ -1,7 +1,8 @@
 // Stand-in for System.Windows.Interactivity (the Blend SDK assembly, served by no package registry):
 // Behavior<T> and Interaction.GetBehaviors, the members the interview player uses. A behavior is
-// attached when it joins an element's behavior collection; behaviors and their collection are
-// freezables, so bindings on a behavior's properties see the element's data context.
+// attached when it joins an element's behavior collection, or when the element is loaded if it is not
+// yet; behaviors and their collection are freezables, so bindings on a behavior's properties see the
+// element's data context.
 namespace System.Windows.Interactivity
 {
     /// <summary>
@@ -44,8 +45,8 @@ namespace System.Windows.Interactivity
     }
 
     /// <summary>
-    /// The behaviors of one element; adding attaches (once the added behavior has its element as
-    /// inheritance context, so its bindings are already resolved).
+    /// The behaviors of one element; adding attaches, once the element is loaded (in its tree, so
+    /// the behaviors' bindings see its data context).
     /// </summary>
     public sealed class BehaviorCollection : FreezableCollection<Behavior>
     {
@@ -59,6 +60,20 @@ namespace System.Windows.Interactivity
         protected override void OnChanged()
         {
             base.OnChanged();
+            FrameworkElement element = this.owner as FrameworkElement;
+            if (element != null && !element.IsLoaded)
+            {
+                element.Loaded -= this.AttachAll;
+                element.Loaded += this.AttachAll;
+            }
+            else
+            {
+                this.AttachAll(this.owner, null);
+            }
+        }
+
+        private void AttachAll(object sender, RoutedEventArgs e)
+        {
             foreach (Behavior item in this)
             {
                 if (!item.IsAttached)
