@@ -18,7 +18,7 @@ namespace Intuit.Dalvevik.Quaroria.App
     /// </summary>
     public class FileMenu
     {
-        public const string CloseCurrentTaxReturnCommand = "Intuit.Dalvevik.Quaroria.Kernel.ServiceCommands.CloseCurrentTaxReturn";
+        private const string CloseCurrentTaxReturnCommand = "Intuit.Dalvevik.Quaroria.Kernel.ServiceCommands.CloseCurrentTaxReturn";
         private const string Commands = "Intuit.Dalvevik.Quaroria.UseCase.Commands.";
 
         private readonly TaxReturnUseCaseController myTaxReturn;
