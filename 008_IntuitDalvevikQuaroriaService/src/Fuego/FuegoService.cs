@@ -74,10 +74,13 @@ namespace Intuit.Dalvevik.Quaroria.Service.Fuego
     {
         private static readonly FuegoService myInstance = new FuegoService();
 
-        ///<summary>Loads the player's templates into the application, once, before any screen is painted.</summary>
+        ///<summary>Loads the player's templates into the application, once, before any screen is painted, and
+        /// hands the player its tooltip (the messages at the fields) and its help (the program's help service).</summary>
         private FuegoService()
         {
             TemplateManager.LoadDefaultTemplates();
+            FuegoPlayerShell.ToolTip = new FuegoToolTip();
+            FuegoPlayerShell.PONHelp = new FuegoHelp();
         }
 
         public event EventHandler TopicEnded = delegate { };

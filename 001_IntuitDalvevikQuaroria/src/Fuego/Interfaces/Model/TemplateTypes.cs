@@ -114,7 +114,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model
 
         // The types the view models report, named by the template they are drawn with.
         TextTemplate = Text,
-        ListTextTemplate = List,
+        ListTextTemplate = BulletedText,
         withTextEmphasisTemplate = FancyText,
         OrderedListItemTextTemplate = NumberedList,
         UnOrderedListItemTextTemplate = RoundedBullet,

@@ -37,6 +37,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Fuego.Player.Utility.VisualTempl
                         return Application.Current.Resources["BulletedCompositeTemplate"] as DataTemplate;
                     case AssetTemplateTypes.Collection:
                         return Application.Current.Resources["CollectionTemplate"] as DataTemplate;
+                    case AssetTemplateTypes.Bullets:
                     case AssetTemplateTypes.BulletedCollection:
                         return Application.Current.Resources["BulletedCollectionTemplate"] as DataTemplate;
                     case AssetTemplateTypes.SplashCollection:
