@@ -1,12 +1,15 @@
 // Stands in for the printer devices and the PDF driver: a print job is written as a text file to
-// a local spool folder, and "save as PDF" writes a one-page-per-form PDF of the field values to
-// the preview folder (SaveToPdfPrompt.PreviewFolder) or to SaveToPdfPrompt.TargetFile when set.
+// a local spool folder, and "save as PDF" asks for the file in a save window, shown through the
+// program's dialog prompt, and writes there a one-page-per-form PDF of the field values.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using Intuit.Dalvevik.Map.Factory;
+using Intuit.Dalvevik.Map.UI.WinForm;
+using Intuit.Dalvevik.Quaroria.Kernel;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Printer
@@ -46,16 +49,23 @@ namespace Intuit.Dalvevik.Quaroria.Service.Printer
             File.WriteAllText(Path.Combine(SpoolFolder, "job" + DateTime.Now.Ticks + ".txt"), sb.ToString());
         }
 
+        ///<summary>Asks for the file, offering the return's name with .pdf, and writes the PDF there; Cancel writes nothing.</summary>
         public void ShowSaveWindow(PrintSelections selection, bool selectedOnly)
         {
-            string target = SaveToPdfPrompt.TargetFile;
-            if (string.IsNullOrEmpty(target))
+            TaxReturnProject active = TaxDataModelService.Instance.ActiveTaxReturnProject;
+            using (SaveFileDialog dialog = new SaveFileDialog { Title = "Save as PDF", Filter = "PDF files (*.pdf)|*.pdf", DefaultExt = "pdf" })
             {
-                Directory.CreateDirectory(SaveToPdfPrompt.PreviewFolder);
-                target = Path.Combine(SaveToPdfPrompt.PreviewFolder, "preview" + DateTime.Now.Ticks + ".pdf");
-            }
+                if (active != null && !string.IsNullOrEmpty(active.PersistenceName))
+                {
+                    dialog.FileName = Path.ChangeExtension(active.PersistenceName, ".pdf");
+                }
 
-            File.WriteAllBytes(target, SaveToPdfPrompt.MakePdf(Forms()));
+                object answer = ServiceMediator.CommandMediator.Publish("Intuit.Dalvevik.Quaroria.Kernel.ServiceCommands.DialogPrompt", new CommonDialogPromptProxy(dialog), EventArgs.Empty);
+                if (DialogResult.OK.Equals(answer))
+                {
+                    File.WriteAllBytes(dialog.FileName, SaveToPdfPrompt.MakePdf(Forms()));
+                }
+            }
         }
 
         private static IDictionary<string, List<string>> Forms()
@@ -81,15 +91,12 @@ namespace Intuit.Dalvevik.Quaroria.Service.Printer
     }
 
     ///<summary>
-    /// The PDF side of printing: preview files and the PDF writer.
+    /// The PDF side of printing: the preview folder and the PDF writer.
     ///</summary>
     public static class SaveToPdfPrompt
     {
         ///<summary>Gets or sets the folder of preview files.</summary>
         public static string PreviewFolder { get; set; } = Path.Combine(Path.GetTempPath(), "Quaroria", "pdfpreview");
-
-        ///<summary>Gets or sets the file the next PDF is saved to (null: a preview file).</summary>
-        public static string TargetFile { get; set; }
 
         ///<summary>Deletes the preview files.</summary>
         public static void CleanPreviewFiles()

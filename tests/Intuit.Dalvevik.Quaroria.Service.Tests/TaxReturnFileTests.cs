@@ -68,6 +68,8 @@ namespace Intuit.Dalvevik.Quaroria.Service.Tests
 
             Assert.Equal(ContainerErrorCodes.InvalidTaxContainerFile, Assert.Throws<PersistenceException>(() => Open(notAContainer, null)).ContainerExceptionErrorCode);
             Assert.Equal(ContainerErrorCodes.FileNotFound, Assert.Throws<PersistenceException>(() => Open(Path.Combine(myFolder, "missing.tax2015"), null)).ContainerExceptionErrorCode);
+            // The transfer's password check: its callers take FileNotFoundException for a file they can't read.
+            Assert.IsType<PersistenceException>(Assert.Throws<FileNotFoundException>(() => FileProtectionService.Instance.Authenticate(notAContainer, null)).InnerException);
             PersistenceException save = Assert.Throws<PersistenceException>(() => TaxContainerPersistenceService.Instance.PersistTaxReturnProject(new PersistTaxReturnProjectContext(project, Path.Combine(myFolder, "nofolder", "a.tax2015"))));
             Assert.Equal(ContainerErrorCodes.DirectoryNotFound, save.ContainerExceptionErrorCode);
         }

@@ -12,6 +12,7 @@ using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Quaroria.App;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
+using Intuit.Dalvevik.Quaroria.Kernel;
 using Intuit.Dalvevik.Quaroria.Service.Fuego;
 using Intuit.Dalvevik.Quaroria.Service.Interview;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview;
@@ -39,6 +40,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         private readonly TaxReturnUseCaseController myController;
         private readonly List<string> myAlerts = new List<string>();
         private DialogResult myAlertAnswer = DialogResult.OK;
+        private DialogResult myDialogAnswer = DialogResult.OK;
         private readonly Func<object, EventArgs, object> myRealDialogPrompt;
 
         public TaxReturnTests()
@@ -50,11 +52,14 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             {
                 Ioc.Register<IDiagnosticService, DiagnosticService>(true);
             }
-            // The save and open file dialogs are answered OK with the name the controller put in.
+            // The save and open file dialogs (the controller's and the services') are answered OK
+            // with the name put in.
             myRealDialogPrompt = (Func<object, EventArgs, object>)Delegate.CreateDelegate(typeof(Func<object, EventArgs, object>),
                 typeof(ServiceRegistration).GetMethod("ShowDialogPrompt", BindingFlags.NonPublic | BindingFlags.Static));
             UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.DialogPrompt, myRealDialogPrompt);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.DialogPrompt, AnswerDialog);
+            ServiceMediator.CommandMediator.Unsubscribe(ServiceRegistration.ServiceDialogPromptCommand, myRealDialogPrompt);
+            ServiceMediator.CommandMediator.Subscribe(ServiceRegistration.ServiceDialogPromptCommand, AnswerDialog);
             AlertService.Instance.RegisterAlertHandler((caption, prompt, buttons, icon, legacy) => { myAlerts.Add(prompt + "|" + legacy); return myAlertAnswer; });
 
             myController = new TaxReturnUseCaseController();
@@ -72,13 +77,14 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             }
             myController.Dispose();
             UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.DialogPrompt, AnswerDialog);
+            ServiceMediator.CommandMediator.Unsubscribe(ServiceRegistration.ServiceDialogPromptCommand, AnswerDialog);
             ServiceRegistration.SubscribeCommandHandlers();
             AlertService.Instance.SetDefaultAlertHandler();
         }
 
-        private static object AnswerDialog(object sender, EventArgs args)
+        private object AnswerDialog(object sender, EventArgs args)
         {
-            return sender is IDialogPrompt ? (object)DialogResult.OK : null;
+            return sender is IDialogPrompt ? (object)myDialogAnswer : null;
         }
 
         private static object Publish(string command, EventArgs args)
@@ -294,22 +300,21 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         public void PrintAndPdfGoThroughThePrintManagerWithTheReturnsValues()
         {
             NewReturnWithValues("Ann", "Smith");
+            Assert.Equal(true, SaveAs(File("Smith.tax2015")));
+            int jobs = Directory.Exists(PrintManager.SpoolFolder) ? Directory.GetFiles(PrintManager.SpoolFolder).Length : 0;
+            Assert.Equal(true, Publish("PrintTaxReturn", EventArgs.Empty));
+            Assert.Equal(jobs + 1, Directory.GetFiles(PrintManager.SpoolFolder).Length);
+
+            // The save window offers the return's name with .pdf; OK writes it, Cancel nothing.
             string pdf = File("Smith.pdf");
-            SaveToPdfPrompt.TargetFile = pdf;
-            try
-            {
-                int jobs = Directory.Exists(PrintManager.SpoolFolder) ? Directory.GetFiles(PrintManager.SpoolFolder).Length : 0;
-                Assert.Equal(true, Publish("PrintTaxReturn", EventArgs.Empty));
-                Assert.Equal(jobs + 1, Directory.GetFiles(PrintManager.SpoolFolder).Length);
-                Assert.Equal(true, new FileMenu(myController).SavePdf());
-            }
-            finally
-            {
-                SaveToPdfPrompt.TargetFile = null;
-            }
+            Assert.Equal(true, new FileMenu(myController).SavePdf());
             string content = System.IO.File.ReadAllText(pdf);
             Assert.StartsWith("%PDF-", content);
             Assert.Contains("TPFNAME:0 = Ann", content);
+            System.IO.File.Delete(pdf);
+            myDialogAnswer = DialogResult.Cancel;
+            new FileMenu(myController).SavePdf();
+            Assert.False(System.IO.File.Exists(pdf));
         }
 
         [Fact]
@@ -331,6 +336,12 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         {
             string priorYear = Path.Combine(Folder, "prior");
             Directory.CreateDirectory(priorYear);
+            // Beside last year's return: a damaged one, and a folder the scan may not read (as "My
+            // Music" in a Windows user's documents): pid 1's map_files, which no user process may
+            // list, nor root in a container.
+            string damaged = Path.Combine(priorYear, "Damaged.tax2014");
+            System.IO.File.WriteAllText(damaged, "not a tax file");
+            System.Diagnostics.Process.Start("ln", "-s /proc/1/map_files " + Path.Combine(priorYear, "locked")).WaitForExit();
             NewReturnWithValues("Ann", "Prior");
             Assert.Equal(true, SaveAs(File("Smith.tax2015")));
             // Last year's program wrote the same values under last year's formset id.
@@ -338,7 +349,9 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             TaxReturnService.Instance.PriorYearFolders.Add(priorYear);
             try
             {
-                ReturnInfo found = new TaxReturnPresenter().TransferableReturns.Single(r => r.FileName.StartsWith(priorYear));
+                List<ReturnInfo> listed = new TaxReturnPresenter().TransferableReturns.Where(r => r.FileName.StartsWith(priorYear)).OrderBy(r => r.FileName).ToList();
+                Assert.Equal(new[] { damaged, Path.Combine(priorYear, "Smith.tax2014") }, listed.Select(r => r.FileName));
+                ReturnInfo found = listed[1];
                 Assert.Equal("F2014US1040PER", found.TemplateId);
 
                 Assert.Equal(true, Publish("NewTaxReturn", new NewTaxReturnEventArgs("F2015US1040PER", TaxReturnMode.New) { TransferFilename = found.FileName }));
@@ -346,8 +359,14 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
                 Assert.Equal("Prior", TaxDataModelService.Instance.GetFormFieldValue("INFOWKS", "TPLNAME", 0));
                 Assert.False(TaxReturnPresenter.TransferReport.IsEmpty());
 
-                new TransferFilesViewModel(default(ViewExecutionContext)).PerformAutoTransfer(Path.Combine(priorYear, "Sm\u0080th.tax2014"), null);
+                TransferFilesViewModel transfer = new TransferFilesViewModel(default(ViewExecutionContext));
+                transfer.PerformAutoTransfer(Path.Combine(priorYear, "Sm\u0080th.tax2014"), null);
                 Assert.Equal(string.Format(UserPrompts.TransferFailedPathContainsBadCharacters, Path.Combine(priorYear, "Sm\u0080th.tax2014")) + "|0", myAlerts.Single());
+
+                // Transferring the damaged one shows the failure (the password check that the Transfer
+                // button runs first holds a WPF window; Authenticate is checked in TaxReturnFileTests).
+                transfer.PerformAutoTransfer(damaged, null);
+                Assert.Equal(UserPrompts.TransferFailed + " (" + damaged + ")|0", myAlerts.Last());
             }
             finally
             {

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using Intuit.Dalvevik.Quaroria.Persistence;
 using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Authentication
@@ -108,7 +110,8 @@ namespace Intuit.Dalvevik.Quaroria.Service.Authentication
 
         ///<summary>
         /// Success for an unprotected file or the right password; RequiresUserAttention when a
-        /// protected file is given no password; Fail for a wrong one.
+        /// protected file is given no password; Fail for a wrong one. A file that cannot be read
+        /// raises FileNotFoundException, which the callers take for "we can't read the file".
         ///</summary>
         public AuthenticationResultCode Authenticate(string fileName, AuthenticationCredentialsData credentials)
         {
@@ -120,6 +123,10 @@ namespace Intuit.Dalvevik.Quaroria.Service.Authentication
             catch (AuthenticationServiceOperationException e)
             {
                 return (AuthenticationResultCode)e.Code;
+            }
+            catch (PersistenceException e)
+            {
+                throw new FileNotFoundException(e.Message, fileName, e);
             }
         }
     }

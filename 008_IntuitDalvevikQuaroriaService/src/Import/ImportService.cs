@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
 using Intuit.Dalvevik.Map;
+using Intuit.Dalvevik.Map.Factory;
+using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Quaroria.Service.Authentication;
 using Intuit.Dalvevik.Quaroria.Service.Import.QuickBooks;
 
@@ -134,10 +137,12 @@ namespace Intuit.Dalvevik.Quaroria.Service.Import
     ///</summary>
     public static class HandleTransferException
     {
-        ///<summary>Logs the failure and reports it through <see cref="QBImportUtil.ReportError"/>.</summary>
+        ///<summary>Logs the failure, reports it through <see cref="QBImportUtil.ReportError"/> and shows it to the user.</summary>
         public static void DisplayErrorMessage(string fileName, string message)
         {
-            QBImportUtil.ReportError(string.Format("{0} ({1})", message, fileName));
+            string text = string.Format("{0} ({1})", message, fileName);
+            QBImportUtil.ReportError(text);
+            (Ioc.TryResolve<IAlertService>() ?? AlertService.Instance).Alert(string.Empty, text, MessageBoxButtons.OK, MessageBoxIcon.Hand, 0);
         }
     }
 }

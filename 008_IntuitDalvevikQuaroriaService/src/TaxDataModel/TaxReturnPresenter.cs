@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Intuit.Dalvevik.Quaroria.Persistence;
 using Intuit.Dalvevik.Quaroria.Service.Authentication;
 using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
 
@@ -173,7 +174,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
             return TaxContainerPersistenceService.Instance.ReadTemplateId(fileName);
         }
 
-        ///<summary>Copies the values of a prior-year file into the active return; false when no return is active.</summary>
+        ///<summary>Copies the values of a prior-year file into the active return; false when no return is active. A file that cannot be read raises ServiceOperationException.</summary>
         public static bool TransferReturn(string fileName, AuthenticationCredentialsData credentials)
         {
             ITaxDataModelService service = TaxDataModelService.Instance;
@@ -183,7 +184,16 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
                 return false;
             }
 
-            IDictionary<string, string> values = TaxContainerPersistenceService.Instance.ReadFieldValues(fileName, credentials);
+            IDictionary<string, string> values;
+            try
+            {
+                values = TaxContainerPersistenceService.Instance.ReadFieldValues(fileName, credentials);
+            }
+            catch (PersistenceException e)
+            {
+                throw TaxDataModelErrors.Create(ExceptonCodes.Helper_Xamlet_Common_CommonException_Code, e.Message, e);
+            }
+
             service.SetFieldValues(new TaxReturnProjectContext(active), values);
             TransferReport = new TransferReportData(values);
             return true;

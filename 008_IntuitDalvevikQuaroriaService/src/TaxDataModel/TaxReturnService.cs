@@ -102,7 +102,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
                 List<ReturnInfo> found = new List<ReturnInfo>();
                 foreach (string folder in PriorYearFolders.Where(Directory.Exists))
                 {
-                    foreach (string file in Directory.GetFiles(folder, "*" + PriorYearExtension, SearchOption.AllDirectories))
+                    foreach (string file in PriorYearFiles(folder))
                     {
                         if (myScanCancelled)
                         {
@@ -151,6 +151,19 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         public void EndScanForTransferableReturns()
         {
             myScanCancelled = true;
+        }
+
+        ///<summary>The prior-year files in a folder and its subfolders; a folder that cannot be read is skipped.</summary>
+        private static IEnumerable<string> PriorYearFiles(string folder)
+        {
+            try
+            {
+                return Directory.GetFiles(folder, "*" + PriorYearExtension).Concat(Directory.GetDirectories(folder).SelectMany(PriorYearFiles));
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return Enumerable.Empty<string>();
+            }
         }
 
         private XElement Load()
