@@ -4,13 +4,15 @@
 // answers with a JSON string {"status": "success"|"error", "message", "data"}.
 //
 // A flow definition: {"id", "start": viewId, "data": {...}, "dataTypes": {binding: type},
+//   "dataRules": {binding: {"rule": expression over the stored value as "value", "message"}},
 //   "views": {viewId: {"groupInfo": {...}, "actions": {name: action}}}}
 // An action: {"goto": viewId} | {"back": true} | {"end": outcome} | {"jump": screenId, "outcome"}
 //   | {"external": true} (the host syncs the data, then sends the action "true" or "false")
 //   with optional "branches": [{"if": expression, "goto"|"end"|"jump": ...}]; actions other than
 //   back validate the view when asked to.
 // Bindings are paths into the data: "filer.name", "dependents[1].age"; "dependents[].age" names the
-// type of every item. Types: string, money, number, date, ssn, boolean.
+// type (or rule) of every item. Types: string, money, number, date, ssn, boolean. A value that breaks its
+// type or its rule is refused with the message.
 var EMC = (function () {
     var flow = null;
     var data = {};
@@ -82,7 +84,12 @@ var EMC = (function () {
         node[parts[parts.length - 1]] = value;
     }
     var uuidCount = 0;
-    function newUuid() { uuidCount++; return "m-" + uuidCount; }
+    // The next id past those in the data (answers read back keep the ids they were given).
+    function newUuid() {
+        walk(data, function (n) { var m = /^m-(\d+)$/.exec(n.uuid); if (m) { uuidCount = Math.max(uuidCount, +m[1]); } });
+        uuidCount++;
+        return "m-" + uuidCount;
+    }
     function stampModels(node) {
         if (Array.isArray(node)) {
             node.forEach(function (item) {
@@ -105,10 +112,13 @@ var EMC = (function () {
         return null;
     }
 
+    // The entry of a map by binding ("dependents[1].age") or by the binding of every item ("dependents[].age").
+    function byBinding(map, binding) {
+        map = map || {};
+        return map[binding] || map[String(binding).replace(/\[\d+\]/g, "[]")];
+    }
     function dataType(binding) {
-        var types = (flow && flow.dataTypes) || {};
-        var generic = String(binding).replace(/\[\d+\]/g, "[]");
-        return types[binding] || types[generic] || "string";
+        return byBinding(flow && flow.dataTypes, binding) || "string";
     }
     var validators = {
         money: function (v) { return /^-?\$?[\d,]*\.?\d*$/.test(v) && /\d/.test(v) ? null : "Enter an amount"; },
@@ -120,8 +130,10 @@ var EMC = (function () {
     };
     function validate(binding, value) {
         if (value === null || value === undefined || value === "") { return null; }
-        var check = validators[dataType(binding)] || validators.string;
-        return check(String(value));
+        var type = dataType(binding);
+        var error = (validators[type] || validators.string)(String(value));
+        var rule = byBinding(flow && flow.dataRules, binding);
+        return error || (rule && !evaluate(rule.rule, { value: store(type, value) }) ? rule.message : null);
     }
     function parseDate(v) {
         var m = /^(\d{1,2})\/(\d{1,2})\/(\d{4})$/.exec(v) || /^(\d{4})-(\d{2})-(\d{2})$/.exec(v);
@@ -159,11 +171,12 @@ var EMC = (function () {
         }
     }
 
-    // Expressions are JavaScript over the data (the current model's fields first).
-    function evaluate(expression) {
+    // Expressions are JavaScript over the data (the values given first, then the current model's fields).
+    function evaluate(expression, values) {
         var env = {};
         Object.keys(data).forEach(function (k) { env[k] = data[k]; });
         if (currentModel) { Object.keys(currentModel).forEach(function (k) { env[k] = currentModel[k]; }); }
+        Object.keys(values || {}).forEach(function (k) { env[k] = values[k]; });
         var names = Object.keys(env).filter(function (k) { return /^[A-Za-z_$][\w$]*$/.test(k); });
         var fn = Function.apply(null, names.concat(["return (" + expression + ");"]));
         return fn.apply(null, names.map(function (k) { return env[k]; }));

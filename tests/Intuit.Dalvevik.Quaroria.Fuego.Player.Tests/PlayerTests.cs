@@ -32,9 +32,9 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Tests
 
         private readonly FileInterviewService service;
 
-        private readonly IFuegoPlayerFlowController controller;
+        private IFuegoPlayerFlowController controller;
 
-        private readonly DataManager data;
+        private DataManager data;
 
         public PlayerTests()
         {
@@ -42,6 +42,14 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Tests
             service = new FileInterviewService(Path.Combine(Folder, "flows"), () => File.Exists(answers) ? File.ReadAllText(answers) : null, text => File.WriteAllText(answers, text));
             // As FuegoPlayerShell does: register the serializer, init the controller, make the manager.
             Ioc.Register<IJsonSerializer>(serializer);
+            NewPlayer();
+        }
+
+        /// <summary>
+        /// A new engine, as the program makes for each return it creates or opens.
+        /// </summary>
+        private void NewPlayer()
+        {
             controller = FlowController.Instance.GetFlowController(FlowControllersTypes.ClearScript, File.ReadAllText(Path.Combine(Folder, "flowjo.js")));
             controller.Init();
             controller.UiUpdateCallback += (s, e) => UiUpdates.Add(((CallbackEventArgs)e).Parameter);
@@ -74,24 +82,35 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Tests
             var view = StartTopic("FilingStatus");
             Assert.Equal("status", view.Data.GroupInfo.Id);
             Assert.Equal("Q&A", view.Data.GroupInfo.Type);
-            var choice = (IChoiceAsset)serializer.DeserializeInto(typeof(IChoiceAsset), view.Data.GroupInfo.Fields.Asset.ToString());
+            var fields = view.Data.GroupInfo.Fields.Asset["values"];
+            IInputAsset name = serializer.DeserializeInto(typeof(IInputAsset), fields[0]["asset"].ToString());
+            var choice = (IChoiceAsset)serializer.DeserializeInto(typeof(IChoiceAsset), fields[1]["asset"].ToString());
             Assert.Equal(new[] { "single", "married", "hoh" }, choice.Choices.ConvertAll(c => c.Value));
 
             Assert.Contains("Page contains invalid entries", controller.DoNext("continue", true));
+            Assert.True(data.SetDataValue(name.Binding, "Sam").Status);
             Assert.True(data.SetDataValue(choice.Binding, "married").Status);
             Assert.Equal("spouse", ((IViewDefinition)serializer.DeserializeInto(typeof(IViewDefinition), controller.DoNext("continue", true))).Data.GroupInfo.Id);
             data.SetDataValue("spouse.name", "Ana");
             data.SetDataValue("spouse.ssn", "123456789");
-            controller.DoNext("continue", true);
-            data.SetDataValue("filer.name", "Sam");
-            Assert.Equal("Sam, what did you earn?", data.Resolve("${filer.name}, what did you earn?"));
+            IViewDefinition income = serializer.DeserializeInto(typeof(IViewDefinition), controller.DoNext("continue", true));
+            Assert.Equal("Sam, what did you earn?", data.Resolve((string)income.Data.GroupInfo.Title.Asset["values"][0]["asset"]["value"]));
             data.SetDataValue("income.wages", "52,000");
+            // Education ticked, as MultiSelectTemplateVM.UpdateBindingsValues writes each choice:
+            // its value or null where it has one, else true or false.
+            IMultiselectAsset credits = serializer.DeserializeInto(typeof(IMultiselectAsset), income.Data.GroupInfo.Fields.Asset["values"][1]["asset"].ToString());
+            foreach (var credit in credits.Choices)
+            {
+                bool ticked = credit == credits.Choices[0];
+                Assert.True(data.SetDataValue(credit.Binding, credit.Value != null ? (ticked ? credit.Value.ToLower() : null) : ticked.ToString().ToLower()).Status);
+            }
 
             var end = Next("done");
             Assert.Equal("END", end.Data.Type);
             Assert.Equal("doneWithTopic", end.Data.Outcome);
             Assert.True(data.Save(new FlowRequest { Topic = "FilingStatus", ScreenID = "", OutCome = "dataSaveOnly" }));
             Assert.Contains("\"wages\":52000", File.ReadAllText(answers));
+            Assert.Contains("\"credits\":{\"education\":true,\"energy\":false}", File.ReadAllText(answers));
         }
 
         [V8Fact]
@@ -180,19 +199,55 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Tests
 
         /// <summary>
         /// A multi-input cell writes under the key MultiInputFieldTemplateVM.SetRowBindings builds
-        /// from the column's binding: a row of the grid's collection.
+        /// from the column's binding: a row of the grid's collection. The age cell refuses a
+        /// dependent over 23 with the rule's message, which Formatter._LostFocus shows at the cell
+        /// (ToolTipHelper).
         /// </summary>
         [V8Fact]
         public void AMultiInputCellWritesIntoItsRowOfTheCollection()
         {
             var view = StartTopic("Dependents");
             IMultiInputAsset grid = serializer.DeserializeInto(typeof(IMultiInputAsset), view.Data.GroupInfo.Fields.Asset.ToString());
-            string binding = ((dynamic)grid.Value.Asset.Values[0])["asset"]["binding"].ToString();
-            string[] path = binding.Split('.');
-            string key = (binding.Contains(grid.Binding) ? grid.Binding : string.Join(".", path.Take(path.Length - 1))) + "[0]." + path.Last();
+            Func<int, string> key = column =>
+            {
+                string binding = ((dynamic)grid.Value.Asset.Values[column])["asset"]["binding"].ToString();
+                string[] path = binding.Split('.');
+                return (binding.Contains(grid.Binding) ? grid.Binding : string.Join(".", path.Take(path.Length - 1))) + "[0]." + path.Last();
+            };
 
-            Assert.True(data.SetDataValue(key, "Lee").Status);
+            Assert.True(data.SetDataValue(key(0), "Lee").Status);
             Assert.Equal("Lee", data.GetDataValue("dependents[0].name"));
+            // The reply DataManager.SetDataValue reads (its failure path logs through the WPF shell).
+            dynamic refused = serializer.DeserializeInto(null, controller.SetDataVal(key(1), "30"));
+            Assert.Equal("error", (string)refused["status"]);
+            Assert.Equal("A dependent over 23 does not qualify", (string)refused["message"]);
+            Assert.True(data.SetDataValue(key(1), "23").Status);
+        }
+
+        /// <summary>
+        /// After the return is opened again (a new engine on the answers kept), the summary's Add
+        /// (SummaryInlineEditFieldTemplateVM.AddAction, its first action) leads to the dependents
+        /// list, and the dependent added there is a row of its own.
+        /// </summary>
+        [V8Fact]
+        public void TheSummaryAddsADependentAfterTheReturnIsOpenedAgain()
+        {
+            StartTopic("Dependents");
+            data.SetDataValue("dependents[0].name", "Lee");
+            Assert.True(data.Save(new FlowRequest { Topic = "Dependents", ScreenID = "", OutCome = "dataSaveOnly" }));
+            ((IDisposable)controller).Dispose();
+            NewPlayer();
+
+            StartTopic("Dependents");
+            var summary = ((IViewDefinition)serializer.DeserializeInto(typeof(IViewDefinition), controller.DoNext("continue", true))).Data.GroupInfo.Summary;
+            IAction add = summary.Asset.Actions[0];
+            Assert.Equal("Add a dependent", add.Label.Asset.Value);
+            Assert.Equal("dependentsList", ((IViewDefinition)serializer.DeserializeInto(typeof(IViewDefinition), controller.DoNext(add.Value, true))).Data.GroupInfo.Id);
+            data.SetDataValue("dependents[1].name", "Kim");
+
+            summary = ((IViewDefinition)serializer.DeserializeInto(typeof(IViewDefinition), controller.DoNext("continue", true))).Data.GroupInfo.Summary;
+            var rows = data.GetSummaryDataValues(summary.Asset.Binding, summary.Asset.ModelUUIDs, summary);
+            Assert.Equal(new[] { "Lee", "Kim" }, rows.Select(r => r[0]));
         }
     }
 }

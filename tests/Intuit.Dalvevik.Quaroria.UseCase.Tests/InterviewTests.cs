@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Intuit.Dalvevik.Map.Factory;
 using Intuit.Dalvevik.Quaroria.App;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.FlowController;
@@ -10,7 +9,6 @@ using Intuit.Dalvevik.Quaroria.Service.Fuego;
 using Intuit.Dalvevik.Quaroria.Service.Interview;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview.ViewModel;
-using Intuit.Dalvevik.Quaroria.WinFlowController;
 using Intuit.Dalvevik.Tests;
 using Xunit;
 
@@ -132,11 +130,10 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         [V8Fact]
         public void EveryTopicTheInterviewOffersStartsInTheFlowController()
         {
-            string folder = FuegoServiceConfig.FuegoFolder;
             Assert.True(FuegoServiceConfig.IsFuegoServiceSupported());
             var serializer = new NewtonsoftJsonSerializer();
             var service = FuegoServiceConfig.CreateInterviewService();
-            var controller = FlowController.Instance.GetFlowController(FlowControllersTypes.ClearScript, File.ReadAllText(Path.Combine(folder, "flowjo.js")));
+            var controller = FuegoServiceConfig.CreateFlowController();
             try
             {
                 controller.Init();

@@ -10,8 +10,12 @@ using Intuit.Dalvevik.Map.Logging;
 using Intuit.Dalvevik.Map.ViewModel;
 using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Quaroria.App;
+using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.FlowController;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model;
+using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Serializer;
 using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
+using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services;
+using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.Core.JSONSerializer;
 using Intuit.Dalvevik.Quaroria.Service.Fuego;
 using Intuit.Dalvevik.Quaroria.Service.Interview;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview;
@@ -22,6 +26,7 @@ using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
 using Intuit.Dalvevik.Quaroria.UseCase.TaxReturn;
 using Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel;
+using Intuit.Dalvevik.Tests;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -167,24 +172,56 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         }
 
         /// <summary>
-        /// The interview's answers belong to the open return: the interview back end made as each
-        /// return is created or opened (FuegoService.Initialize) keeps them in that return.
+        /// The interview's answers belong to the open return: the player's data manager, on what
+        /// is made as each return is created or opened (FuegoService.Initialize), keeps an answer
+        /// in that return as it is given. A topic left for another finds it again, and Close asks
+        /// to save it.
         /// </summary>
-        [Fact]
+        [V8Fact]
         public void TheInterviewAnswersAreKeptWithTheirReturn()
         {
             IInterviewService interview = null;
-            myController.IntializeFuegoServiceDelegate = () => interview = FuegoServiceConfig.CreateInterviewService();
+            var controllers = new List<IFuegoPlayerFlowController>();
+            DataManager data = null;
+            // As FuegoPlayerShell does with what FuegoService.Initialize hands it.
+            Fuego.Player.Core.Fondation.Ioc.Register<IJsonSerializer>(new NewtonsoftJsonSerializer());
+            myController.IntializeFuegoServiceDelegate = () =>
+            {
+                interview = FuegoServiceConfig.CreateInterviewService();
+                controllers.Add(FuegoServiceConfig.CreateFlowController());
+                controllers.Last().Init();
+                data = new DataManager(controllers.Last(), interview);
+            };
+            // A topic starts as NavigationManager.StartTopic starts it, sending no data.
+            Action<string> play = topic =>
+            {
+                controllers.Last().SetFlowDefinition(interview.GetFlowDefinition(new FlowRequest { Topic = topic, DataJson = "\"data\":{}" }, ""));
+                controllers.Last().StartFlow();
+            };
             Func<string> filingStatus = () => (string)JObject.Parse(interview.GetFlowDefinition(new FlowRequest { Topic = "FilingStatus" }, ""))["data"]["filer"]["status"];
             string file = File("Answers.tax2015");
-            NewReturnWithValues("Ann", "Smith");
-            interview.GetFlowDefinition(new FlowRequest { Topic = "FilingStatus", DataJson = "\"data\":{\"filer\":{\"status\":\"married\"}}", OutCome = "dataSaveOnly" }, "");
-            Assert.Equal(true, SaveAs(file));
+            try
+            {
+                NewReturnWithValues("Ann", "Smith");
+                Assert.Equal(true, SaveAs(file));
+                play("FilingStatus");
+                data.SetDataValue("filer.status", "married");
+                play("Dependents");
+                play("FilingStatus");
+                Assert.Equal("married", data.GetDataValue("filer.status"));
 
-            Assert.Equal(true, Publish("NewTaxReturn", new NewTaxReturnEventArgs("F2015US1040PER", TaxReturnMode.New)));
-            Assert.Equal(string.Empty, filingStatus());
-            Assert.Equal(true, Publish("OpenTaxReturn", new OpenTaxReturnEventArgs(file)));
-            Assert.Equal("married", filingStatus());
+                myAlertAnswer = DialogResult.Yes;
+                Assert.Equal(true, new FileMenu(myController).Close());
+                Assert.Equal(new[] { UserPrompts.SaveFile + "|0" }, myAlerts);
+                Assert.Equal(true, Publish("NewTaxReturn", new NewTaxReturnEventArgs("F2015US1040PER", TaxReturnMode.New)));
+                Assert.Equal(string.Empty, filingStatus());
+                Assert.Equal(true, Publish("OpenTaxReturn", new OpenTaxReturnEventArgs(file)));
+                Assert.Equal("married", filingStatus());
+            }
+            finally
+            {
+                controllers.ForEach(c => ((IDisposable)c).Dispose());
+            }
         }
 
         /// <summary>

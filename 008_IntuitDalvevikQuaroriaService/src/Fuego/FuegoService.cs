@@ -43,6 +43,13 @@ namespace Intuit.Dalvevik.Quaroria.Service.Fuego
             ITaxDataModelService taxData = TaxDataModelService.Instance;
             return new FileInterviewService(Path.Combine(FuegoFolder, "flows"), () => taxData.GetFormFieldValue("FUEGO", "ANSWERS", 0), answers => taxData.SetFormFieldValue("FUEGO", "ANSWERS", 0, answers));
         }
+
+        ///<summary>Creates the flow controller (001's factory, ClearScript) on the flow script; each answer set is kept in the open return.</summary>
+        public static IFuegoPlayerFlowController CreateFlowController()
+        {
+            IFuegoPlayerFlowController controller = FlowController.Instance.GetFlowController(FlowControllersTypes.ClearScript, File.ReadAllText(Path.Combine(FuegoFolder, "flowjo.js")));
+            return new AnswerKeepingFlowController(controller, CreateInterviewService());
+        }
     }
 
     ///<summary>
@@ -94,9 +101,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Fuego
         public void Initialize()
         {
             Shutdown();
-            string folder = FuegoServiceConfig.FuegoFolder;
-            IFuegoPlayerFlowController controller = FlowController.Instance.GetFlowController(FlowControllersTypes.ClearScript, File.ReadAllText(Path.Combine(folder, "flowjo.js")));
-            Shell = new FuegoPlayerShell(controller, FuegoServiceConfig.CreateInterviewService(), new NewtonsoftJsonSerializer());
+            Shell = new FuegoPlayerShell(FuegoServiceConfig.CreateFlowController(), FuegoServiceConfig.CreateInterviewService(), new NewtonsoftJsonSerializer());
             Shell.TopicEnd += (sender, e) => TopicEnded(this, e);
             Shell.TopicEndJumBack += (sender, e) => TopicEnded(this, e);
         }
