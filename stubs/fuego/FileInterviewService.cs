@@ -42,7 +42,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Stubs
             var sent = string.IsNullOrEmpty(request.DataJson) ? null : JObject.Parse("{" + request.DataJson + "}")["data"] as JObject;
             if (sent != null && sent.HasValues)
             {
-                answers.Merge(sent, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
+                answers.Merge(sent, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace, MergeNullValueHandling = MergeNullValueHandling.Merge });
                 myWriteAnswers(answers.ToString(Formatting.None));
             }
 

@@ -212,9 +212,13 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
                 Assert.Equal(true, SaveAs(file));
                 play("FilingStatus");
                 data.SetDataValue("filer.status", "married");
+                data.SetDataValue("filer.name", "Ann");
+                data.SetDataValue("filer.name", "");
                 play("Dependents");
                 play("FilingStatus");
                 Assert.Equal("married", data.GetDataValue("filer.status"));
+                // An answer cleared stays cleared.
+                Assert.Equal(string.Empty, data.GetDataValue("filer.name") ?? string.Empty);
 
                 myAlertAnswer = DialogResult.Yes;
                 Assert.Equal(true, new FileMenu(myController).Close());
