@@ -37,47 +37,108 @@ namespace Intuit.Dalvevik.Quaroria.Service.Fuego
             remove { myController.UiUpdateCallback -= value; }
         }
 
-        public IntializationResult Init() => myController.Init();
+        public IntializationResult Init()
+        {
+            return myController.Init();
+        }
 
-        public string SetFlowDefinition(string flowDefinition) => myController.SetFlowDefinition(flowDefinition);
+        public string SetFlowDefinition(string flowDefinition)
+        {
+            return myController.SetFlowDefinition(flowDefinition);
+        }
 
-        public string ValidateView(string actionName) => myController.ValidateView(actionName);
+        public string ValidateView(string actionName)
+        {
+            return myController.ValidateView(actionName);
+        }
 
-        public string StartFlow() => myController.StartFlow();
+        public string StartFlow()
+        {
+            return myController.StartFlow();
+        }
 
-        public string DoNext(string actionName, bool validationFlag) => myController.DoNext(actionName, validationFlag);
+        public string DoNext(string actionName, bool validationFlag)
+        {
+            return myController.DoNext(actionName, validationFlag);
+        }
 
-        public string GetDataVal(string bindingKey) => myController.GetDataVal(bindingKey);
+        public string GetDataVal(string bindingKey)
+        {
+            return myController.GetDataVal(bindingKey);
+        }
 
-        public string SetDataVal(string bindingKey, string value) => Kept(myController.SetDataVal(bindingKey, value));
+        public string SetDataVal(string bindingKey, string value)
+        {
+            return Kept(myController.SetDataVal(bindingKey, value));
+        }
 
-        public string SetData(string topLevelData) => myController.SetData(topLevelData);
+        public string SetData(string topLevelData)
+        {
+            return myController.SetData(topLevelData);
+        }
 
-        public string FormatDataVal(string bindingKey, string value) => myController.FormatDataVal(bindingKey, value);
+        public string FormatDataVal(string bindingKey, string value)
+        {
+            return myController.FormatDataVal(bindingKey, value);
+        }
 
-        public string FormatRawValue(string format, string value) => myController.FormatRawValue(format, value);
+        public string FormatRawValue(string format, string value)
+        {
+            return myController.FormatRawValue(format, value);
+        }
 
-        public string GetSerializedDataModels() => myController.GetSerializedDataModels();
+        public string GetSerializedDataModels()
+        {
+            return myController.GetSerializedDataModels();
+        }
 
-        public string SetCurrentModel(string dataModelGuid) => myController.SetCurrentModel(dataModelGuid);
+        public string SetCurrentModel(string dataModelGuid)
+        {
+            return myController.SetCurrentModel(dataModelGuid);
+        }
 
-        public string Resolve(string expression) => myController.Resolve(expression);
+        public string Resolve(string expression)
+        {
+            return myController.Resolve(expression);
+        }
 
-        public string ValidateDataVal(string bindingKey, string value) => myController.ValidateDataVal(bindingKey, value);
+        public string ValidateDataVal(string bindingKey, string value)
+        {
+            return myController.ValidateDataVal(bindingKey, value);
+        }
 
-        public string GetDataType(string bindingKey) => myController.GetDataType(bindingKey);
+        public string GetDataType(string bindingKey)
+        {
+            return myController.GetDataType(bindingKey);
+        }
 
-        public string SpliceMultiInput(string collectionRef, int indexToRemove) => Kept(myController.SpliceMultiInput(collectionRef, indexToRemove));
+        public string SpliceMultiInput(string collectionRef, int indexToRemove)
+        {
+            return Kept(myController.SpliceMultiInput(collectionRef, indexToRemove));
+        }
 
-        public string GetApplicability() => myController.GetApplicability();
+        public string GetApplicability()
+        {
+            return myController.GetApplicability();
+        }
 
-        public string GetFuegoJSVersion() => myController.GetFuegoJSVersion();
+        public string GetFuegoJSVersion()
+        {
+            return myController.GetFuegoJSVersion();
+        }
 
-        public string Evaluate(string expression) => myController.Evaluate(expression);
+        public string Evaluate(string expression)
+        {
+            return myController.Evaluate(expression);
+        }
 
         public void Dispose()
         {
-            (myController as IDisposable)?.Dispose();
+            IDisposable disposable = myController as IDisposable;
+            if (disposable != null)
+            {
+                disposable.Dispose();
+            }
         }
 
         ///<summary>Sends the answers to be kept when the engine's reply tells the change was made; gives the reply.</summary>
