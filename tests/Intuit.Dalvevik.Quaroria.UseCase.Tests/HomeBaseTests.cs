@@ -388,6 +388,12 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
 
             Assert.Equal(string.Empty, call("GetLYFormsetIdFromTaxReturn", new object[] { thisYear, new AuthenticationCredentialsData() }));
             Assert.Equal("Please select a 2014 tax return to transfer.", myAlerts.Single());
+
+            // A file that can't be read gives an empty id and the wizard's own message.
+            string damaged = Path.Combine(myFolder, "Damaged.tax2014");
+            File.WriteAllText(damaged, "not a tax file");
+            Assert.Equal(string.Empty, call("GetLYFormsetIdFromTaxReturn", new object[] { damaged, new AuthenticationCredentialsData() }));
+            Assert.StartsWith("Uh-oh! We can't read the file you selected.", myAlerts.Last());
         }
 
         #endregion

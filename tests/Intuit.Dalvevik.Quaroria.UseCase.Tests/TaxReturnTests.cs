@@ -17,6 +17,7 @@ using Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.Core.JSONSerializer;
 using Intuit.Dalvevik.Quaroria.Kernel;
+using Intuit.Dalvevik.Quaroria.Service.Authentication;
 using Intuit.Dalvevik.Quaroria.Service.Fuego;
 using Intuit.Dalvevik.Quaroria.Service.Interview;
 using Intuit.Dalvevik.Quaroria.Service.Interview.Interview;
@@ -408,6 +409,13 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
                 // button runs first holds a WPF window; Authenticate is checked in TaxReturnFileTests).
                 transfer.PerformAutoTransfer(damaged, null);
                 Assert.Equal(UserPrompts.TransferFailed + " (" + damaged + ")|0", myAlerts.Last());
+
+                // A protected one given the wrong password (as the password prompt or the business
+                // wizard hands it on) shows the same failure.
+                string locked = Path.Combine(Folder, "Locked.tax2014");
+                TaxContainerPersistenceService.Write(locked, "F2014US1040PER", new Dictionary<string, string>(), new AuthenticationCredentialsData { Password = "right" });
+                transfer.PerformAutoTransfer(locked, new AuthenticationCredentialsData { Password = "wrong" });
+                Assert.Equal(UserPrompts.TransferFailed + " (" + locked + ")|0", myAlerts.Last());
             }
             finally
             {

@@ -168,13 +168,20 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
             get { return TaxReturnService.Instance.TransferableReturns; }
         }
 
-        ///<summary>Reads the group template id of a prior-year file.</summary>
+        ///<summary>Reads the group template id of a prior-year file; empty when the file cannot be read.</summary>
         public static string GetFormsetIDFromFile(string fileName, AuthenticationCredentialsData credentials)
         {
-            return TaxContainerPersistenceService.Instance.ReadTemplateId(fileName);
+            try
+            {
+                return TaxContainerPersistenceService.Instance.ReadTemplateId(fileName);
+            }
+            catch (PersistenceException)
+            {
+                return string.Empty;
+            }
         }
 
-        ///<summary>Copies the values of a prior-year file into the active return; false when no return is active. A file that cannot be read raises ServiceOperationException.</summary>
+        ///<summary>Copies the values of a prior-year file into the active return; false when no return is active. A file that cannot be read, or a wrong password, raises ServiceOperationException.</summary>
         public static bool TransferReturn(string fileName, AuthenticationCredentialsData credentials)
         {
             ITaxDataModelService service = TaxDataModelService.Instance;
@@ -190,6 +197,10 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
                 values = TaxContainerPersistenceService.Instance.ReadFieldValues(fileName, credentials);
             }
             catch (PersistenceException e)
+            {
+                throw TaxDataModelErrors.Create(ExceptonCodes.Helper_Xamlet_Common_CommonException_Code, e.Message, e);
+            }
+            catch (AuthenticationServiceOperationException e)
             {
                 throw TaxDataModelErrors.Create(ExceptonCodes.Helper_Xamlet_Common_CommonException_Code, e.Message, e);
             }
