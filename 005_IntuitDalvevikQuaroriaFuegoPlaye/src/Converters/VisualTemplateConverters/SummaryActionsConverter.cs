@@ -21,11 +21,11 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Converters.VisualTemplateConvert
                 foreach (var action in actionList)
                 {
                     // newAction is the same object as action, so the source actions are changed in
-                    // place. Converting the same list again matches neither prev nor next and
-                    // returns an empty list.
+                    // place. Converting the same list again matches the renamed values as well, so
+                    // the same actions are kept.
                     var newAction = action;
                     // Each Value must be non-null here. The compare ignores case.
-                    if (action.Value.ToLower() == "prev")
+                    if (action.Value.ToLower() == "prev" || action.Value.ToLower() == "cancelfromsummarydetail")
                     {
                         newAction.Value = "CancelFromSummaryDetail";
                         if (newAction.Label != null && newAction.Label.Asset != null)
@@ -35,7 +35,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Converters.VisualTemplateConvert
                         }
                         newActionsList.Add(newAction);
                     } 
-                    else if (action.Value.ToLower() == "next")
+                    else if (action.Value.ToLower() == "next" || action.Value.ToLower() == "savefromsummarydetail")
                     {
                         newAction.Value = "SaveFromSummaryDetail";
                         if (newAction.Label != null && newAction.Label.Asset != null)
