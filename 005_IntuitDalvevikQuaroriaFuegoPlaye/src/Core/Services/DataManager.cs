@@ -299,7 +299,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services
                 return null;
             }
 
-            string type = (string)result["data"]["type"];
+            string type = result["data"] == null ? null : (string)result["data"]["type"];
 
             // Only a VIEW reply is turned into a view definition. Any other type gives null.
             if (type == "VIEW")
