@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -17,6 +18,12 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Fuego.Player.Utility.VisualTempl
                                               typeof(DataGridExtension),
                                               new UIPropertyMetadata(new ObservableCollection<DataGridColumn>(),
                                                                      OnDataGridColumnsPropertyChanged));
+        private static readonly DependencyProperty ColumnsHandlerProperty =
+          DependencyProperty.RegisterAttached("ColumnsHandler",
+                                              typeof(NotifyCollectionChangedEventHandler),
+                                              typeof(DataGridExtension),
+                                              new PropertyMetadata(null));
+
         public static ObservableCollection<DataGridColumn> GetColumns(DependencyObject obj)
         {
             return (ObservableCollection<DataGridColumn>)obj.GetValue(ColumnsProperty);
@@ -35,6 +42,11 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Fuego.Player.Utility.VisualTempl
                 return;
             DataGrid myGrid = d as DataGrid;
             ObservableCollection<DataGridColumn> columns = (ObservableCollection<DataGridColumn>)e.NewValue;
+            ObservableCollection<DataGridColumn> oldColumns = e.OldValue as ObservableCollection<DataGridColumn>;
+            NotifyCollectionChangedEventHandler oldHandler = (NotifyCollectionChangedEventHandler)d.GetValue(ColumnsHandlerProperty);
+            if (oldColumns != null && oldHandler != null)
+                oldColumns.CollectionChanged -= oldHandler;
+            d.SetValue(ColumnsHandlerProperty, null);
             if (columns == null)
                 return;
             if (myGrid == null)
@@ -54,8 +66,19 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Fuego.Player.Utility.VisualTempl
             }
             // Later adds and removes in the bound collection are mirrored onto the grid so it
             // stays in step with the source.
-            columns.CollectionChanged += (sender, args) =>
+            NotifyCollectionChangedEventHandler handler = (sender, args) =>
             {
+                if (args.Action == NotifyCollectionChangedAction.Move)
+                    return;
+                if (args.Action == NotifyCollectionChangedAction.Reset)
+                {
+                    myGrid.Columns.Clear();
+                    foreach (DataGridColumn element in columns)
+                    {
+                        myGrid.Columns.Add(element);
+                    }
+                    return;
+                }
                 if (args.NewItems != null)
                 {
                     foreach (DataGridColumn element in args.NewItems.Cast<DataGridColumn>())
@@ -73,6 +96,8 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Fuego.Player.Utility.VisualTempl
                     }
                 }
             };
+            columns.CollectionChanged += handler;
+            d.SetValue(ColumnsHandlerProperty, handler);
         }
     }
 }
