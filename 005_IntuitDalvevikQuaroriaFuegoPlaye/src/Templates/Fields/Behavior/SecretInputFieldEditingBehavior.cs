@@ -93,7 +93,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Templates.Fields.Behavior
 
             // Runs after the broadcaster unsubscribes, so a second dispose broadcast does not call
             // this again.
-            AssociatedObject.LostFocus -= AssociatedObject_LostFocus;
+            passwordBox.LostFocus -= AssociatedObject_LostFocus;
         }
 
         /// <summary>
