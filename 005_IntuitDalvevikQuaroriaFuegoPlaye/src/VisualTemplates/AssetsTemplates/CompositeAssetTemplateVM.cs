@@ -145,6 +145,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.AssetsTemplates
                                                 Items.Add(newAssetVM);
                                             }
                                             // A non-text child ends the current text run.
+                                            localTextAsset = new TextAssetTemplateVM(null, this.NavigationManager, this.DataManager, groupInfo);
                                             isLocalTextAssetSet = false;
                                             break;
                                     }
