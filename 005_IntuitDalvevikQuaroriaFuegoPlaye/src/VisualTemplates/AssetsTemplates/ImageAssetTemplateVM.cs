@@ -225,8 +225,8 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.AssetsTemplates
                 {
                     // The list type is compared without regard to case. Any value other than
                     // "ordered", or missing list metadata, falls back to the unordered template. A
-                    // null ListType would throw here.
-                    if (listAsset.MetaData != null && listAsset.MetaData.ListType.ToLower() == "ordered")
+                    // null ListType also falls back to the unordered template.
+                    if (listAsset.MetaData != null && listAsset.MetaData.ListType != null && listAsset.MetaData.ListType.ToLower() == "ordered")
                     {
                         return AssetTemplateTypes.OrderedListItemImageTemplate;
                     }
