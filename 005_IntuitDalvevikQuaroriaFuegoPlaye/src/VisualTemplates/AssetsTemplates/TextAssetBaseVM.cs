@@ -116,9 +116,9 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.AssetsTemplates
             {
                 return;
             }
-            // The text is placed into the JSON without escaping, so a quote or backslash in it
-            // changes what gets parsed.
-            string newAsset = "{\"type\":\"text\", \"value\":\"" + textToUpdate + "\"}";
+            // Backslashes and quotes in the text are escaped before it is placed into the JSON.
+            string escapedText = textToUpdate.Replace("\\", "\\\\").Replace("\"", "\\\"");
+            string newAsset = "{\"type\":\"text\", \"value\":\"" + escapedText + "\"}";
 
             // The inlines are built into a fresh collection and then swapped in whole. This raises
             // the Inlines change notice so the view binds to the new set.
