@@ -78,15 +78,15 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
 
                 bool checkedValue;
                 // A stored "true" or "false" decides the tick directly; any other text counts as
-                // ticked only when it equals the choice's Value exactly, so a case difference
-                // leaves it unticked.
+                // ticked only when it equals the choice's Value, ignoring letter case, since the
+                // value is stored lower-cased.
                 if (Boolean.TryParse(bindingValue, out checkedValue))
                 {
                     item = new MultiSelectChoicesItem(value, this.NavigationManager, this.DataManager, this.GroupInfo, IsCalender) { IsSelected = checkedValue };
                 }
                 else
                 {
-                    item = new MultiSelectChoicesItem(value, this.NavigationManager, this.DataManager, this.GroupInfo, IsCalender) { IsSelected = value.Value == bindingValue };
+                    item = new MultiSelectChoicesItem(value, this.NavigationManager, this.DataManager, this.GroupInfo, IsCalender) { IsSelected = string.Equals(value.Value, bindingValue, StringComparison.OrdinalIgnoreCase) };
                 }
 
                 multiSelectItems.Add(item);
