@@ -168,10 +168,10 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
                 {
                     Object value = internalList[i];
                     // Only columns whose first modifier was "currency" are rounded and formatted.
-                    // The check uses the column definition at the same index as the value, so it
-                    // assumes the button columns come after every value column. Otherwise the
-                    // indexes drift apart.
-                    if (columnDefinition != null && columnDefinition.Count > i && columnDefinition[i].JSONBinding == "currency")
+                    // The check uses the value column whose binding name matches the value's
+                    // position, so button columns between groups do not shift it.
+                    ColumnDataModel valueColumn = GetValueColumn(i);
+                    if (valueColumn != null && valueColumn.JSONBinding == "currency")
                     {
                         double percentageDoubleVal;
                         if (double.TryParse(value as string, out percentageDoubleVal))
@@ -181,7 +181,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
                             // as it is and still passed to FormatRawValue.
                             value = Math.Round(percentageDoubleVal, 2).ToString();
                         }
-                        SetDataValueResult formatResult = DataManager.FormatRawValue(columnDefinition[i].JSONBinding, (String)value);
+                        SetDataValueResult formatResult = DataManager.FormatRawValue(valueColumn.JSONBinding, (String)value);
                         if (formatResult.Status)
                         {
                             value = GetFormattedValue(formatResult);
@@ -261,6 +261,18 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
                 mylist.Add(totalRow);
             }
             return mylist;
+        }
+        private ColumnDataModel GetValueColumn(int index)
+        {
+            string name = "Column" + (index + 1).ToString();
+            foreach (var column in columnDefinition)
+            {
+                if (column.ControlType == ControlType.TextBlock && column.BindingInformation == name)
+                {
+                    return column;
+                }
+            }
+            return null;
         }
         private String GetFormattedValue(SetDataValueResult result)
         {
