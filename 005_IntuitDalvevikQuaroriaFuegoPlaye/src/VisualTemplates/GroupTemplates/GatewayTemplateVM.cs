@@ -118,6 +118,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.GroupTemplates
                     }
                 }
 
+                TextAssetTemplateVM lastSeparator = null;
                 foreach (IForm form in GroupInfo.CoveredForms.Forms)
                 {
                     dynamic asset = jsonSerializer.DeserializeInto(null, form.Asset.ToString());
@@ -132,14 +133,18 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.GroupTemplates
                             // final one is removed.
                             var separator = new TextAssetTemplateVM(new TextAsset() { Value = ", ", Type = "text" }, NavigationManager, DataManager, GroupInfo);
                             items.Add(separator);
+                            lastSeparator = separator;
                         }
                     }
                 }
 
                 // Drops the trailing ", " separator added after the last form, so separators only
-                // sit between forms. If no form parses to a known type, the list is empty here and
-                // Last() throws.
-                items.Remove(items.Last());
+                // sit between forms. If no form parses to a known type, no separator was added and
+                // nothing is removed.
+                if (lastSeparator != null)
+                {
+                    items.Remove(lastSeparator);
+                }
             }
 
             return items;
