@@ -249,12 +249,11 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.GroupTemplates
         /// <returns>return observable collection IAssetVisualTemplate</returns>
         private ObservableCollection<IAssetVisualTemplate> SetAdditionalInfo()
         {
-            // Unlike the other header sections, only the AdditionalInfo object itself is
-            // null-checked, so a non-null AdditionalInfo with a null Asset throws at the ToString
-            // call.
+            // As with the other header sections, both the AdditionalInfo object and its Asset are
+            // null-checked before the ToString call.
             IAdditionalInfo info = this.groupInfo.AdditionalInfo;
             ObservableCollection<IAssetVisualTemplate> additionalItems = new ObservableCollection<IAssetVisualTemplate>();
-            if (info != null)
+            if (info != null && info.Asset != null)
             {
                 IJsonSerializer serializer = Ioc.Resolve<IJsonSerializer>();
                 dynamic textAsset = serializer.DeserializeInto(null, info.Asset.ToString());
@@ -335,11 +334,11 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.GroupTemplates
                     var collectionItem = item as CollectionAssetBaseTemplateVM;
                     if (collectionItem != null)
                     {
-                        // The nested result is only remembered in requiredFieldMissing, and a
-                        // later collection item can overwrite it, so a missing field found in an
-                        // earlier collection may be lost if a later collection reports false.
+                        // The nested result is accumulated in requiredFieldMissing, so a missing
+                        // field found in an earlier collection is kept even if a later collection
+                        // reports false.
                         // Items that are themselves IRequiredFieldAsset still return true at once.
-                        requiredFieldMissing = this.RequiredFieldMissing(collectionItem.CollectionItems);
+                        requiredFieldMissing = this.RequiredFieldMissing(collectionItem.CollectionItems) || requiredFieldMissing;
                     }
 
                     var requiredFieldAsset = item as IRequiredFieldAsset;
