@@ -2480,10 +2480,13 @@ namespace Intuit.Tax.Installers.Setup
 
             bool result = false;
             // We should stay on this page until we hit the dialog box.
-            m_uiController.displayRebootMessage("TurboTax Needs to Restart Your Computer",
-                "To finish uninstalling, TurboTax needs to restart your computer.  Please save any unsaved work, and then select Restart Now.",
-                "If this isn't a good time to restart, that's cool.  Select Restart Later and we'll finish uninstalling TurboTax the next time you restart your computer.",
-                String.Format("TurboTax {0} Installer", "2015"), ref result);
+            if (m_showUI)
+            {
+                m_uiController.displayRebootMessage("TurboTax Needs to Restart Your Computer",
+                    "To finish uninstalling, TurboTax needs to restart your computer.  Please save any unsaved work, and then select Restart Now.",
+                    "If this isn't a good time to restart, that's cool.  Select Restart Later and we'll finish uninstalling TurboTax the next time you restart your computer.",
+                    String.Format("TurboTax {0} Installer", "2015"), ref result);
+            }
 
             // Restart maually
             if (result == true)
@@ -2492,7 +2495,10 @@ namespace Intuit.Tax.Installers.Setup
             }
 
             // We don't need to keep the installer running since the reboot is already done
-            m_uiController.exitUI(true);
+            if (m_showUI)
+            {
+                m_uiController.exitUI(true);
+            }
         }
 
         /// <summary>
