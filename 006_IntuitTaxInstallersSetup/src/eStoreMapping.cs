@@ -12,9 +12,9 @@ namespace Intuit.Tax.Installers.Setup {
 
         public static IEnumerable<string> FormSets {
 
-            // Reads the delivery map without building it. Call one of the lookup methods first, or
-            // the map is still null here. Keys are the current-year form-set IDs.
-            get { return eDeliveryMap.Keys; }
+            // Builds the delivery map on first use, then reads it. Keys are the current-year
+            // form-set IDs.
+            get { BuildDeliveryMap(); return eDeliveryMap.Keys; }
 
         }
 
