@@ -463,7 +463,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview
       {
          bool retval = true;
 
-         if (!TopicId.Equals(right.TopicId))
+         if (!String.Equals(TopicId, right.TopicId))
          {
             return false;
          }
@@ -471,7 +471,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview
          {
             return false;
          }
-         if (!FormSetId.Equals(right.FormSetId))
+         if (!String.Equals(FormSetId, right.FormSetId))
          {
             return false;
          }
