@@ -11,8 +11,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
     {
         /// <summary>
         /// A single static slot shared by all sources: each StartListening overwrites it, so with
-        /// several services every event is delivered as if raised by the most recently registered
-        /// one.
+        /// several services it only holds the most recently registered one.
         /// </summary>
         private static ITaxDataModelService myService = null;
 
@@ -49,9 +48,8 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         /// <param name="e"></param>
         private void service_CalcsCompleteOnContainer(object sender, ContainerCopyEventArgs e)
         {
-            // Forwards with the stored service rather than sender, so the delivered source is
-            // whatever was last registered.
-            DeliverEvent(myService, e);
+            // Forwards with sender, so the delivered source is the service that raised the event.
+            DeliverEvent(sender, e);
         }
 
         /// <summary>
