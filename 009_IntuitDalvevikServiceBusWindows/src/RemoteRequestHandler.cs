@@ -58,6 +58,7 @@ namespace Intuit.Dalvevik.ServiceBusWindows
             catch (WebException exc)
             {
                 Trace.Write(exc);
+                if (exc.Response != null) exc.Response.Close();
             }
             catch (Exception exc)
             {
@@ -114,6 +115,7 @@ namespace Intuit.Dalvevik.ServiceBusWindows
             catch (WebException exc)
             {
                 Trace.Write(exc);
+                if (exc.Response != null) exc.Response.Close();
             }
             catch (Exception exc)
             {
