@@ -188,7 +188,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase
                         // set the IPCREATE field
                         tdm.SetFormFieldValue("FEFHDSUM", "IPCREATE", 0, ipAddress);
                         // set the IPTIME Field
-                        string ipTime = DateTime.Now.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture);
+                        string ipTime = DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture);
                         tdm.SetFormFieldValue("FEFHDSUM", "IPTIME", 0, ipTime);
                     }
                 }
