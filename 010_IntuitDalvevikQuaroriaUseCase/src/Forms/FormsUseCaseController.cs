@@ -50,6 +50,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Forms
         private FormErrorView myFormErrorView;
         private HistoryCommand historyFormsOpened = new HistoryCommand();
         private bool disposed;
+        private TaxForms myTaxForms;
 
         private string myShowAddressToolTipsKey =
             "Intuit.Dalvevik.Quaroria.UseCase.Forms.FormsUseCaseController.ShowAddressToolTips";
@@ -63,7 +64,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Forms
         {
             // Each construction replaces the shared TaxForms instance, so the most recently built
             // controller's accessor is the one in use. The parameterless constructor passes null.
-            TaxForms.Instance = new TaxForms(formsAccessor);
+            myTaxForms = new TaxForms(formsAccessor);
+            TaxForms.Instance = myTaxForms;
 
             if (taxDataModelService == null)
             {
@@ -433,11 +435,29 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Forms
                     {
                         ((OpenFormsView)myOpenFormsControl).ViewModel.Dispose();
                     }
+
+                    if (myTaxForms != null)
+                    {
+                        myTaxForms.DisplayForm -= TaxForms_DisplayForm;
+                        myTaxForms.CloseAllOpenedForms -= TaxForms_CloseAllForms;
+                        myTaxForms.RefreshFormErrors -= TaxForms_RefreshFormErrors;
+                        myTaxForms.DisplayItemization -= TaxForms_DisplayItemization;
+                    }
+
+                    if (myTaxDataModelService != null)
+                    {
+                        myTaxDataModelService.GroupCopyRemoved -= myTaxDataModelService_GroupCopyRemoved;
+                        myTaxDataModelService.ContainerCopyRemoved -= myTaxDataModelService_ContainerCopyRemoved;
+                    }
                 }
 
-                // The shared TaxForms instance is cleared on both paths, including from the
-                // finalizer. Only the view model disposal depends on disposing.
-                TaxForms.Instance = null;
+                // The shared TaxForms instance, if it is still the one this controller created,
+                // is cleared on both paths, including from the finalizer. Only the view model
+                // disposal and event detaching depend on disposing.
+                if (TaxForms.Instance == myTaxForms)
+                {
+                    TaxForms.Instance = null;
+                }
             }
             // Note disposing has been done.
             disposed = true;
@@ -1142,7 +1162,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Forms
         public void ShowCalculator(System.Windows.Forms.IWin32Window parentWindow)
         {
             // The calculator is created and shown only when none exists. An existing one, visible
-            // or hidden, is left as it is.
+            // or hidden, is shown again.
             if (ttCalculator == null)
             {
                 ttCalculator = new Wpf.CalculatorView();
@@ -1154,6 +1174,10 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Forms
 
                 ttCalculator.Closed += myCalculator_FormClosed;
 
+                ttCalculator.Show();
+            }
+            else
+            {
                 ttCalculator.Show();
             }
         }
@@ -1486,6 +1510,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Forms
         #region UseCase Event Handler
         private void ShowFormAsyncHandler(object sender, EventArgs ea)
         {
+            if (disposed)
+                return;
             FormsDisplayEventArgs e = ea as FormsDisplayEventArgs;
             if (e != null)
             {
@@ -1511,12 +1537,16 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Forms
 
         private object CloseTaxReturnHandler(object sender, EventArgs ea)
         {
+            if (disposed)
+                return null;
             StopOpenForms();
             return null;
         }
 
         private void ShowItemizationDisplayHandler(object sender, EventArgs ea)
         {
+            if (disposed)
+                return;
             ItemizationDisplayEventArgs e = ea as ItemizationDisplayEventArgs;
             if (e != null)
             {
@@ -1530,6 +1560,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Forms
 
         internal void RequestLinkHandler(object sender, EventArgs ea)
         {
+            if (disposed)
+                return;
             FormsDisplayEventArgs e = ea as FormsDisplayEventArgs;
             if (e != null)
             {
