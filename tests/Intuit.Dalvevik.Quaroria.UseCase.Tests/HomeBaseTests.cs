@@ -115,14 +115,20 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         }
 
         [Fact]
-        public void ReturnListWithoutReturnsShowsThePlaceholder()
+        public void ReturnListWithoutReturnsShowsThePlaceholderAndEnterStartsANewReturn()
         {
             TaxReturnService.Instance.ReturnsListFile = Path.Combine(myFolder, "none.xml");
             FileListViewModel list = new FileListViewModel(new TaxReturnPresenter(), null, Ioc.Resolve<ICloudStoreService>());
+            List<TRMView> views = Navigation(list);
             list.Initialize();
 
             Assert.False(list.ContainsExistingReturns);
             Assert.True(list.SavedReturns.Single().IsEmpty());
+
+            // Enter on the placeholder row opens nothing and starts a new return.
+            list.EnterKeyCommand.Execute(null);
+            Assert.Empty(myCommands);
+            Assert.Equal("GroupSelect", string.Join(",", views));
         }
 
         #endregion

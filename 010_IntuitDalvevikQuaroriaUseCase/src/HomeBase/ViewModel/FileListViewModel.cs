@@ -355,8 +355,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel
                 Logger.Instance().Trace(string.Format("ExecuteEnterKeyCommand"));
             }
 
-            // SavedReturns always has at least the placeholder row after loading, so Enter
-            // normally opens the selected item.
+            // Enter opens the selected item only when real returns exist; the placeholder row
+            // alone starts a new return.
             if (CanExecuteContinueReturn)
             {
                 // A null item means "use SelectedReturn", which must be set. Initialize sets it,
@@ -387,7 +387,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel
             get
             {
                 // Design mode always allows Continue so the designer shows the button enabled.
-                return (IsInDesignMode || (SavedReturns.Count > 0));
+                return (IsInDesignMode || ContainsExistingReturns);
             }
         }
 
