@@ -133,7 +133,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             // pick the entity type by hand.
             importSvc.LeadByQBContext.ImportBizInfoFromQB = true;
 
-            if (EntityTypeConfirmed)
+            if (EntityTypeConfirmed && mySelectedQBFile != null)
             {
                 // Confirmed Entity type. Create Return of selected entity type and navigate user to TRM view.
                 string formSetTempId = GetFormSetTemplateId(GetTaxFormType(mySelectedQBFile.TaxForm.Trim()));
@@ -143,7 +143,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             }
             else
             {
-                // Not confirmed entity type. Navigate user to screen where they can select their entity type.
+                // Not confirmed entity type, or no company file selected. Navigate user to screen where they can select their entity type.
                 ActivateTRMViewEventArgs navigationArg = new ActivateTRMViewEventArgs(TRMView.GroupSelect);
                 ActivateTRMView(this, navigationArg);
             }
