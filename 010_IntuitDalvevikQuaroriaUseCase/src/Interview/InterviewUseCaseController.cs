@@ -142,9 +142,13 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Interview
             UseCaseMeditor.EventMediator.Subscribe(UseCaseEvents.UpgradeScreenStatusChangedEvent, UpgradeScreenStatusChangedHandler);
 
             // Register EasyStep callbacks
+            myInterviewPresenter.SendKeywordSearchFeedback -= new EventHandler(myInterviewPresenter_SendKeywordSearchFeedback);
             myInterviewPresenter.SendKeywordSearchFeedback += new EventHandler(myInterviewPresenter_SendKeywordSearchFeedback);
+            myInterviewPresenter.ShowMoreInfoHelp -= new EventHandler(myInterviewPresenter_ShowMoreInfoHelp);
             myInterviewPresenter.ShowMoreInfoHelp += new EventHandler(myInterviewPresenter_ShowMoreInfoHelp);
+            myInterviewPresenter.SwitchToInterview -= new EventHandler(myInterviewPresenter_SwitchToInterview);
             myInterviewPresenter.SwitchToInterview += new EventHandler(myInterviewPresenter_SwitchToInterview);
+            myInterviewPresenter.GoToFormsMode -= new EventHandler(myInterviewPresenter_GoToFormsMode);
             myInterviewPresenter.GoToFormsMode += new EventHandler(myInterviewPresenter_GoToFormsMode);
 
             // Register UsingData usecase callbacks
