@@ -493,9 +493,9 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
             }
             if (param == "TransferFindTaxFile")
             {
-                // Recording the entry point lets TransferUpgradeSuccessful repeat the transfer of
-                // the grid selection later.
-                TransferUpgradeEntryPoint = "TransferFilesTransferReturn";
+                // Recording the entry point tells TransferUpgradeSuccessful that a browsed file,
+                // not the grid selection, was chosen.
+                TransferUpgradeEntryPoint = param;
                 BrowseAndTransferReturn();
                 return;
             }
@@ -683,9 +683,9 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
                     Logger.Instance().Trace(string.Format("User wants to transfer file: {0}", file));
                 }
 
-                // PDF import is taken only for a 1040 return with PDF enabled and an exact
-                // lowercase ".pdf" extension; other cases use the normal reader below.
-                if (Is1040 && isPDFTransferSupported && Path.GetExtension(file) == ".pdf")
+                // PDF import is taken only for a 1040 return with PDF enabled and a ".pdf"
+                // extension in any case; other cases use the normal reader below.
+                if (Is1040 && isPDFTransferSupported && string.Compare(Path.GetExtension(file), ".pdf", true) == 0)
                 {
                     IImportService importService = Ioc.Resolve<IImportService>();
                     if (importService.ImportPDF(file))
