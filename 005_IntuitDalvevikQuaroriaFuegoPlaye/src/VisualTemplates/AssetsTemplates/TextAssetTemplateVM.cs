@@ -113,9 +113,9 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.AssetsTemplates
                 {
                     if (listAsset != null)
                     {
-                        // A null ListType would throw here; any other list type, or missing list
-                        // metadata, counts as unordered.
-                        if (listAsset.MetaData != null && listAsset.MetaData.ListType.ToLower() == "ordered")
+                        // Any other list type, a null one, or missing list metadata counts as
+                        // unordered.
+                        if (listAsset.MetaData != null && listAsset.MetaData.ListType != null && listAsset.MetaData.ListType.ToLower() == "ordered")
                         {
                             return AssetTemplateTypes.OrderedListItemTextTemplate;
                         }
