@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
+using System.Windows.Controls;
+using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface.Capabilities;
+using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Services;
 
 
 namespace Intuit.Dalvevik.Quaroria.Fuego.Player.Utility

@@ -6,6 +6,9 @@ using System.Collections.ObjectModel;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Core.Fondation;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Templates;
 using Intuit.Dalvevik.Quaroria.Fuego.Player.Interface;
+using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility;
+using FModel = Intuit.Dalvevik.Quaroria.Fuego.Player.Model;
+using FTemplates = Intuit.Dalvevik.Quaroria.Fuego.Player.Templates;
 
 namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
 {

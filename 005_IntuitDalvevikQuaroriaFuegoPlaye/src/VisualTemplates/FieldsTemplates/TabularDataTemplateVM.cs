@@ -2,6 +2,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
 {
     using System;
     using System.Collections.ObjectModel;
+    using System.Diagnostics.CodeAnalysis;
     using System.Windows;
     using System.Windows.Controls;
 
@@ -15,7 +16,7 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
     using Intuit.Dalvevik.Quaroria.Fuego.Player.Utility.ViewModel;
 
     /// <summary>
-    /// TabularDataTemplateVM
+    /// Data Grid Visual Template class
     /// </summary>
     public partial class TabularDataTemplateVM : DataGridBase, IAssetVisualTemplate
     {
