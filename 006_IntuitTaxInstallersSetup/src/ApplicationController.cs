@@ -2199,7 +2199,7 @@ namespace Intuit.Tax.Installers.Setup
                     MsiPackageVariable msiPackage = v as MsiPackageVariable;
                     try
                     {
-                        // bug 1647066: installer exception occurs in multiUser uninstall
+                        // installer exception occurs in multiUser uninstall
                         // workaround: check all packages, avoid assuming the first package is in the right space.
                         fullConfigPath = MsiHelper.GetProductInstallLocation(msiPackage.MsiProductCode);
                         if (fullConfigPath != null)

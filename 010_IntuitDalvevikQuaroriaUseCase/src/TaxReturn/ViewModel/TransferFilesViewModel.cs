@@ -656,7 +656,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
         /// <param name="file">The return's file.</param>
         private void TransferReturn(string file)
         {
-            //Bug 607259: If the user tried to import certain files
+            //If the user tried to import certain files
             //and then pressed "Continue" then the application would just sit there.
             //Other imports worked correctly, most likely due to Application.DoEvents();
             Application.DoEvents();
