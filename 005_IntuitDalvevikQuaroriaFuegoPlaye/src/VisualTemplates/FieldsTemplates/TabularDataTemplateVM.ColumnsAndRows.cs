@@ -138,8 +138,8 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
 						else
 						{
 							RepeatButtonVisibility = false;
-							IEnumerable test = row.Asset.Values ?? new object[0];
-							foreach (dynamic cell in test)
+							IEnumerable cells = row.Asset.Values ?? new object[0];
+							foreach (dynamic cell in cells)
 							{
 								if (cell["asset"] != null)
 								{
