@@ -191,20 +191,22 @@ namespace Intuit.Tax.Installers.Setup
                 {
                     flag = false;
                     List<InstallVariable> ivars = m_installRuntimeData[key];
-                    // If the list already holds a variable of the same concrete type, that entry
-                    // is replaced in place. Otherwise flag ends up true and the new variable is
-                    // appended. For example, with [Registry, Ini] and an incoming Ini, the first
-                    // pass sets flag, but the match on the second pass breaks out before the
-                    // append, so only the Ini entry is replaced.
+                    IniVariable iniVar = var as IniVariable;
+                    // If the list already holds a variable of the same concrete type (for an INI
+                    // entry, of the same INI file), that entry is replaced in place. Otherwise
+                    // flag ends up true and the new variable is appended. For example, with
+                    // [Registry, Ini] and an incoming Ini, the first pass sets flag, and the match
+                    // on the second pass clears it again, so only the Ini entry is replaced.
                     foreach (InstallVariable var_ in ivars)
                     {
                         int index = ivars.IndexOf(var_);
                         if (index != -1)
                         {
                             Trace.WriteLine(String.Format("Type is {0}, Type is {1}", var.GetType(), var_.GetType()));
-                            if (var.GetType() == var_.GetType())
+                            if (var.GetType() == var_.GetType() && (iniVar == null || iniVar.IniFile == ((IniVariable)var_).IniFile))
                             {
                                 ivars[index] = var;  //Value overwrite
+                                flag = false;
                                 break;
                             }
                             else
@@ -507,9 +509,8 @@ namespace Intuit.Tax.Installers.Setup
                                 String iniFileEntryValue = iniEntry["Value"].InnerText;
                                 String iniFileEntrySection = iniEntry["Section"].InnerText;
                                 Trace.WriteLine(String.Format("INI Entry Key: {0} Value: {1} Section: {2}", iniFileEntryKey, iniFileEntryValue, iniFileEntrySection));
-                                // The key is the INI entry Key, so entries from different INI
-                                // files that share a Key replace each other, because they have the
-                                // same type under one dictionary key.
+                                // The key is the INI entry Key; entries from different INI files
+                                // that share a Key stand side by side under it.
                                 IniVariable @var = new IniVariable(iniFileEntryKey, iniFileEntryValue, iniFileName, iniFileEntrySection);
                                 setInstallVariableForKey(@var.Name, @var);
                             }
@@ -666,9 +667,7 @@ namespace Intuit.Tax.Installers.Setup
                             // value that includes a directory still matches its entry.
                             if (String.Compare(fileName, Path.GetFileName(iniVar.IniFile), StringComparison.InvariantCultureIgnoreCase) == 0)
                             {
-                                // ChildNodes can include comments or whitespace nodes. Those give
-                                // a null Key element and cause a throw here.
-                                foreach (XmlNode fileEntry in iniFile.ChildNodes)
+                                foreach (XmlNode fileEntry in iniFile.SelectNodes("FileEntry"))
                                 {
                                     if (String.Compare(fileEntry["Key"].InnerText, iniVar.Name, StringComparison.InvariantCultureIgnoreCase) == 0)
                                     {

@@ -103,6 +103,28 @@ namespace Intuit.Tax.Installers.Setup.Tests
         }
 
         [Fact]
+        public void IniEntriesOfTwoFilesStayApartAndAreSavedPastAComment()
+        {
+            Product product = Installer.NewProduct(change: config =>
+            {
+                XmlNode iniFiles = config.SelectSingleNode("//INIFiles");
+                iniFiles.FirstChild.PrependChild(config.CreateComment("paths and updates"));
+                ((XmlElement)iniFiles.AppendChild(iniFiles.FirstChild.CloneNode(true))).SetAttribute("name", "other.ini");
+            });
+            InstallRuntimeDataSource data = Read(product);
+
+            data.setInstallVariableForKey("ConnectionPref", new IniVariable("ConnectionPref", "2", "other.ini", "Updates"));
+            string saved = Path.Combine(product.Folder, "saved.xml");
+            data.saveConfigurationXmlFile(saved);
+
+            Assert.Equal(4, data.getVariablesOfType<IniVariable>().Count);
+            XmlDocument config = new XmlDocument();
+            config.Load(saved);
+            Assert.Equal("0", config.SelectSingleNode("//INIFile[@name='perwin.ini']/FileEntry[Key='ConnectionPref']/Value").InnerText);
+            Assert.Equal("2", config.SelectSingleNode("//INIFile[@name='other.ini']/FileEntry[Key='ConnectionPref']/Value").InnerText);
+        }
+
+        [Fact]
         public void ChangedPackageFailsItsChecksum()
         {
             Product product = Installer.NewProduct(change: config =>
