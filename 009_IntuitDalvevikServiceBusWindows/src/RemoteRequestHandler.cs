@@ -31,7 +31,7 @@ namespace Intuit.Dalvevik.ServiceBusWindows
 
         /// <summary>
         /// Any failure, including HTTP error statuses surfaced as WebException, is traced and
-        /// turned into "{}", so callers cannot tell an error from an empty JSON reply.
+        /// answered with the bus's error JSON, whose source is the endpoint.
         /// </summary>
         public override string syncGET(string headers, string resource)
         {
@@ -59,13 +59,13 @@ namespace Intuit.Dalvevik.ServiceBusWindows
             {
                 Trace.Write(exc);
                 if (exc.Response != null) exc.Response.Close();
+                return new ErrorJsonResponse().BuildErrorJson(urlEndpoint, exc.Message);
             }
             catch (Exception exc)
             {
                 Trace.Write(exc);
+                return new ErrorJsonResponse().BuildErrorJson(urlEndpoint, exc.Message);
             }
-
-            return "{}";
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace Intuit.Dalvevik.ServiceBusWindows
                 var path = "";
                 if (parameters != null)
                 {
-                    // A missing "path" key throws, which ends up as the "{}" result.
+                    // A missing "path" key throws, which ends up as the error JSON result.
                     path = parameters["path"].ToString();
                     if (!path.StartsWith("/"))
                     {
@@ -116,18 +116,18 @@ namespace Intuit.Dalvevik.ServiceBusWindows
             {
                 Trace.Write(exc);
                 if (exc.Response != null) exc.Response.Close();
+                return new ErrorJsonResponse().BuildErrorJson(urlEndpoint, exc.Message);
             }
             catch (Exception exc)
             {
                 Trace.Write(exc);
+                return new ErrorJsonResponse().BuildErrorJson(urlEndpoint, exc.Message);
             }
-
-            return "{}";
         }
 
         /// <summary>
-        /// Runs synchronously on the calling thread and then hands the result, possibly "{}", to
-        /// the registered handler.
+        /// Runs synchronously on the calling thread and then hands the result, possibly the error
+        /// JSON, to the registered handler.
         /// </summary>
         public override void asyncGET(string headers, string resource, string responseHandler)
         {

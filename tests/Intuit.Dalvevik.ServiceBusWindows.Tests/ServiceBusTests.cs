@@ -206,6 +206,10 @@ namespace Intuit.Dalvevik.ServiceBusWindows.Tests
 
                     JObject asyncGet = JObject.Parse(Await(id => ServiceBus.AsyncGet(remote, "{}", "/later", id)));
                     Assert.Equal("/later", (string)asyncGet["path"]);
+
+                    JObject failed = JObject.Parse(ServiceBus.SyncGet(remote, "not json", "/items"));
+                    Assert.Equal(500, (int)failed["code"]);
+                    Assert.Equal(prefix.TrimEnd('/'), (string)failed["content"]["source"]);
                 }
                 finally
                 {
