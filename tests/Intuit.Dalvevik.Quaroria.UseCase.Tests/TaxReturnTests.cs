@@ -48,6 +48,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         private DialogResult myAlertAnswer = DialogResult.OK;
         private DialogResult myDialogAnswer = DialogResult.OK;
         private readonly Func<object, EventArgs, object> myRealDialogPrompt;
+        private ProgressEventArgs myLastProgress;
 
         public TaxReturnTests()
         {
@@ -67,6 +68,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             ServiceMediator.CommandMediator.Unsubscribe(ServiceRegistration.ServiceDialogPromptCommand, myRealDialogPrompt);
             ServiceMediator.CommandMediator.Subscribe(ServiceRegistration.ServiceDialogPromptCommand, AnswerDialog);
             AlertService.Instance.RegisterAlertHandler((caption, prompt, buttons, icon, legacy) => { myAlerts.Add(prompt + "|" + legacy); return myAlertAnswer; });
+            UseCaseMeditor.EventMediator.Subscribe(UseCaseEvents.EventProgress, RecordProgress);
 
             myController = new TaxReturnUseCaseController();
             // The interview player behind the Fuego service is WPF.
@@ -86,6 +88,12 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             ServiceMediator.CommandMediator.Unsubscribe(ServiceRegistration.ServiceDialogPromptCommand, AnswerDialog);
             ServiceRegistration.SubscribeCommandHandlers();
             AlertService.Instance.SetDefaultAlertHandler();
+            UseCaseMeditor.EventMediator.Unsubscribe(UseCaseEvents.EventProgress, RecordProgress);
+        }
+
+        private void RecordProgress(object sender, EventArgs args)
+        {
+            myLastProgress = (ProgressEventArgs)args;
         }
 
         private object AnswerDialog(object sender, EventArgs args)
@@ -257,6 +265,40 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
             Assert.Equal(false, SaveAs("/sys/a.tax2015"));
             Assert.Equal(new[] { UserPrompts.TaxContainerSaveDirectoryNotFoundMessage + "|567810", UserPrompts.SaveReadOnlyFile + "|567812" }, myAlerts);
             Assert.True(myController.IsTaxReturnDirty());
+            Assert.True(myLastProgress.Complete);
+        }
+
+        [Fact]
+        public void AContainerThatGivesNoReturnKeepsTheOpenOneAndClosesTheProgress()
+        {
+            string file = File("Kept.tax2015");
+            NewReturnWithValues("Ann", "Smith");
+            Assert.Equal(true, SaveAs(file));
+            TaxReturnProject open = myController.ActiveTaxReturn;
+            myController.taxContainerPersistenceService = new NoReturnContainer();
+
+            Assert.Equal(false, Publish("OpenTaxReturn", new OpenTaxReturnEventArgs(file)));
+            Assert.Same(open, myController.ActiveTaxReturn);
+            Assert.Same(open, TaxDataModelService.Instance.ActiveTaxReturnProject);
+            Assert.True(myLastProgress.Complete);
+        }
+
+        /// <summary>
+        /// A container service that reads no return from a file.
+        /// </summary>
+        private class NoReturnContainer : ITaxContainerPersistenceService
+        {
+            public int PswdReminderCount { get; set; }
+
+            public void InitializeTaxContainerPersistence() { }
+
+            public TaxReturnProject CreateTaxReturnProject(CreateTaxReturnProjectContext context) { return null; }
+
+            public TaxReturnProject PersistTaxReturnProject(PersistTaxReturnProjectContext context) { return null; }
+
+            public bool AddPasswordToTaxContainerReturn(TaxReturnProject taxReturn) { return false; }
+
+            public bool ShowPasswordDialog() { return false; }
         }
 
         [Fact]

@@ -925,6 +925,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
                         if (this.ActiveTaxReturn == null)
                         {
+                            this.CloseProgress();
+                            this.ActiveTaxReturn = oldTaxReturn;
                             return false;
                         }
 
@@ -2012,6 +2014,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                         Thread.Sleep(3000);
                         continue;
                     }
+                    this.CloseProgress();
                     AlertEventArgs alertEventArgs = CreateAlertEventArgsForSave(pEx.ContainerExceptionErrorCode);
                     bool isAutoFailOverEnabled = this.IsValidErrorCodeForAutoFailOver(alertEventArgs.LegacyError);
                     if (isAutoFailOverEnabled)
@@ -2037,6 +2040,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                 catch (ServiceOperationException soEx)
                 {
                     // display common UI for service exceptions
+                    this.CloseProgress();
                     Logger.Instance().Error(soEx);
                     // The prompt is SaveFailed, a blank line, then the reason. NullFileWhileSave
                     // also files a background problem report.
