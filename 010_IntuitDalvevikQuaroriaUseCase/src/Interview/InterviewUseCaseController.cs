@@ -329,6 +329,10 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Interview
             }
 
             ServiceMediator.EventMediator.Unsubscribe(UseCaseCommands.SwitchToInterview, mySwitchToInterview);
+            UseCaseMeditor.EventMediator.Unsubscribe(UseCaseEvents.LiveCommunityStateChanged, myLiveCommunity_StateChanged);
+            UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.ToggleInterviewDisplayInfo, ToggleInterviewDisplayInfo);
+            UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.SetInterviewToolTipInfo, SetInterviewToolTipInfo);
+            UseCaseMeditor.EventMediator.Unsubscribe(UseCaseEvents.UpgradeScreenStatusChangedEvent, UpgradeScreenStatusChangedHandler);
             myInterviewUC = null;
 
             if (myInterviewVM != null)
