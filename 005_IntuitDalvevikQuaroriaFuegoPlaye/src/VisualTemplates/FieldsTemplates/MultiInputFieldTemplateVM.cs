@@ -194,7 +194,8 @@ namespace Intuit.Dalvevik.Quaroria.Fuego.Player.VisualTemplates.FieldsTemplates
         /// <param name="o">Object</param>
         private object AddRowExecute(string o)
         {
-            if (this.multiInputAsset == null)
+            // Without values there are no columns to build a row from, so Add does nothing.
+            if ((this.multiInputAsset == null) || (this.multiInputAsset.Value == null) || (this.multiInputAsset.Value.Asset == null) || (this.multiInputAsset.Value.Asset.Values == null))
             {
                 return null;
             }
